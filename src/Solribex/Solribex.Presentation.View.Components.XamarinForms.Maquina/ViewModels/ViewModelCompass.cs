@@ -1,0 +1,7 @@
+namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
+{
+    class ViewModelCompass
+    {
+
+    }
+}
