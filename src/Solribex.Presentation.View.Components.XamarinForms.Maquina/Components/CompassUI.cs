@@ -129,7 +129,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
         #endregion Properties
 
         #region Overriden Properties
-        protected override Component BareComponent
+        protected override Solribex.Drawing.Presentation.Component BareComponent
         {
             get { return CompassComponent; }
         }
