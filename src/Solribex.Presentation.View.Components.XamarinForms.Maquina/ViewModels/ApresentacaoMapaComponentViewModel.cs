@@ -42,7 +42,7 @@ using UInt24 = Solribex.Numerics.UInt24;
 namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels;
 
 public partial class ModeloApresentacaoMapaComponentMaquina :
-    PresentationModelBase<(SinglePrecisionScreenFactory initialLayerFactory, ImageFactory imageFactory), Solribex.Void>
+    PresentationModelBase<(SinglePrecisionScreenFactory, ImageFactory), Solribex.Void>
 {
     private Task AddFirstVehicle()
     {

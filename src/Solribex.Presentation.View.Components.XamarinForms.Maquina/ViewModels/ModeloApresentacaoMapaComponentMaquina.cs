@@ -24,7 +24,7 @@ using Solribex.Presentation.View.UseCase;
 
 namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
 {
-    public partial class ModeloApresentacaoMapaComponentMaquina: PresentationModelBase<(SinglePrecisionScreenFactory System, ImageFactory Image), Void>
+    public partial class ModeloApresentacaoMapaComponentMaquina: PresentationModelBase<(SinglePrecisionScreenFactory, ImageFactory), Void>
     {
         Task LoadApontamentoAlarmeResumido()
         {
@@ -33,14 +33,14 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
             (
                 new PositionUtm2D(new Metre(-1), new Metre(0)),
                 new Metre(2),
-                working: true
+                alimentando: true
             );
 
             secaoDeTrabalho[1] = new SessaoDeTrabalhoSecao
             (
                 new PositionUtm2D(new Metre(1), new Metre(0)),
                 new Metre(2),
-                working: true
+                alimentando: true
             );
 
             if (identidadeDispositivoAplicando == null)
@@ -184,14 +184,14 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
             (
                 new PositionUtm2D(new Metre(-1), new Metre(0)),
                 new Metre(2),
-                working: true
+                alimentando: true
             );
 
             secaoDeTrabalho[1] = new SessaoDeTrabalhoSecao
             (
                 new PositionUtm2D(new Metre(1), new Metre(0)),
                 new Metre(2),
-                working: true
+                alimentando: true
             );
 
             identidadeDispositivoAplicando =

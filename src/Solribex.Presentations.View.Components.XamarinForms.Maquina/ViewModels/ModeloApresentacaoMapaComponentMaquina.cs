@@ -20,7 +20,7 @@ using Solribex.Presentation.View.UseCase;
 
 namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
 {
-    public partial class ModeloApresentacaoMapaComponentMaquina : PresentationModelBase<(SinglePrecisionScreenFactory ScreenFactory, ImageFactory ImageFactory), Void>
+    public partial class ModeloApresentacaoMapaComponentMaquina : PresentationModelBase<(SinglePrecisionScreenFactory, ImageFactory), Void>
     {
         private Task AddRandomPositionPontual()
         {

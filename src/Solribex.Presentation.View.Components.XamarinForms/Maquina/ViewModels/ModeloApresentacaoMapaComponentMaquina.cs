@@ -16,8 +16,9 @@ using Solribex.Presentation.View.UseCase;
 
 namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
 {
-    public partial class ModeloApresentacaoMapaComponentMaquina : PresentationModelBase<(SinglePrecisionScreenFactory screenFactory, ImageFactory imageFactory), Solribex.Void>
+    public partial class ModeloApresentacaoMapaComponentMaquina : PresentationModelBase<(SinglePrecisionScreenFactory, ImageFactory), Solribex.Void>
     {
+        private bool fa, fb;
         public bool PerspectiveMode
         {
             get => fa;
@@ -39,7 +40,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
             }
         }
 
-        protected override Task OnRunStarting((SinglePrecisionScreenFactory screenFactory, ImageFactory imageFactory) input)
+        protected override Task OnRunStarting((SinglePrecisionScreenFactory, ImageFactory) input)
         {
             return Task.CompletedTask;
         }

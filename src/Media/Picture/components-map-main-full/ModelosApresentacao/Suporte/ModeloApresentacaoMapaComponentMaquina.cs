@@ -66,8 +66,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
 		private Task LoadTelemetriaPontualResumida()
 		{
 			UtmZone gcs = UtmZone.FromPosition(in Position2D.Zero, false);
-			secaoDeTrabalho[0] = new SessaoDeTrabalhoSecao(new PositionUtm2D(new Metre(-1.0), new Metre(0.0)), new Metre(2.0), isAtivada: true);
-			secaoDeTrabalho[1] = new SessaoDeTrabalhoSecao(new PositionUtm2D(new Metre(1.0), new Metre(0.0)), new Metre(2.0), isAtivada: true);
+			secaoDeTrabalho[0] = new SessaoDeTrabalhoSecao(new PositionUtm2D(new Metre(-1.0), new Metre(0.0)), new Metre(2.0), alimentando: true);
+			secaoDeTrabalho[1] = new SessaoDeTrabalhoSecao(new PositionUtm2D(new Metre(1.0), new Metre(0.0)), new Metre(2.0), alimentando: true);
 			identidadeDispositivoAplicando = new IdentidadeDispositivoAplicando(identidadeDispositivo, identidadeTipoAplicacao);
 			identidadeSessao = new IdentidadeSessaoDeTrabalho(identidadeDispositivoAplicando, CoarseSolribexEpochDateTime.Now);
 			List<Position2D> list = new List<Position2D>
@@ -146,8 +146,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
 		private Task LoadTelemetriaIntermitenteResumida()
 		{
 			UtmZone gcs = UtmZone.FromPosition(in Position2D.Zero, false);
-			secaoDeTrabalho[0] = new SessaoDeTrabalhoSecao(new PositionUtm2D(new Metre(-1.0), new Metre(0.0)), new Metre(2.0), isAtivada: true);
-			secaoDeTrabalho[1] = new SessaoDeTrabalhoSecao(new PositionUtm2D(new Metre(1.0), new Metre(0.0)), new Metre(2.0), isAtivada: true);
+			secaoDeTrabalho[0] = new SessaoDeTrabalhoSecao(new PositionUtm2D(new Metre(-1.0), new Metre(0.0)), new Metre(2.0), alimentando: true);
+			secaoDeTrabalho[1] = new SessaoDeTrabalhoSecao(new PositionUtm2D(new Metre(1.0), new Metre(0.0)), new Metre(2.0), alimentando: true);
 			identidadeDispositivoAplicando = new IdentidadeDispositivoAplicando(identidadeDispositivo, identidadeTipoAplicacao);
 			identidadeSessao = new IdentidadeSessaoDeTrabalho(identidadeDispositivoAplicando, CoarseSolribexEpochDateTime.Now);
 			List<Position2D> list = new List<Position2D>

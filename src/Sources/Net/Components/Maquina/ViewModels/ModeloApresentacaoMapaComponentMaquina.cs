@@ -30,7 +30,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
     /// <summary>
     /// Contexto da apresentação da tela gráfica.
     /// </summary>
-    public partial class ModeloApresentacaoMapaComponentMaquina : PresentationModelBase<(SinglePrecisionScreenFactory SinglePrecisionScreenFactory, ImageFactory ImageFactory), Void>
+    public partial class ModeloApresentacaoMapaComponentMaquina : PresentationModelBase<(SinglePrecisionScreenFactory, ImageFactory), Void>
     {
         /// <summary>
         /// Teste rhumb.
