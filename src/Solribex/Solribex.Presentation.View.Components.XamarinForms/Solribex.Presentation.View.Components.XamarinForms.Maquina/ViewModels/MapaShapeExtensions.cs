@@ -4,6 +4,7 @@ using System.Linq;
 using Solribex.Mathematics.Model.Geographic;
 using System.Collections.Immutable;
 using Solribex.Mathematics.Model.Dimensions;
+using Length = Solribex.Mathematics.Model.Dimensions.Length;
 using Solribex.Mathematics.Model.Geometry;
 using Solribex.Mathematics.Model.Geometry.DoublePrecision;
 using Solribex.Mathematics.Model.Algebra.DoublePrecision;
