@@ -1,0 +1,11 @@
+namespace Solribex.Maquina.Mensagens.ModuloCapacidade.Clientes.Dados.Turnos
+{
+    /// <summary>
+    /// Período de um turno de trabalho.
+    /// </summary>
+    public enum PeriodoTurno
+    {
+        Manha,
+        Diurno
+    }
+}

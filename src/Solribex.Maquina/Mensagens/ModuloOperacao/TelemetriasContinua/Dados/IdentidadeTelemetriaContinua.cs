@@ -1,0 +1,21 @@
+using Solribex.Maquina.Mensagens.ModuloControlador.DispositivosAplicando.Dados;
+using Solribex.Mathematics.Model.TimeDate;
+
+namespace Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasContinua.Dados
+{
+    /// <summary>
+    /// Identidade de uma telemetria contínua: o dispositivo aplicando e a data.
+    /// </summary>
+    public sealed record IdentidadeTelemetriaContinua
+    {
+        public IdentidadeTelemetriaContinua(IdentidadeDispositivoAplicando identidadeDispositivoAplicando, SolribexEpochDateTime data)
+        {
+            IdentidadeDispositivoAplicando = identidadeDispositivoAplicando;
+            Data = data;
+        }
+
+        public IdentidadeDispositivoAplicando IdentidadeDispositivoAplicando { get; }
+
+        public SolribexEpochDateTime Data { get; }
+    }
+}

@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDeTrabalho.Dados;
+using Solribex.Mathematics.Model.Geographic;
+
+namespace Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasContinua.Dados
+{
+    /// <summary>
+    /// Telemetria contínua com geometria: a faixa coberta pelo implemento no trecho e a área de cada seção que aplicava.
+    /// </summary>
+    public sealed class TelemetriaContinuaGeometria
+    {
+        public TelemetriaContinuaGeometria(IdentidadeTelemetriaContinua identidade, IdentidadeSessaoDeTrabalho identidadeSessao, GeoPolygon2D geometria, IReadOnlyList<TelemetriaContinuaGeometriaSecao> secoes)
+        {
+            Identidade = identidade;
+            IdentidadeSessao = identidadeSessao;
+            Geometria = geometria;
+            Secoes = secoes;
+        }
+
+        public IdentidadeTelemetriaContinua Identidade { get; }
+
+        public IdentidadeSessaoDeTrabalho IdentidadeSessao { get; }
+
+        public GeoPolygon2D Geometria { get; }
+
+        public IReadOnlyList<TelemetriaContinuaGeometriaSecao> Secoes { get; }
+    }
+}
