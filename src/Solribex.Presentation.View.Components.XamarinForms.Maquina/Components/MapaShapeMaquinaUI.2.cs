@@ -32,27 +32,27 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
 
         public static readonly BindableProperty SelectedVehicleProperty =
             BindableProperty.Create(nameof(SelectedVehicle), typeof(DispositivoTrabalhando), typeof(MapaShapeMaquinaUI),
-                BindingMode.TwoWay, propertyChanged: SelectedVehiclePropertyChanged);
+                null, BindingMode.TwoWay, propertyChanged: SelectedVehiclePropertyChanged);
 
         public static readonly BindableProperty ColecaoDeColecaoApontamentoAlarmeProperty =
             BindableProperty.Create(nameof(ColecaoDeColecaoApontamentoAlarme),
                 typeof(ObservableCollection<ColecaoApontamentoAlarme>), typeof(MapaShapeMaquinaUI),
-                BindingMode.TwoWay, propertyChanged: ColecaoDeColecaoApontamentoAlarmePropertyChanged);
+                null, BindingMode.TwoWay, propertyChanged: ColecaoDeColecaoApontamentoAlarmePropertyChanged);
 
         public static readonly BindableProperty ColecaoDeColecaoTelemetriaPontualProperty =
             BindableProperty.Create(nameof(ColecaoDeColecaoTelemetriaPontual),
                 typeof(ObservableCollection<ColecaoTelemetriaPontual>), typeof(MapaShapeMaquinaUI),
-                BindingMode.TwoWay, propertyChanged: ColecaoDeColecaoTelemetriaPontualPropertyChanged);
+                null, BindingMode.TwoWay, propertyChanged: ColecaoDeColecaoTelemetriaPontualPropertyChanged);
 
         public static readonly BindableProperty ColecaoDeColecaoTelemetriaIntermitenteProperty =
             BindableProperty.Create(nameof(ColecaoDeColecaoTelemetriaIntermitente),
                 typeof(ObservableCollection<ColecaoTelemetriaIntermitente>), typeof(MapaShapeMaquinaUI),
-                BindingMode.TwoWay, propertyChanged: ColecaoDeColecaoTelemetriaIntermitentePropertyChanged);
+                null, BindingMode.TwoWay, propertyChanged: ColecaoDeColecaoTelemetriaIntermitentePropertyChanged);
 
         public static readonly BindableProperty ColecaoDeColecaoTelemetriaContinuaProperty =
             BindableProperty.Create(nameof(ColecaoDeColecaoTelemetriaContinua),
                 typeof(ObservableCollection<ColecaoTelemetriaContinua>), typeof(MapaShapeMaquinaUI),
-                BindingMode.TwoWay, propertyChanged: ColecaoDeColecaoTelemetriaContinuaPropertyChanged);
+                null, BindingMode.TwoWay, propertyChanged: ColecaoDeColecaoTelemetriaContinuaPropertyChanged);
 
         public static readonly BindableProperty ColecaoDeColecaoApontamentoAlarmeResumidoProperty =
             BindableProperty.Create(nameof(ColecaoDeColecaoApontamentoAlarmeResumido),
@@ -61,60 +61,60 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
 
         public static readonly BindableProperty BandeirasProperty =
             BindableProperty.Create(nameof(Bandeiras), typeof(ObservableCollection<ColecaoApontamentoAlarmeResumido>),
-                typeof(MapaShapeMaquinaUI), BindingMode.TwoWay, propertyChanged: BandeirasPropertyChanged);
+                typeof(MapaShapeMaquinaUI), null, BindingMode.TwoWay, propertyChanged: BandeirasPropertyChanged);
 
         public static readonly BindableProperty ColecaoDeColecaoTelemetriaPontualResumidaProperty =
             BindableProperty.Create(nameof(ColecaoDeColecaoTelemetriaPontualResumida),
                 typeof(ObservableCollection<ColecaoTelemetriaPontualResumida>), typeof(MapaShapeMaquinaUI),
-                BindingMode.TwoWay, propertyChanged: ColecaoDeColecaoTelemetriaPontualResumidaPropertyChanged);
+                null, BindingMode.TwoWay, propertyChanged: ColecaoDeColecaoTelemetriaPontualResumidaPropertyChanged);
 
         public static readonly BindableProperty ColecaoDeColecaoTelemetriaIntermitenteResumidaProperty =
             BindableProperty.Create(nameof(ColecaoDeColecaoTelemetriaIntermitenteResumida),
                 typeof(ObservableCollection<ColecaoTelemetriaIntermitenteResumida>), typeof(MapaShapeMaquinaUI),
-                BindingMode.TwoWay, propertyChanged: ColecaoDeColecaoTelemetriaIntermitenteResumidaPropertyChanged);
+                null, BindingMode.TwoWay, propertyChanged: ColecaoDeColecaoTelemetriaIntermitenteResumidaPropertyChanged);
 
         public static readonly BindableProperty ColecaoDeColecaoTelemetriaContinuaResumidaProperty =
             BindableProperty.Create(nameof(ColecaoDeColecaoTelemetriaContinuaResumida),
                 typeof(ObservableCollection<ColecaoTelemetriaContinuaResumida>), typeof(MapaShapeMaquinaUI),
-                BindingMode.TwoWay, propertyChanged: ColecaoDeColecaoTelemetriaContinuaResumidaPropertyChanged);
+                null, BindingMode.TwoWay, propertyChanged: ColecaoDeColecaoTelemetriaContinuaResumidaPropertyChanged);
 
         public static readonly BindableProperty VeiculosProperty =
             BindableProperty.Create(nameof(Veiculos), typeof(ObservableCollection<DispositivoTrabalhando>),
-                typeof(MapaShapeMaquinaUI), BindingMode.TwoWay, propertyChanged: VeiculosPropertyChanged);
+                typeof(MapaShapeMaquinaUI), null, BindingMode.TwoWay, propertyChanged: VeiculosPropertyChanged);
 
         public static readonly BindableProperty ImplementsProperty =
             BindableProperty.Create(nameof(Implements), typeof(ObservableCollection<Controlador>),
-                typeof(MapaShapeMaquinaUI), BindingMode.TwoWay, propertyChanged: ImplementsPropertyChanged);
+                typeof(MapaShapeMaquinaUI), null, BindingMode.TwoWay, propertyChanged: ImplementsPropertyChanged);
 
 
         public static readonly BindableProperty ColecaoDeInformacaoShapePontoProperty =
             BindableProperty.Create(nameof(ColecaoDeInformacaoShapePonto),
-                typeof(ObservableCollection<InformacaoShapePonto>), typeof(MapaShapeUI), BindingMode.TwoWay,
+                typeof(ObservableCollection<InformacaoShapePonto>), typeof(MapaShapeUI), null, BindingMode.TwoWay,
                 propertyChanged: ColecaoDeInformacaoShapePontoPropertyChanged);
 
         public static readonly BindableProperty ColecaoDeInformacaoShapeLinhaProperty =
             BindableProperty.Create(nameof(ColecaoDeInformacaoShapeLinha),
-                typeof(ObservableCollection<InformacaoShapeLinha>), typeof(MapaShapeUI), BindingMode.TwoWay,
+                typeof(ObservableCollection<InformacaoShapeLinha>), typeof(MapaShapeUI), null, BindingMode.TwoWay,
                 propertyChanged: ColecaoDeInformacaoShapeLinhaPropertyChanged);
 
         public static readonly BindableProperty ColecaoDeInformacaoShapePoligonoProperty =
             BindableProperty.Create(nameof(ColecaoDeInformacaoShapePoligono),
-                typeof(ObservableCollection<InformacaoShapePoligono>), typeof(MapaShapeUI), BindingMode.TwoWay,
+                typeof(ObservableCollection<InformacaoShapePoligono>), typeof(MapaShapeUI), null, BindingMode.TwoWay,
                 propertyChanged: ColecaoDeInformacaoShapePoligonoPropertyChanged);
 
         public static readonly BindableProperty ColecaoDeInformacaoShapePontoMutableProperty =
             BindableProperty.Create(nameof(ColecaoDeInformacaoShapePontoMutable),
-                typeof(ObservableCollection<InformacaoShapePonto>), typeof(MapaShapeUI), BindingMode.TwoWay,
+                typeof(ObservableCollection<InformacaoShapePonto>), typeof(MapaShapeUI), null, BindingMode.TwoWay,
                 propertyChanged: ColecaoDeInformacaoPontoMutablePropertyChanged);
 
         public static readonly BindableProperty ColecaoDeInformacaoShapeLinhaMutableProperty =
             BindableProperty.Create(nameof(ColecaoDeInformacaoShapeLinhaMutable),
-                typeof(ObservableCollection<InformacaoShapeLinha>), typeof(MapaShapeUI), BindingMode.TwoWay,
+                typeof(ObservableCollection<InformacaoShapeLinha>), typeof(MapaShapeUI), null, BindingMode.TwoWay,
                 propertyChanged: ColecaoDeInformacaoShapeLinhaMutablePropertyChanged);
 
         public static readonly BindableProperty ColecaoDeInformacaoShapePoligonoMutableProperty =
             BindableProperty.Create(nameof(ColecaoDeInformacaoShapePoligonoMutable),
-                typeof(ObservableCollection<InformacaoShapePoligono>), typeof(MapaShapeUI), BindingMode.TwoWay,
+                typeof(ObservableCollection<InformacaoShapePoligono>), typeof(MapaShapeUI), null, BindingMode.TwoWay,
                 propertyChanged: ColecaoDeInformacaoShapePoligonoMutablePropertyChanged);
 
         public static readonly BindableProperty DistanciaMinimaKdTreeEnMetrosProperty =

@@ -149,13 +149,13 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                     ((INotifyCollectionChanged)it.Alarmes).CollectionChanged += mapa.BandeirasAlarmes_CollectionChanged;
                 }
             }
-            if (mapa.ColecaoDeColecaoApontamentoAlarmeResumido == null)
+            if (mapa.Bandeiras == null)
             {
                 mapa.ClearAllImages();
             }
             else
             {
-                foreach (ColecaoApontamentoAlarmeResumido it in mapa.ColecaoDeColecaoApontamentoAlarmeResumido)
+                foreach (ColecaoApontamentoAlarmeResumido it in mapa.Bandeiras)
                 {
                     foreach (Solribex.Maquina.Mensagens.ModuloOperacao.ApontamentosAlarmeResumido.Dados.ApontamentoAlarmeResumido t in it.Alarmes)
                     {

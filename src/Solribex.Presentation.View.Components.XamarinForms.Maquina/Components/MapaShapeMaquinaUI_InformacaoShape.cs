@@ -8,7 +8,6 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
 {
     public partial class MapaShapeMaquinaUI : MapaShapeUI
     {
-        public ObservableCollection<InformacaoShapePoligono> ColecaoDeInformacaoShapePoligonoMutable { get; set; }
         private System.Collections.Specialized.NotifyCollectionChangedEventHandler InformacaoShapePoligonoMutable_CollectionChanged(int index)
         {
             return ((sender, args) => this.InformacaoShapePoligonoMutableCollectionChanged(sender, args, index));

@@ -261,7 +261,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
             {
                 return;
             }
-            else if (newValue is not ManobraInfo manobraInfo)
+            if (newValue is not ManobraInfo manobraInfo)
             {
                 return;
             }

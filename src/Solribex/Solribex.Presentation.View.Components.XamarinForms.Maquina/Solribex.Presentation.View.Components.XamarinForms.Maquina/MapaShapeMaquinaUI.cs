@@ -202,7 +202,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                     }
                     break;
                 case NotifyCollectionChangedAction.Remove:
-                    ClearSpecificLayerPolygon(e.NewStartingIndex);
+                    ClearSpecificLayerPontos(e.OldStartingIndex);
                     break;
                 case NotifyCollectionChangedAction.Reset:
                     ClearSpecificLayerPolygon(e.NewStartingIndex);
