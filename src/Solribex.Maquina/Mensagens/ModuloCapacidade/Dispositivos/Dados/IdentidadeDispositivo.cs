@@ -12,6 +12,11 @@ namespace Solribex.Maquina.Mensagens.ModuloCapacidade.Dispositivos.Dados
             Valor = valor;
         }
 
+        public IdentidadeDispositivo(int valor)
+            : this(new UInt24(valor))
+        {
+        }
+
         public UInt24 Valor { get; }
     }
 }

@@ -1,5 +1,5 @@
-using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDeTrabalho.Dados;
 using Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados;
+using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDeTrabalho.Dados;
 using Solribex.Mathematics.Model.Geographic;
 
 namespace Solribex.Maquina.Mensagens.ModuloOperacao.ApontamentosAlarme.Dados
@@ -7,23 +7,15 @@ namespace Solribex.Maquina.Mensagens.ModuloOperacao.ApontamentosAlarme.Dados
     /// <summary>
     /// Apontamento de um alarme numa posição: a relação que o acionou, o valor de referência e o valor do sensor.
     /// </summary>
-    public sealed class ApontamentoAlarme
+    public sealed class ApontamentoAlarme : ItemOperacao<IdentidadeApontamentoAlarme, Position2D>
     {
         public ApontamentoAlarme(IdentidadeApontamentoAlarme identidade, IdentidadeSessaoDeTrabalho identidadeSessao, Position2D geometria, byte statusRelacionamento, float valorReferencia, ValorSensor valor)
+            : base(identidade, identidadeSessao, geometria)
         {
-            Identidade = identidade;
-            IdentidadeSessao = identidadeSessao;
-            Geometria = geometria;
             StatusRelacionamento = statusRelacionamento;
             ValorReferencia = valorReferencia;
             Valor = valor;
         }
-
-        public IdentidadeApontamentoAlarme Identidade { get; }
-
-        public IdentidadeSessaoDeTrabalho IdentidadeSessao { get; }
-
-        public Position2D Geometria { get; }
 
         public byte StatusRelacionamento { get; }
 

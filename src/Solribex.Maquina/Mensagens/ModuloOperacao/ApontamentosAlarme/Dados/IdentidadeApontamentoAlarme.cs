@@ -1,5 +1,5 @@
-using Solribex.Maquina.Mensagens.ModuloControlador.DispositivosAplicando.Dados;
 using Solribex.Maquina.Mensagens.ModuloControlador.Alarmes.Dados;
+using Solribex.Maquina.Mensagens.ModuloControlador.DispositivosAplicando.Dados;
 using Solribex.Mathematics.Model.TimeDate;
 
 namespace Solribex.Maquina.Mensagens.ModuloOperacao.ApontamentosAlarme.Dados

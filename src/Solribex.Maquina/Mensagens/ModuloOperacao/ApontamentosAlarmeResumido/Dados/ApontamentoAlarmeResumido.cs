@@ -6,21 +6,13 @@ namespace Solribex.Maquina.Mensagens.ModuloOperacao.ApontamentosAlarmeResumido.D
     /// <summary>
     /// Apontamento de alarme resumido: a posição e quantas vezes o alarme ocorreu ali.
     /// </summary>
-    public sealed class ApontamentoAlarmeResumido
+    public sealed class ApontamentoAlarmeResumido : ItemOperacao<IdentidadeApontamentoAlarmeResumido, Position2D>
     {
         public ApontamentoAlarmeResumido(IdentidadeApontamentoAlarmeResumido identidade, IdentidadeSessaoDeTrabalho identidadeSessao, Position2D geometria, int quantidade)
+            : base(identidade, identidadeSessao, geometria)
         {
-            Identidade = identidade;
-            IdentidadeSessao = identidadeSessao;
-            Geometria = geometria;
             Quantidade = quantidade;
         }
-
-        public IdentidadeApontamentoAlarmeResumido Identidade { get; }
-
-        public IdentidadeSessaoDeTrabalho IdentidadeSessao { get; }
-
-        public Position2D Geometria { get; }
 
         public int Quantidade { get; }
     }

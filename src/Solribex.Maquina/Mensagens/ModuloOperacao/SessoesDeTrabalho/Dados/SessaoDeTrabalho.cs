@@ -1,14 +1,13 @@
-using Solribex.Mathematics.Model.Geographic;
-using Solribex.Mathematics.Model.TimeDate;
-using Solribex.Maquina.Mensagens.ModuloControlador.Alarmes.Dados;
-using Solribex.Maquina.Mensagens.ModuloControlador.Indicadores.Dados;
-using Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados;
-using Solribex.Maquina.Mensagens.ModuloCapacidade.Aplicativos.Dados;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.Clientes.Dados;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.Clientes.Dados.Turnos;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.ConfiguracaoAplicativos.Dados;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.Dispositivos.Dados;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.Trabalhos.Dados;
+using Solribex.Maquina.Mensagens.ModuloControlador.Alarmes.Dados;
+using Solribex.Maquina.Mensagens.ModuloControlador.Indicadores.Dados;
+using Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados;
+using Solribex.Mathematics.Model.Geographic;
+using Solribex.Mathematics.Model.TimeDate;
 
 namespace Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDeTrabalho.Dados
 {

@@ -1,6 +1,6 @@
+using Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados;
 using Solribex.Mathematics.Model.Dimensions.Length;
 using Solribex.Mathematics.Model.Geographic;
-using Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados;
 
 namespace Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDeTrabalho.Dados
 {

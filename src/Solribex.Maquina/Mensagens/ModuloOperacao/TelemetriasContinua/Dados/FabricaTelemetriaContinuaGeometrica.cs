@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDeTrabalho.Dados;
 using Solribex.Mathematics.Model.Dimensions.Length;
 using Solribex.Mathematics.Model.Geographic;
 using Solribex.Mathematics.Model.Geometry.DoublePrecision;
-using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDeTrabalho.Dados;
 
 namespace Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasContinua.Dados
 {

@@ -5,24 +5,16 @@ using Solribex.Mathematics.Model.Geographic;
 namespace Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasContinua.Dados
 {
     /// <summary>
-    /// Telemetria contínua: o trecho percorrido, se o dispositivo trabalhava e os valores de cada seção. Os pontos vizinhos do trecho (Position2D.Zero quando não há) ajustam as emendas da geometria.
+    /// Telemetria contínua: o trecho percorrido, se o dispositivo trabalhava e os valores de cada seção. Os pontos vizinhos do trecho ajustam as emendas da geometria.
     /// </summary>
-    public sealed class TelemetriaContinua
+    public sealed class TelemetriaContinua : ItemOperacao<IdentidadeTelemetriaContinua, GeoEdge2D>
     {
         public TelemetriaContinua(IdentidadeTelemetriaContinua identidade, IdentidadeSessaoDeTrabalho identidadeSessao, GeoEdge2D geometria, bool trabalhando, IReadOnlyList<TelemetriaContinuaSecao> secoes)
+            : base(identidade, identidadeSessao, geometria)
         {
-            Identidade = identidade;
-            IdentidadeSessao = identidadeSessao;
-            Geometria = geometria;
             Trabalhando = trabalhando;
             Secoes = secoes;
         }
-
-        public IdentidadeTelemetriaContinua Identidade { get; }
-
-        public IdentidadeSessaoDeTrabalho IdentidadeSessao { get; }
-
-        public GeoEdge2D Geometria { get; }
 
         public bool Trabalhando { get; }
 

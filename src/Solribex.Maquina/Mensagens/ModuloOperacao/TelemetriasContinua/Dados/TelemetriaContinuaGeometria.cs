@@ -7,21 +7,13 @@ namespace Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasContinua.Dados
     /// <summary>
     /// Telemetria contínua com geometria: a faixa coberta pelo implemento no trecho e a área de cada seção que aplicava.
     /// </summary>
-    public sealed class TelemetriaContinuaGeometria
+    public sealed class TelemetriaContinuaGeometria : ItemOperacao<IdentidadeTelemetriaContinua, GeoPolygon2D>
     {
         public TelemetriaContinuaGeometria(IdentidadeTelemetriaContinua identidade, IdentidadeSessaoDeTrabalho identidadeSessao, GeoPolygon2D geometria, IReadOnlyList<TelemetriaContinuaGeometriaSecao> secoes)
+            : base(identidade, identidadeSessao, geometria)
         {
-            Identidade = identidade;
-            IdentidadeSessao = identidadeSessao;
-            Geometria = geometria;
             Secoes = secoes;
         }
-
-        public IdentidadeTelemetriaContinua Identidade { get; }
-
-        public IdentidadeSessaoDeTrabalho IdentidadeSessao { get; }
-
-        public GeoPolygon2D Geometria { get; }
 
         public IReadOnlyList<TelemetriaContinuaGeometriaSecao> Secoes { get; }
     }

@@ -1,34 +1,25 @@
 using System.Collections.Generic;
-using Solribex.Maquina.Mensagens.ModuloControlador.DispositivosAplicando.Dados;
-using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDeTrabalho.Dados;
 using Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados;
+using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDeTrabalho.Dados;
 using Solribex.Mathematics.Model.Geographic;
 using Solribex.Mathematics.Model.TimeDate;
 
 namespace Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasContinuaResumida.Dados
 {
     /// <summary>
-    /// Telemetria contínua resumida: valores de sensores numa área e as seções que aplicaram.
+    /// Telemetria contínua resumida: valores de sensores numa área e quais seções aplicaram.
     /// </summary>
-    public sealed class TelemetriaContinuaResumidaGeometria
+    public sealed class TelemetriaContinuaResumidaGeometria : ItemOperacao<IdentidadeTelemetriaContinuaResumida, GeoPolygon2D>
     {
         public TelemetriaContinuaResumidaGeometria(IdentidadeTelemetriaContinuaResumida identidade, IdentidadeSessaoDeTrabalho identidadeSessao, SolribexEpochDateTime data, GeoPolygon2D geometria, IReadOnlyList<ValorSensor> valores, IReadOnlyList<bool> secoes)
+            : base(identidade, identidadeSessao, geometria)
         {
-            Identidade = identidade;
-            IdentidadeSessao = identidadeSessao;
             Data = data;
-            Geometria = geometria;
             Valores = valores;
             Secoes = secoes;
         }
 
-        public IdentidadeTelemetriaContinuaResumida Identidade { get; }
-
-        public IdentidadeSessaoDeTrabalho IdentidadeSessao { get; }
-
         public SolribexEpochDateTime Data { get; }
-
-        public GeoPolygon2D Geometria { get; }
 
         public IReadOnlyList<ValorSensor> Valores { get; }
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using Solribex.Maquina.Mensagens.ModuloControlador.DispositivosAplicando.Dados;
-using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDeTrabalho.Dados;
 using Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados;
+using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDeTrabalho.Dados;
 using Solribex.Mathematics.Model.Geographic;
 using Solribex.Mathematics.Model.TimeDate;
 
@@ -10,24 +9,16 @@ namespace Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasPontualResumida.D
     /// <summary>
     /// Telemetria pontual resumida: um valor de sensor para um conjunto de posições.
     /// </summary>
-    public sealed class TelemetriaPontualResumida
+    public sealed class TelemetriaPontualResumida : ItemOperacao<IdentidadeTelemetriaPontualResumida, IReadOnlyList<Position2D>>
     {
         public TelemetriaPontualResumida(IdentidadeTelemetriaPontualResumida identidade, IdentidadeSessaoDeTrabalho identidadeSessao, CoarseSolribexEpochDateTime data, IReadOnlyList<Position2D> geometria, ValorSensor valor)
+            : base(identidade, identidadeSessao, geometria)
         {
-            Identidade = identidade;
-            IdentidadeSessao = identidadeSessao;
             Data = data;
-            Geometria = geometria;
             Valor = valor;
         }
 
-        public IdentidadeTelemetriaPontualResumida Identidade { get; }
-
-        public IdentidadeSessaoDeTrabalho IdentidadeSessao { get; }
-
         public CoarseSolribexEpochDateTime Data { get; }
-
-        public IReadOnlyList<Position2D> Geometria { get; }
 
         public ValorSensor Valor { get; }
     }

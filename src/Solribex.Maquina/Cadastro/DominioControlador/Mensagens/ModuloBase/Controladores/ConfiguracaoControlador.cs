@@ -1,8 +1,8 @@
 using Solribex.Maquina.Mensagens.ModuloControlador.Alarmes.Dados;
 using Solribex.Maquina.Mensagens.ModuloControlador.Indicadores.Dados;
 using Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados;
-using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDeTrabalho.Dados;
 using Solribex.Maquina.Mensagens.ModuloControlador.TiposAplicacao.Dados.Parametros;
+using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDeTrabalho.Dados;
 
 namespace Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloBase.Controladores
 {

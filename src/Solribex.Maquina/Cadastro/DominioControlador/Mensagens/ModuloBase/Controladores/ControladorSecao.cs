@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Solribex.Mathematics.Model.Geographic;
 using Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados;
+using Solribex.Mathematics.Model.Geographic;
 
 namespace Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloBase.Controladores
 {
