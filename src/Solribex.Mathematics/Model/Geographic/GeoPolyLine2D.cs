@@ -40,8 +40,9 @@ namespace Solribex.Mathematics.Model.Geographic
             Position2D end = start ? Points[0] : Points[Length - 1];
             Position2D before = start ? Points[1] : Points[Length - 2];
             var zone = new UtmZoneRelative(end);
-            var line = new Line2D((Point2D)zone.ConvertGeoToUtm(before), (Point2D)zone.ConvertGeoToUtm(end));
-            Position2D added = zone.ConvertUtmToGeo(PositionUtm2D.FromMetrePoint(line.GetPoint(line.Length + distance.Value)));
+            var beforePoint = (Point2D)zone.ConvertGeoToUtm(before);
+            var line = new Line2D(beforePoint, new Point2D(0, 0));
+            Position2D added = zone.ConvertUtmToGeo(PositionUtm2D.FromMetrePoint(line.GetPoint(beforePoint.Distance(new Point2D(0, 0)) + distance.Value)));
             return new GeoPolyLine2D(start ? Points.Insert(0, added) : Points.Add(added));
         }
 
@@ -83,7 +84,7 @@ namespace Solribex.Mathematics.Model.Geographic
             for (int i = 1; i < points.Length; i++)
             {
                 var line = new Line2D(points[i - 1], points[i]);
-                double along = Math.Clamp(line.DistanceFromPointAlong(target), 0, line.Length);
+                double along = Math.Clamp(line.DistanceFromPointAlong(target), 0, points[i - 1].Distance(points[i]));
                 best = Math.Min(best, line.GetPoint(along).Distance(target));
             }
             return new Metre(best);

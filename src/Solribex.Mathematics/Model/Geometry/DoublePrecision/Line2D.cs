@@ -3,8 +3,8 @@ using System;
 namespace Solribex.Mathematics.Model.Geometry.DoublePrecision
 {
     /// <summary>
-    /// Straight line through two points, measured from the first one towards the second; the segment between them
-    /// is the part of the line from distance 0 to <see cref="Length"/>.
+    /// Straight line with an origin, a unit direction and a segment on it (the distances from the origin that the
+    /// segment covers). Distances along the line are measured from the origin, positive along the direction.
     /// </summary>
     public sealed class Line2D
     {
@@ -12,26 +12,33 @@ namespace Solribex.Mathematics.Model.Geometry.DoublePrecision
 
         readonly Point2D origin;
         readonly Vector2D direction;
+        readonly double from;
+        readonly double to;
 
+        /// <summary>
+        /// The line from <paramref name="start"/> towards <paramref name="end"/>; its segment lies between them.
+        /// </summary>
         public Line2D(Point2D start, Point2D end)
+            : this(start, end - start, 0, start.Distance(end))
         {
-            origin = start;
-            Length = start.Distance(end);
-            direction = Length > 0 ? (end - start) * (1 / Length) : new Vector2D(1, 0);
+        }
+
+        internal Line2D(Point2D origin, Vector2D direction, double from, double to)
+        {
+            this.origin = origin;
+            double length = direction.Length;
+            this.direction = length > 0 ? direction * (1 / length) : new Vector2D(1, 0);
+            this.from = from;
+            this.to = to;
         }
 
         /// <summary>
-        /// Length of the segment between the two points that made the line.
-        /// </summary>
-        public double Length { get; }
-
-        /// <summary>
-        /// Point at the given distance along the line (negative: before the first point).
+        /// Point at the given distance along the line.
         /// </summary>
         public Point2D GetPoint(double distance) => origin + direction * distance;
 
         /// <summary>
-        /// Signed distance along the line from its first point to the foot of <paramref name="point"/>.
+        /// Signed distance along the line from its origin to the foot of <paramref name="point"/>.
         /// </summary>
         public double DistanceFromPointAlong(Point2D point) => direction.Dot(point - origin);
 
@@ -41,7 +48,8 @@ namespace Solribex.Mathematics.Model.Geometry.DoublePrecision
         public double DistanceFromPointNormal(Point2D point) => direction.Cross(point - origin);
 
         /// <summary>
-        /// Crossing point of both (unbounded) lines; both coordinates are NaN when they are parallel.
+        /// Point where <paramref name="other"/> (unbounded) crosses this line's segment; both coordinates are NaN
+        /// when the lines are parallel or the crossing is off the segment.
         /// </summary>
         public Point2D Intersect(Line2D other)
         {
@@ -49,17 +57,17 @@ namespace Solribex.Mathematics.Model.Geometry.DoublePrecision
             if (Math.Abs(denominator) < Tolerance)
                 return new Point2D(double.NaN, double.NaN);
             double t = (other.origin - origin).Cross(other.direction) / denominator;
-            return GetPoint(t);
+            return IsWithinSegment(t) ? GetPoint(t) : new Point2D(double.NaN, double.NaN);
         }
 
         /// <summary>
-        /// Whether <paramref name="point"/> lies on the segment between the two points that made the line.
+        /// Whether <paramref name="point"/> lies on the line's segment.
         /// </summary>
-        public bool IsPointWithinLine(Point2D point)
-        {
-            double tolerance = Tolerance * Math.Max(1, Length);
-            double along = DistanceFromPointAlong(point);
-            return Math.Abs(DistanceFromPointNormal(point)) <= tolerance && along >= -tolerance && along <= Length + tolerance;
-        }
+        public bool IsPointWithinLine(Point2D point) =>
+            Math.Abs(DistanceFromPointNormal(point)) <= SegmentTolerance && IsWithinSegment(DistanceFromPointAlong(point));
+
+        double SegmentTolerance => Tolerance * Math.Max(1, Math.Abs(from) + Math.Abs(to));
+
+        bool IsWithinSegment(double distance) => distance >= from - SegmentTolerance && distance <= to + SegmentTolerance;
     }
 }

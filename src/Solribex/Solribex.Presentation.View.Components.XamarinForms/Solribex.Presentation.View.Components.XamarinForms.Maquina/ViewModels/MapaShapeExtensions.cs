@@ -33,7 +33,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
             {
                 Edge2D edgeS = new Edge2D(polyLine.Points[0], polyLine.Points[1]);
                 Point2D pointS = edgeS.SegmentOf().GetPoint(edgeS.StartDistance + distancia);
-                Line2D lineS = new Edge2D(pointS, polyLine.Points[0]).SegmentOf();
+                Line2D lineS = new Edge2D(polyLine.Points[0], pointS).SegmentOf();
 
 
                 Edge2D edgeE = new Edge2D(polyLine.Points[polyLine.Points.Length - 2], polyLine.Points[polyLine.Points.Length - 1]);
