@@ -12,14 +12,14 @@ namespace Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.TelemetriasContinu
     /// </summary>
     public sealed class ColecaoTelemetriaContinua : ColecaoTelemetria<TelemetriaContinuaGeometria>
     {
+        bool legendaSecao;
+
         public ColecaoTelemetriaContinua(IdentidadeDispositivoAplicando identidadeSessao, LegendWithPaint legenda, IdentidadeSensor identidadeDoSensor, IEnumerable<TelemetriaContinuaGeometria> telemetrias)
             : base(identidadeSessao, legenda, identidadeDoSensor, telemetrias)
         {
         }
 
         public ObservableCollection<TelemetriaContinuaGeometria> Telemetrias => Itens;
-
-        bool legendaSecao;
 
         /// <summary>
         /// Verdadeiro quando a legenda pinta cada seção separadamente.
