@@ -3,3 +3,4 @@
 using Solribex.Presentation.View.Components.XamarinForms.Maquina.Exemplo;
 
 ExemploControles.Executar();
+ExemploGeometria.Executar();

@@ -5,6 +5,7 @@ using Solribex.Mathematics.Model.Dimensions.PlaneAngle;
 using Solribex.Mathematics.Model.Geographic;
 using Solribex.Mathematics.Model.Geometry.DoublePrecision;
 using Solribex.Mathematics.Model.TimeDate;
+using Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels;
 using Xunit;
 
 namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
@@ -27,6 +28,93 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
 
         static void PertoDe(Point2D expected, Point2D actual) =>
             Assert.True(expected.Distance(actual) < 1e-9, $"{actual} is not {expected}");
+
+        #region Helpers (issue 4)
+        [Fact]
+        public void Centroid2_da_o_meio_da_aresta()
+        {
+            PertoDe(30, 40, new GeoEdge2D(Em(0, 0), Em(60, 80)).Centroid2());
+        }
+
+        [Fact]
+        public void ExtendLineSeba_leva_as_pontas_ate_a_borda_do_quadrado_ou_da_Zero_fora_dele()
+        {
+            var quadrado = new Polygon2D(new[] { new Point2D(0, 0), new Point2D(10, 0), new Point2D(10, 10), new Point2D(0, 10) });
+
+            var horizontal = new PolyLine2D(new[] { new Point2D(3, 5), new Point2D(5, 5), new Point2D(7, 5) }).ExtendLineSeba(quadrado);
+            var diagonal = new PolyLine2D(new[] { new Point2D(3, 2), new Point2D(7, 6) }).ExtendLineSeba(quadrado);
+            var fora = new PolyLine2D(new[] { new Point2D(20, 5), new Point2D(30, 5) }).ExtendLineSeba(quadrado);
+
+            Assert.Equal(5, horizontal.Points.Length);
+            PertoDe(new Point2D(0, 5), horizontal.Points[0]);
+            PertoDe(new Point2D(7, 5), horizontal.Points[3]);
+            PertoDe(new Point2D(10, 5), horizontal.Points[4]);
+            PertoDe(new Point2D(1, 0), diagonal.Points[0]);
+            PertoDe(new Point2D(10, 9), diagonal.Points[3]);
+            Assert.Same(PolyLine2D.Zero, fora);
+        }
+
+        [Fact]
+        public void ExtendLineAlaSeba_corta_a_linha_na_borda_do_poligono()
+        {
+            var poligono = new GeoPolygon2D(new[] { Em(-50, -50), Em(50, -50), Em(50, 50), Em(-50, 50) });
+
+            var linha = new GeoPolyLine2D(new[] { Em(-20, 0), Em(0, 10), Em(20, 0) }).ExtendLineAlaSeba(poligono);
+
+            Assert.Equal(5, linha.Length);
+            PertoDe(-50, -15, linha[0]);
+            PertoDe(-20, 0, linha[1]);
+            PertoDe(20, 0, linha[3]);
+            PertoDe(50, -15, linha[4]);
+        }
+
+        [Fact]
+        public void MinBy_e_MaxBy_dao_o_primeiro_elemento_de_menor_e_de_maior_chave()
+        {
+            var palavras = new[] { "soja", "milho", "aveia", "sorgo", "trigo" };
+
+            Assert.Equal("soja", MapaShapeExtensions.MinBy(palavras, p => p.Length));
+            Assert.Equal("milho", MapaShapeExtensions.MaxBy(palavras, p => p.Length));
+            Assert.Throws<InvalidOperationException>(() => MapaShapeExtensions.MinBy(new string[0], p => p.Length));
+        }
+
+        [Fact]
+        public void SimplifySeba_reduz_um_zigue_zague_a_uma_reta()
+        {
+            var zigueZague = new GeoPolyLine2D(new[] { Em(0, 0), Em(10, 0.2), Em(20, 0), Em(30, 0.2), Em(40, 0) });
+
+            var reta = zigueZague.SimplifySeba(new Metre(1), new ArcDegree(45));
+
+            Assert.Equal(2, reta.Length);
+            PertoDe(0, 0, reta[0]);
+            PertoDe(40, 0, reta[1]);
+        }
+
+        [Fact]
+        public void SimplifySeba_tira_pontos_proximos_e_curvas_fechadas()
+        {
+            // (0.5; 0) is closer than 1 m to the start, (12; 1) turns back on (20; 0), (20; 0) lies on the running
+            // line from (0; 0) to (10; 0) and (30; 2) turns only 11 degrees.
+            var linha = new GeoPolyLine2D(new[] { Em(0, 0), Em(0.5, 0), Em(10, 0), Em(20, 0), Em(12, 1), Em(30, 2) });
+
+            var simples = linha.SimplifySeba(new Metre(1), new ArcDegree(45));
+
+            Assert.Equal(3, simples.Length);
+            PertoDe(0, 0, simples[0]);
+            PertoDe(10, 0, simples[1]);
+            PertoDe(30, 2, simples[2]);
+        }
+
+        [Fact]
+        public void AbsAngle_e_DeltaAngleAbs_atravessam_o_norte()
+        {
+            Assert.Equal(330, new ArcDegree(-30).AbsAngle().Value);
+            Assert.Equal(10, new ArcDegree(370).AbsAngle().Value);
+            Assert.Equal(20, MathExtensions.DeltaAngleAbs(new ArcDegree(350), new ArcDegree(10)).Value);
+            Assert.Equal(20, MathExtensions.DeltaAngleAbs(new ArcDegree(10), new ArcDegree(-10)).Value);
+            Assert.Equal(170, MathExtensions.DeltaAngleAbs(new ArcDegree(90), new ArcDegree(260)).Value);
+        }
+        #endregion
 
         #region UTM and rhumb lines
         [Theory]

@@ -48,8 +48,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
                     Point2D iE = l.Intersect(lineE);
                     double distS = lineS.DistanceFromPointAlong(iS);
                     double distE = lineE.DistanceFromPointAlong(iE);
-                    if (edgeS.StartDistance > distS && distS >= edgeS.EndDistance) pointS = iS;
-                    if (edgeE.StartDistance > distE && distE >= edgeE.EndDistance) pointE = iE;
+                    if (edgeS.StartDistance > distS && distS >= lineS.DistanceFromPointAlong(pointS)) pointS = iS;
+                    if (edgeE.StartDistance > distE && distE >= lineE.DistanceFromPointAlong(pointE)) pointE = iE;
                 }
 
                 var points = ImmutableArray.CreateBuilder<Point2D>(polyLine.Points.Length + 2);
