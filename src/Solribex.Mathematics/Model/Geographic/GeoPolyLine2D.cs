@@ -20,6 +20,14 @@ namespace Solribex.Mathematics.Model.Geographic
             Points = points.ToImmutableArray();
         }
 
+        /// <summary>
+        /// The line through consecutive edges: the first edge's start point, then each edge's end point.
+        /// </summary>
+        public GeoPolyLine2D(GeoEdge2D[] edges)
+            : this(edges.Take(1).Select(e => e.StartPoint).Concat(edges.Select(e => e.EndPoint)))
+        {
+        }
+
         public ImmutableArray<Position2D> Points { get; }
 
         /// <summary>

@@ -30,6 +30,11 @@ namespace Solribex.Mathematics.Model.Geographic
         public GeoPolyLine2D GeoPolyLine2D { get; }
 
         /// <summary>
+        /// Border point as given.
+        /// </summary>
+        public Position2D this[int index] => coordinates[index];
+
+        /// <summary>
         /// Whether <paramref name="position"/> is inside the polygon.
         /// </summary>
         public bool IsAt(Position2D position)
