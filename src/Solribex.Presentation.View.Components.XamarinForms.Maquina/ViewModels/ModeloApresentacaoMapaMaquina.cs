@@ -16,6 +16,7 @@ using Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasContinua.Dados;
 using Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasContinuaResumida.Dados;
 using Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasIntermitenteResumida.Dados;
 using Solribex.Mathematics.Model.Dimensions;
+using Length = Solribex.Mathematics.Model.Dimensions.Length;
 using Solribex.Mathematics.Model.Drawing;
 using Solribex.Mathematics.Model.Geographic;
 using Solribex.Mathematics.Model.Geometry.DoublePrecision;
@@ -216,7 +217,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
             identidadeSensor = new IdentidadeSensor(identidadeTipoAplicacao, 1);
 
             List<TelemetriaContinuaGeometria> listRet = new List<TelemetriaContinuaGeometria>();
-            for (int idx = 0; identidadeDispositivoAplicando != null && identidadeSessao != null && idx < points.Length - 3; idx++)
+            for (int idx = 0; identidadeDispositivoAplicando != null && identidadeSessao != null && idx < points.Length - 2; idx++)
             {
                 var e = new GeoEdge2D(points[idx], points[idx + 1]);
 
