@@ -19,11 +19,7 @@ namespace Solribex.Mathematics.Model.Dimensions.Length
         #region Operators
         public static Metre operator +(Metre a, Metre b) => new Metre(a.Value + b.Value);
 
-        public static Metre operator -(Metre a, Metre b) => new Metre(a.Value - b.Value);
-
         public static Metre operator -(Metre a) => new Metre(-a.Value);
-
-        public static Metre operator *(Metre a, double b) => new Metre(a.Value * b);
 
         public static Metre operator /(Metre a, double b) => new Metre(a.Value / b);
 

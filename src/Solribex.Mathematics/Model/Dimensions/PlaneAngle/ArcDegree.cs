@@ -35,7 +35,7 @@ namespace Solribex.Mathematics.Model.Dimensions.PlaneAngle
         /// <summary>
         /// The angle in radians.
         /// </summary>
-        public double Radians => Value * Math.PI / 180;
+        internal double Radians => Value * Math.PI / 180;
 
         public int CompareTo(ArcDegree other) => Value.CompareTo(other.Value);
 

@@ -20,17 +20,17 @@ namespace Solribex.Mathematics.Model.Geometry.DoublePrecision
         /// <summary>
         /// Euclidean norm.
         /// </summary>
-        public double Length => Math.Sqrt(X * X + Y * Y);
+        internal double Length => Math.Sqrt(X * X + Y * Y);
 
         /// <summary>
         /// Scalar product.
         /// </summary>
-        public double Dot(Vector2D b) => X * b.X + Y * b.Y;
+        internal double Dot(Vector2D b) => X * b.X + Y * b.Y;
 
         /// <summary>
         /// Z component of the cross product (positive when <paramref name="b"/> is to the left).
         /// </summary>
-        public double Cross(Vector2D b) => X * b.Y - Y * b.X;
+        internal double Cross(Vector2D b) => X * b.Y - Y * b.X;
 
         public static Vector2D operator *(Vector2D a, double b) => new Vector2D(a.X * b, a.Y * b);
 
