@@ -1,15 +1,133 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
+using Solribex.Drawing.Engine.SkiaSharp.Screens.SinglePrecision;
+using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.DispositivosTrabalhando;
+using Solribex.Maquina.Embarcado.Componentes.Mensagens.ModuloBasico.SensoresPosicao.Dados;
+using Solribex.Maquina.Mensagens.ModuloCapacidade.Dispositivos.Dados;
+using Solribex.Mathematics.Model.Dimensions.Length;
+using Solribex.Mathematics.Model.Dimensions.PlaneAngle;
+using Solribex.Mathematics.Model.Dimensions.Speed;
 using Solribex.Mathematics.Model.Drawing;
+using Solribex.Mathematics.Model.Geographic;
+using Solribex.Mathematics.Model.TimeDate;
+using Solribex.Numerics;
+using Solribex.Presentation.View.Components.Guide;
 using Solribex.Presentation.View.Components.Maquina.Legendas;
 using Solribex.Presentation.View.Components.Relatorio.Strategies;
 using Solribex.Presentation.View.UseCase;
+using Solribex.Presentation.View.Components.XamarinForms.Maquina.Components;
 using Xunit;
 
 namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
 {
     public class BarraDeLuzTests
     {
+        static readonly UtmZone Zona = UtmZone.FromPosition(Position2D.Zero);
+
+        static Position2D Ponto(double x, double y) => new PositionUtm2D(new Metre(x), new Metre(y)).ToGcs(Zona);
+
+        static StatusDispositivoTrabalhando Status(double x, double y) => new StatusDispositivoTrabalhando(new StatusSensorPosicao(
+            CoarseSolribexEpochDateTime.Now, Ponto(x, y), ArcDegree.Zero, Metre.Zero, KilometrePerHour.Zero,
+            StatusSensorPosicao.QualidadeSensorPosicao.Single, ArcDegree.Zero, 5, 0));
+
+        static void AssertUtm(double x, double y, Position2D posicao)
+        {
+            var utm = posicao.ToUtm(Zona);
+            Assert.Equal(x, utm.X.Value, 0.01);
+            Assert.Equal(y, utm.Y.Value, 0.01);
+        }
+
+        static void AssertAresta(double x1, double y1, double x2, double y2, GeoEdge2D? aresta)
+        {
+            Assert.True(aresta.HasValue);
+            AssertUtm(x1, y1, aresta.Value.StartPoint);
+            AssertUtm(x2, y2, aresta.Value.EndPoint);
+        }
+
+        /// <summary>Circles lit, as "-n" (n on the left), "+n" (n on the right) or "0" (only the middle).</summary>
+        static string Acesos(BarraDeLuz barra)
+        {
+            var c = barra.CirculosAcesos;
+            int esquerda = c.Take(10).Count(a => a), direita = c.Skip(11).Count(a => a);
+            Assert.True(esquerda == 0 || direita == 0);
+            Assert.Equal(esquerda + direita == 0, c[10]);
+            return esquerda > 0 ? "-" + esquerda : direita > 0 ? "+" + direita : "0";
+        }
+
+        [Fact]
+        public void BarraDeLuzUI_segue_o_veiculo_ao_longo_da_linha()
+        {
+            var veiculo = new DispositivoTrabalhando(new IdentidadeDispositivo(new UInt24(1)), Status(-40, 2), null);
+            var linha = new GeoPolyLine2D(new[] { Ponto(-30, 10), Ponto(-20, 10), Ponto(-10, 0), Ponto(0, 0), Ponto(10, 10) });
+            var ui = new BarraDeLuzUI();
+
+            ui.SelectedVehicle = veiculo;
+            ui.LineToFollow = new GeoPolyLine2DNavegable(linha);
+            AssertAresta(-30, 10, -20, 10, ui.CurrentEdgeToFollow);
+            Assert.Equal("+8", Acesos(ui.BarraDeLuz));
+
+            veiculo.Status = Status(-25, 12.1);
+            AssertAresta(-30, 10, -20, 10, ui.CurrentEdgeToFollow);
+            Assert.Equal(-2.1, ui.LineToFollow.DistanceToCross.Value, 0.02);
+            Assert.Equal("-2", Acesos(ui.BarraDeLuz));
+
+            veiculo.Status = Status(-4, -3);
+            AssertAresta(-10, 0, 0, 0, ui.CurrentEdgeToFollow);
+            Assert.Equal("+3", Acesos(ui.BarraDeLuz));
+
+            ui.SelectedVehicle = null;
+            veiculo.Status = Status(-25, 10);
+            AssertAresta(-10, 0, 0, 0, ui.CurrentEdgeToFollow);
+            Assert.Equal("+3", Acesos(ui.BarraDeLuz));
+        }
+
+        [Fact]
+        public void Distancia_a_cruzar_dos_dois_lados_da_linha()
+        {
+            var linha = new GeoPolyLine2DNavegable(new GeoPolyLine2D(new[] { Ponto(0, 0), Ponto(10, 0), Ponto(10, 10) }));
+            Assert.Null(linha.Aresta);
+
+            linha.UpdatePostion(Ponto(4, -2.5));
+            AssertAresta(0, 0, 10, 0, linha.Aresta);
+            Assert.Equal(2.5, linha.DistanceToCross.Value, 0.02);
+
+            linha.UpdatePostion(Ponto(4, 1.5));
+            Assert.Equal(-1.5, linha.DistanceToCross.Value, 0.02);
+
+            linha.UpdatePostion(Ponto(11, 7));
+            AssertAresta(10, 0, 10, 10, linha.Aresta);
+            Assert.Equal(1, linha.DistanceToCross.Value, 0.02);
+
+            linha.ChangeReversedDirection();
+            linha.UpdatePostion(Ponto(4, 1.5));
+            AssertAresta(10, 0, 0, 0, linha.Aresta);
+            Assert.Equal(1.5, linha.DistanceToCross.Value, 0.02);
+
+            var semArestas = new GeoPolyLine2DNavegable(new GeoPolyLine2D(new[] { Ponto(0, 0) }));
+            semArestas.UpdatePostion(Ponto(1, 1));
+            Assert.Null(semArestas.Aresta);
+            Assert.Equal(0, semArestas.DistanceToCross.Value);
+        }
+
+        [Fact]
+        public void Circulos_acesos_para_cada_distancia()
+        {
+            var barra = new BarraDeLuz(new SkiaSinglePrecisionScreenFactory());
+            Assert.Equal(21, barra.CirculosAcesos.Count);
+            Assert.Equal("0", Acesos(barra));
+
+            var mudancas = new List<string>();
+            barra.PropertyChanged += (_, e) => mudancas.Add(e.PropertyName);
+            foreach (var (metros, esperado) in new[] { (0.4, "0"), (-0.5, "-1"), (2.6, "+3"), (-4.2, "-4"), (55, "+10"), (-0.49, "0") })
+            {
+                barra.SetCirclesVisibilityAccordingToDistance(new Metre(metros));
+                Assert.Equal(esperado, Acesos(barra));
+            }
+            Assert.Equal(5, mudancas.Count);
+        }
+
         [Fact]
         public async Task SynchronizedCommand_que_espera_roda_uma_execucao_por_vez_e_o_assincrono_nao_espera()
         {
