@@ -173,7 +173,7 @@ namespace Solribex.Presentation.View.Components.MapaShape
         public ArcDegree RotacaoMapa
         {
             get => rotacaoMapa;
-            set { if (rotacaoMapa == value) return; rotacaoMapa = value; OnPropertyChanged(); }
+            internal set { if (rotacaoMapa == value) return; rotacaoMapa = value; OnPropertyChanged(); }
         }
 
         public void SelectVehicle(int index, bool centralizar)
@@ -191,7 +191,7 @@ namespace Solribex.Presentation.View.Components.MapaShape
         }
 
         /// <summary>Moves the selected vehicle to the GPS position.</summary>
-        public void MoveSelectedVehicle(Position2D posicao)
+        internal void MoveSelectedVehicle(Position2D posicao)
         {
             if (SelectedVehicleIndex < 0)
                 return;
@@ -200,7 +200,7 @@ namespace Solribex.Presentation.View.Components.MapaShape
         }
 
         /// <summary>Turns a vehicle (-1: the selected one) to the heading.</summary>
-        public void RotateVehicle(ArcDegree heading, int index)
+        internal void RotateVehicle(ArcDegree heading, int index)
         {
             index = index < 0 ? SelectedVehicleIndex : index;
             if (index < 0)
@@ -242,7 +242,7 @@ namespace Solribex.Presentation.View.Components.MapaShape
         public Dictionary<string, int> ImageIndexDictionary { get; } = new Dictionary<string, int>();
 
         /// <summary>Draws the named image at one more position.</summary>
-        public void AddImage(string nome, Position2D posicao)
+        internal void AddImage(string nome, Position2D posicao)
         {
             if (!ImageIndexDictionary.TryGetValue(nome, out var index))
             {

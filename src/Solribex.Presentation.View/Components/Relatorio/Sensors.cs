@@ -22,7 +22,7 @@ namespace Solribex.Presentation.View.Components.Relatorio
         /// <summary>
         /// Value of the given column; 0 when the item has no such column.
         /// </summary>
-        public float Valor(int coluna)
+        internal float Valor(int coluna)
         {
             return coluna >= 0 && coluna < valores.Length ? valores[coluna] : 0f;
         }

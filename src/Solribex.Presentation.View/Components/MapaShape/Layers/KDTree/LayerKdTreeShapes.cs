@@ -45,7 +45,7 @@ namespace Solribex.Presentation.View.Components.MapaShape.Layers.KDTree
         public int Coluna { get; internal set; }
 
         /// <summary>
-        /// Marked layers (telemetry and alarms) are the ones a clear of only the marked layers removes.
+        /// Marked layers (telemetry and alarms) are the ones a clear of only the marked layers empties.
         /// </summary>
         public bool Marcado { get; }
 
