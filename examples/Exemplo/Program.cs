@@ -5,3 +5,4 @@ using Solribex.Presentation.View.Components.XamarinForms.Maquina.Exemplo;
 ExemploControles.Executar();
 ExemploGeometria.Executar();
 ExemploMapa.Executar();
+ExemploBarraDeLuz.Executar();

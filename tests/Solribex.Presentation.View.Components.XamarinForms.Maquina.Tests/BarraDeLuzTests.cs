@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows.Input;
 using Solribex.Drawing.Engine.SkiaSharp.Screens.SinglePrecision;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.DispositivosTrabalhando;
 using Solribex.Maquina.Embarcado.Componentes.Mensagens.ModuloBasico.SensoresPosicao.Dados;
@@ -18,6 +19,7 @@ using Solribex.Presentation.View.Components.Maquina.Legendas;
 using Solribex.Presentation.View.Components.Relatorio.Strategies;
 using Solribex.Presentation.View.UseCase;
 using Solribex.Presentation.View.Components.XamarinForms.Maquina.Components;
+using Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels;
 using Xunit;
 
 namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
@@ -56,6 +58,22 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
             return esquerda > 0 ? "-" + esquerda : direita > 0 ? "+" + direita : "0";
         }
 
+        /// <summary>Presses the button of a command, as a page does, and waits for it to end.</summary>
+        static async Task Pressionar(ICommand comando)
+        {
+            Assert.True(comando.CanExecute(null));
+            comando.Execute(null);
+            await ((SynchronizedCommand)comando).Operation;
+        }
+
+        static async Task<ModeloApresentacaoBarraDeLuz> ModeloComVeiculoELinha()
+        {
+            var modelo = new ModeloApresentacaoBarraDeLuz();
+            await Pressionar(modelo.BtnAddVehicle);
+            await Pressionar(modelo.BtnAssignLine);
+            return modelo;
+        }
+
         [Fact]
         public void BarraDeLuzUI_segue_o_veiculo_ao_longo_da_linha()
         {
@@ -81,6 +99,105 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
             veiculo.Status = Status(-25, 10);
             AssertAresta(-10, 0, 0, 0, ui.CurrentEdgeToFollow);
             Assert.Equal("+3", Acesos(ui.BarraDeLuz));
+        }
+
+        [Fact]
+        public async Task Adicionar_veiculo_e_atribuir_linha()
+        {
+            var modelo = new ModeloApresentacaoBarraDeLuz();
+            await Pressionar(modelo.BtnAssignLine);
+            Assert.Null(modelo.LineToFollow);
+
+            await Pressionar(modelo.BtnAddVehicle);
+            var linha = Assert.Single(modelo.ColecaoDeInformacaoShapeLinhaMutable).Linhas[0].Linha;
+            Assert.Equal(7, linha.Length);
+            AssertUtm(-30, 10, linha[0]);
+            AssertUtm(30, 10, linha[6]);
+            var veiculo = Assert.Single(modelo.Veiculos);
+            Assert.Single(modelo.Implements);
+            Assert.Same(veiculo, modelo.SelectedVehicle);
+            AssertUtm(-40, 2, veiculo.Status.StatusSensorPosicao.Posicao);
+
+            var colecao = modelo.ColecaoDeInformacaoShapeLinhaMutable;
+            await Pressionar(modelo.BtnAddVehicle);
+            Assert.Same(colecao, modelo.ColecaoDeInformacaoShapeLinhaMutable);
+            Assert.Single(modelo.Veiculos);
+            Assert.Single(modelo.Implements);
+
+            await Pressionar(modelo.BtnAssignLine);
+            modelo.LineToFollow.UpdatePostion(Ponto(15, 8));
+            AssertAresta(10, 10, 20, 0, modelo.LineToFollow.Aresta);
+        }
+
+        [Fact]
+        public async Task Mover_o_veiculo_para_frente_e_para_tras_no_rumo()
+        {
+            var modelo = await ModeloComVeiculoELinha();
+
+            await Pressionar(modelo.BtnMoveVehicleUp);
+            await Pressionar(modelo.BtnMoveVehicleUp);
+            AssertUtm(-40, 4, modelo.SelectedVehicle.Status.StatusSensorPosicao.Posicao);
+            await Pressionar(modelo.BtnMoveVehicleDown);
+            AssertUtm(-40, 3, modelo.SelectedVehicle.Status.StatusSensorPosicao.Posicao);
+            Assert.Equal(0, modelo.SelectedVehicle.Status.StatusSensorPosicao.Heading.Value);
+        }
+
+        [Fact]
+        public async Task Virar_o_veiculo_muda_o_rumo_e_o_proximo_passo()
+        {
+            var modelo = await ModeloComVeiculoELinha();
+
+            for (int i = 0; i < 30; i++)
+                await Pressionar(modelo.BtnTurnVehicleRight);
+            var status = modelo.SelectedVehicle.Status.StatusSensorPosicao;
+            Assert.Equal(90, status.Heading.Value, 6);
+            AssertUtm(-40, 2, status.Posicao);
+            await Pressionar(modelo.BtnMoveVehicleUp);
+            AssertUtm(-39, 2, modelo.SelectedVehicle.Status.StatusSensorPosicao.Posicao);
+
+            await Pressionar(modelo.BtnTurnVehicleLeft);
+            Assert.Equal(87, modelo.SelectedVehicle.Status.StatusSensorPosicao.Heading.Value, 6);
+        }
+
+        [Fact]
+        public async Task Inverter_a_linha_vira_a_aresta_e_troca_o_lado()
+        {
+            var vazio = new ModeloApresentacaoBarraDeLuz();
+            await Pressionar(vazio.BtnChangeDireccionLineToFollow);
+
+            var modelo = await ModeloComVeiculoELinha();
+            var linha = modelo.LineToFollow;
+            linha.UpdatePostion(Ponto(-25, 7));
+            Assert.Equal(3, linha.DistanceToCross.Value, 0.02);
+
+            await Pressionar(modelo.BtnChangeDireccionLineToFollow);
+            AssertAresta(-20, 10, -30, 10, linha.Aresta);
+            Assert.Equal(-3, linha.DistanceToCross.Value, 0.02);
+
+            await Pressionar(modelo.BtnChangeDireccionLineToFollow);
+            AssertAresta(-30, 10, -20, 10, linha.Aresta);
+            Assert.Equal(3, linha.DistanceToCross.Value, 0.02);
+        }
+
+        [Fact]
+        public async Task A_aresta_atual_entra_como_segunda_linha_do_mapa()
+        {
+            var modelo = new ModeloApresentacaoBarraDeLuz();
+            var primeira = new GeoEdge2D(Ponto(-30, 10), Ponto(-20, 10));
+            modelo.CurrentEdgeToFollow = primeira;
+            Assert.Null(modelo.ColecaoDeInformacaoShapeLinhaMutable);
+
+            await Pressionar(modelo.BtnAddVehicle);
+            var colecao = modelo.ColecaoDeInformacaoShapeLinhaMutable;
+            var segunda = new GeoEdge2D(Ponto(-10, 0), Ponto(0, 0));
+            modelo.CurrentEdgeToFollow = segunda;
+            Assert.Equal(2, colecao.Count);
+            Assert.Equal(new[] { segunda.StartPoint, segunda.EndPoint }, colecao[1].Linhas[0].Linha.Points);
+
+            modelo.CurrentEdgeToFollow = primeira;
+            Assert.Equal(2, colecao.Count);
+            Assert.Equal(new[] { primeira.StartPoint, primeira.EndPoint }, colecao[1].Linhas[0].Linha.Points);
+            Assert.Equal(7, colecao[0].Linhas[0].Linha.Length);
         }
 
         [Fact]
@@ -126,6 +243,18 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
                 Assert.Equal(esperado, Acesos(barra));
             }
             Assert.Equal(5, mudancas.Count);
+        }
+
+        [Fact]
+        public void Perspectiva_so_no_modo_de_navegacao()
+        {
+            var modelo = new ModeloApresentacaoBarraDeLuz();
+            modelo.PerspectiveMode = true;
+            Assert.False(modelo.PerspectiveMode);
+
+            modelo.NavigationMode = true;
+            modelo.PerspectiveMode = true;
+            Assert.True(modelo.PerspectiveMode);
         }
 
         [Fact]
