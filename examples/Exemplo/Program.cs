@@ -5,5 +5,5 @@ using Solribex.Presentation.View.Components.XamarinForms.Maquina.Exemplo;
 ExemploControles.Executar();
 ExemploMapa.Executar();
 ExemploGeometria.Executar();
-ExemploMapa.Executar();
 ExemploBarraDeLuz.Executar();
+ExemploModeloMapa.Executar();
