@@ -17,6 +17,10 @@ using Xunit;
 
 namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
 {
+    /// <summary>Run apart from the other classes: reading two different shapefiles at once (here and in ShapefileTests)
+    /// now and then fails inside the shapefile reader.</summary>
+    [CollectionDefinition(nameof(ModeloApresentacaoMapaTests), DisableParallelization = true)]
+    [Collection(nameof(ModeloApresentacaoMapaTests))]
     public class ModeloApresentacaoMapaTests
     {
         /// <summary>File picker of the test: the .shp/.dbf of examples/Exemplo/Dados it names, or no file.</summary>
