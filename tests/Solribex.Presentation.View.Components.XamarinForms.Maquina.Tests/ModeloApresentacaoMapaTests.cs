@@ -156,6 +156,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
             {
                 var pagina = new Pagina();
                 await pagina.Botao("BtnChangeVisibility" + Sufixo(tipo));
+                Assert.Empty(layers(pagina.Layers));
                 await pagina.Botao("BtnLoad" + tipo);
                 dynamic colecao = ((IList)pagina.Valor("ColecaoDeColecao" + tipo))[0];
 
