@@ -237,7 +237,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
 
             var mudancas = new List<string>();
             barra.PropertyChanged += (_, e) => mudancas.Add(e.PropertyName);
-            foreach (var (metros, esperado) in new[] { (0.4, "0"), (-0.5, "-1"), (2.6, "+3"), (-4.2, "-4"), (55, "+10"), (-0.49, "0") })
+            foreach (var (metros, esperado) in new[] { (0.4, "0"), (-0.5, "-1"), (2.6, "+3"), (-4.2, "-4"), (55, "+10"), (double.NaN, "0"), (-0.49, "0") })
             {
                 barra.SetCirclesVisibilityAccordingToDistance(new Metre(metros));
                 Assert.Equal(esperado, Acesos(barra));

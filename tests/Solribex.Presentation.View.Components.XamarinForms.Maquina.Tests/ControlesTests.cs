@@ -56,6 +56,10 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
             elements.Clear();
             Assert.Empty(chart.BarChartComponent.Elements);
             Assert.Equal(16f, chart.BarChartComponent.FontSize);
+
+            elements.Add(Soja);
+            chart.ElementsCollection = new ObservableCollection<Tuple<string, float, Color>> { Milho, Trigo };
+            Assert.Equal(new[] { Milho, Trigo }, chart.BarChartComponent.Elements);
         }
 
         [Fact]
@@ -77,6 +81,10 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
             elements.Clear();
             Assert.Empty(chart.PieChartComponent.Elements);
             Assert.Equal(8f, chart.PieChartComponent.FontSize);
+
+            elements.Add(Soja);
+            chart.ElementsCollection = new ObservableCollection<Tuple<string, float, Color>> { Milho, Trigo };
+            Assert.Equal(new[] { Milho, Trigo }, chart.PieChartComponent.Elements);
         }
 
         [Fact]

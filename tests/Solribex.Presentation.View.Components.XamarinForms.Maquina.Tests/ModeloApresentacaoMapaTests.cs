@@ -41,6 +41,13 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
             }
         }
 
+        /// <summary>File picker that hands in bytes that are no shapefile.</summary>
+        sealed class DialogoInvalido : OpenShapeFileDialog
+        {
+            public override Task<(Stream, Stream)> OpenShapeFileAsync() =>
+                Task.FromResult(((Stream)new MemoryStream(new byte[100]), (Stream)new MemoryStream(new byte[100])));
+        }
+
         sealed class Mensagens : MessageDialog
         {
             public readonly List<(string, string, EventLevel)> Mostradas = new List<(string, string, EventLevel)>();
@@ -59,9 +66,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
             public readonly ModeloApresentacaoMapaComponentMaquina Modelo;
             public readonly MapaShapeMaquinaUI Mapa = new MapaShapeMaquinaUI();
 
-            public Pagina(string shape = null)
+            public Pagina(string shape = null, OpenShapeFileDialog dialogo = null)
             {
-                Modelo = new ModeloApresentacaoMapaComponentMaquina(new DialogoShape(shape), Mensagens);
+                Modelo = new ModeloApresentacaoMapaComponentMaquina(dialogo ?? new DialogoShape(shape), Mensagens);
                 foreach (var propriedade in Modelo.GetType().GetProperties())
                     Ligar(propriedade.Name);
                 Modelo.PropertyChanged += (_, e) => Ligar(e.PropertyName);
@@ -222,7 +229,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
         }
 
         [Fact]
-        public async Task OpenShape_sem_arquivos_avisa_e_nao_muda_nada()
+        public async Task OpenShape_sem_arquivos_ou_com_arquivo_invalido_avisa_e_nao_muda_nada()
         {
             var pagina = new Pagina();
             await pagina.Botao("BtnOpenShape");
@@ -230,6 +237,11 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
             Assert.Equal(("No Files", "Selected", EventLevel.Warning), Assert.Single(pagina.Mensagens.Mostradas));
             Assert.Null(pagina.Modelo.ShapeMapKdTree);
             Assert.Empty(pagina.Modelo.ColecaoDeInformacaoShapePoligono);
+
+            var invalido = new Pagina(dialogo: new DialogoInvalido());
+            await invalido.Botao("BtnOpenShape");
+            Assert.Equal("Erro na execução", Assert.Single(invalido.Mensagens.Mostradas).Item1);
+            Assert.Null(invalido.Modelo.ShapeMapKdTree);
         }
 
         [Fact]

@@ -100,10 +100,18 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
             {
                 oldValueNotify.CollectionChanged -= barChart.ElementsCollection_CollectionChanged;
             }
+            barChart.ClearChart();
             barChart.OnPropertyChanged(nameof(ElementsCollection));
             if (newValue is INotifyCollectionChanged newValueNotify)
             {
                 newValueNotify.CollectionChanged += barChart.ElementsCollection_CollectionChanged;
+            }
+            if (newValue is ObservableCollection<Tuple<string, float, Color>> elements)
+            {
+                foreach (Tuple<string, float, Color> currentEntry in elements)
+                {
+                    barChart.CreateElement(currentEntry);
+                }
             }
         }
         static void FontSizePropertyChanged(BindableObject bindable, object oldValue, object newValue)

@@ -93,10 +93,15 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
             if (oldValue is INotifyCollectionChanged oldColletionChanged)
                 oldColletionChanged.CollectionChanged -= pieChartUi.ElementsCollection_CollectionChanged;
 
+            pieChartUi.ClearChart();
             pieChartUi.OnPropertyChanged(nameof(ElementsCollection));
 
             if (newValue is INotifyCollectionChanged newCollectionChanged)
                 newCollectionChanged.CollectionChanged += pieChartUi.ElementsCollection_CollectionChanged;
+
+            if (newValue is ObservableCollection<Tuple<string, float, Color>> elements)
+                foreach (Tuple<string, float, Color> element in elements)
+                    pieChartUi.CreateElement(element);
         }
 
         private static void FontSizePropertyChanged(BindableObject bindable,

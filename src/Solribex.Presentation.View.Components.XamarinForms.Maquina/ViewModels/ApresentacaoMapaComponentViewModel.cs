@@ -296,6 +296,13 @@ public partial class ModeloApresentacaoMapaComponentMaquina :
                 "App sem permissão de leitura no dispositivo",
                 EventLevel.Warning).ConfigureAwait(false);
         }
+        catch (Exception exception)
+        {
+            await messageDialog.ShowAsync(
+                "Erro na execução",
+                exception.Message,
+                EventLevel.Warning).ConfigureAwait(false);
+        }
     }
 
     private void ReadShapeFromExternalFolderKdTree((Stream, Stream) shape)

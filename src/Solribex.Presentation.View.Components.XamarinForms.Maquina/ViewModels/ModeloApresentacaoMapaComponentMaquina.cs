@@ -130,8 +130,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
 
                 for(int y = 0; y < points.Length - 1; y++)
                 {
-                    //Não deve comparar os mesmos pontos anterior ou proximo
-                    if (x == y || x + 1 == y || x - 1 == y)
+                    //Não deve comparar os mesmos pontos anterior ou proximo (o primeiro e o ultimo segmento tambem sao vizinhos)
+                    if (x == y || x + 1 == y || x - 1 == y || (x == 0 && y == points.Length - 2) || (y == 0 && x == points.Length - 2))
                         continue;
 
                     var p2 = points[y];

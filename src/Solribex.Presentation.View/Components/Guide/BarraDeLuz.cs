@@ -54,7 +54,7 @@ namespace Solribex.Presentation.View.Components.Guide
             int acesos = double.IsNaN(metros)
                 ? 0
                 : (int)Math.Min(CirculosPorLado, Math.Round(Math.Abs(metros) / MetrosPorCirculo, MidpointRounding.AwayFromZero));
-            int lado = Math.Sign(metros);
+            int lado = acesos == 0 ? 0 : Math.Sign(metros);
 
             bool mudou = false;
             for (int i = 0; i < circulos.Length; i++)

@@ -23,7 +23,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
             var zone = new UtmZoneRelative(edge[0]);
             var utmEdge = UtmConversions.ToUtm(edge, zone);
             Line2D line = utmEdge.SegmentOf();
-            var utmPosition = PositionUtm2D.FromMetrePoint(line.GetPoint((utmEdge.StartDistance + utmEdge.EndDistance / 2).Value));
+            var utmPosition = PositionUtm2D.FromMetrePoint(line.GetPoint(((utmEdge.StartDistance + utmEdge.EndDistance) / 2).Value));
             return UtmConversions.ToGcs(utmPosition,zone);
         }
 
