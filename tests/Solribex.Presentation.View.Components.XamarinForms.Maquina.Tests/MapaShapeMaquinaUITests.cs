@@ -127,8 +127,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
             mapa.ColecaoDeColecaoApontamentoAlarme = new ObservableCollection<ColecaoApontamentoAlarme> {
                 new ColecaoApontamentoAlarme(Aplicando(2), Legenda, Dose, new[] {
                     new ApontamentoAlarme(new IdentidadeApontamentoAlarme(Aplicando(2), new IdentidadeAlarme(Tipo, 5), CoarseSolribexEpochDateTime.Now), Sessao(2), P(2, 2), 0, 0, new ValorSensor(Dose, 9)) }) };
-            mapa.ColecaoDeColecaoApontamentoAlarmeResumido = new ObservableCollection<ColecaoApontamentoAlarmeResumido> {
-                new ColecaoApontamentoAlarmeResumido(Aplicando(3), Legenda, Dose, new[] { Resumido(3, new IdentidadeAlarme(Tipo, 5), P(3, 3), 1) }) };
+            var resumidos = new ColecaoApontamentoAlarmeResumido(Aplicando(3), Legenda, Dose, new[] { Resumido(3, new IdentidadeAlarme(Tipo, 5), P(3, 3), 1) });
+            mapa.ColecaoDeColecaoApontamentoAlarmeResumido = new ObservableCollection<ColecaoApontamentoAlarmeResumido> { resumidos };
             mapa.ColecaoDeColecaoTelemetriaIntermitente = new ObservableCollection<ColecaoTelemetriaIntermitente> {
                 new ColecaoTelemetriaIntermitente(Aplicando(1), Legenda, Dose, new[] {
                     new TelemetriaIntermitente(new IdentidadeTelemetriaIntermitente(Aplicando(1), 0, SolribexEpochDateTime.Now), Sessao(1), new GeoEdge2D(P(0, 0), P(0, 1)), new ValorSensor(Dose, 6)) }) };
@@ -162,6 +162,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
             Assert.Equal(new[] { Colors.Green, Colors.Red, Colors.Red }, Cores(Layers.LayerPontos[0]));
             pontual.Visivel = false;
             Assert.False(Layers.LayerPontos[0].Visivel);
+            resumidos.Visivel = false;
+            Assert.False(Layers.LayerPontos[2].Visivel);
             colecoes.Remove(pontual);
             Assert.Empty(Layers.LayerPontos[0].Geometrias);
             Assert.Single(Layers.LayerPontos[1].Geometrias);
@@ -194,6 +196,40 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
             Assert.Equal(new object[] { nova, nova }, Layers.LayerPolylineMutable[0].Geometrias);
             linhas.Visivel = false;
             Assert.False(Layers.LayerPolylineMutable[0].Visivel);
+        }
+
+        [Fact]
+        public void Shapes_removidos_ou_limpos_saem_do_mapa()
+        {
+            InformacaoShapePonto Pontos(double lat) => new InformacaoShapePonto(new[] { new ShapePonto(P(lat, lat)) }, legenda: Legenda);
+            InformacaoShapeLinha Linhas(double lat) => new InformacaoShapeLinha(new[] { new ShapeLinha(new GeoPolyLine2D(new[] { P(lat, 0), P(lat, 1) })) }, legenda: Legenda);
+            InformacaoShapePoligono Poligonos(double lat) => new InformacaoShapePoligono(new[] { new ShapePoligono(Quadrado(lat)) }, legenda: Legenda);
+
+            var pontos = new ObservableCollection<InformacaoShapePonto> { Pontos(0), Pontos(1) };
+            var linhas = new ObservableCollection<InformacaoShapeLinha> { Linhas(0), Linhas(1) };
+            var poligonos = new ObservableCollection<InformacaoShapePoligono> { Poligonos(0), Poligonos(1) };
+            var pontosMutable = new ObservableCollection<InformacaoShapePonto> { Pontos(0), Pontos(1) };
+            var linhasMutable = new ObservableCollection<InformacaoShapeLinha> { Linhas(0), Linhas(1) };
+            var poligonosMutable = new ObservableCollection<InformacaoShapePoligono> { Poligonos(0), Poligonos(1) };
+            mapa.ColecaoDeInformacaoShapePonto = pontos;
+            mapa.ColecaoDeInformacaoShapeLinha = linhas;
+            mapa.ColecaoDeInformacaoShapePoligono = poligonos;
+            mapa.ColecaoDeInformacaoShapePontoMutable = pontosMutable;
+            mapa.ColecaoDeInformacaoShapeLinhaMutable = linhasMutable;
+            mapa.ColecaoDeInformacaoShapePoligonoMutable = poligonosMutable;
+
+            linhas.RemoveAt(1);
+            poligonos.RemoveAt(1);
+            pontosMutable.RemoveAt(1);
+            linhasMutable.RemoveAt(1);
+            poligonosMutable.RemoveAt(1);
+            foreach (var layers in new[] { Layers.LayerPolyLine, Layers.LayerPolygono, Layers.LayerPontosMutable, Layers.LayerPolylineMutable, Layers.LayerPolygonoMutable })
+                Assert.Equal(new[] { 1, 0 }, layers.Select(l => l.Geometrias.Count));
+
+            pontos.Clear();
+            linhas.Clear();
+            poligonos.Clear();
+            Assert.All(Layers.LayerPontos.Concat(Layers.LayerPolyLine).Concat(Layers.LayerPolygono), l => Assert.Empty(l.Geometrias));
         }
 
         [Fact]
@@ -231,6 +267,16 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
             Assert.Equal(Colors.Red, Layers.LayerPolygonResumido[0].Cores.Single());
             colecao.Legenda = new LegendaFixa(Colors.Blue);
             Assert.Equal(Colors.Blue, Layers.LayerPolygonResumido[0].Cores.Single());
+
+            // With the section legend the sections are drawn, also of the telemetry that comes after the switch.
+            TelemetriaContinuaGeometria Continua(double lat) => new TelemetriaContinuaGeometria(new IdentidadeTelemetriaContinua(Aplicando(1), SolribexEpochDateTime.Now), Sessao(1),
+                Quadrado(lat), new[] { new TelemetriaContinuaGeometriaSecao(Quadrado(lat + 1), new[] { new ValorSensor(Dose, 1) }) });
+            var continua = new ColecaoTelemetriaContinua(Aplicando(1), Legenda, Dose, new[] { Continua(0) });
+            mapa.ColecaoDeColecaoTelemetriaContinua = new ObservableCollection<ColecaoTelemetriaContinua> { continua };
+            Assert.Equal(new object[] { Quadrado(0) }, Layers.LayerPolygono[0].Geometrias);
+            continua.LegendaSecao = true;
+            continua.Telemetrias.Add(Continua(2));
+            Assert.Equal(new object[] { Quadrado(1), Quadrado(3) }, Layers.LayerPolygono[0].Geometrias);
         }
 
         [Fact]
@@ -247,6 +293,14 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
             veiculos.Clear();
             Assert.Empty(Componente.Veiculos);
             Assert.Empty(Componente.VehiclesIndexDictionary);
+
+            // Another list of vehicles takes the place of the old one, and the selection moves to it.
+            mapa.Veiculos = new ObservableCollection<DispositivoTrabalhando> { v1 };
+            var v3 = Veiculo(3, P(3, 3));
+            mapa.Veiculos = new ObservableCollection<DispositivoTrabalhando> { v3, v2 };
+            Assert.Equal(new object[] { v3, v2 }, Componente.Veiculos.Select(v => v.Dispositivo));
+            Assert.Same(v3, mapa.SelectedVehicle);
+            Assert.Equal(0, Componente.SelectedVehicleIndex);
 
             var a = new Controlador(new IdentidadeDispositivoControlando(new IdentidadeDispositivo(new UInt24(7)), IdentidadeTipoControlador.Fertil), null, null, new[] { Secao(true) });
             var b = new Controlador(new IdentidadeDispositivoControlando(new IdentidadeDispositivo(new UInt24(8)), IdentidadeTipoControlador.Fertil), null, null, new[] { Secao(false) });

@@ -96,6 +96,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                 foreach (ColecaoApontamentoAlarmeResumido it in ((ObservableCollection<ColecaoApontamentoAlarmeResumido>)oldValue))
                 {
                     ((INotifyCollectionChanged)it.Alarmes).CollectionChanged -= mapa.ApontamentoAlarmeResumido_CollectionChanged;
+                    it.PropertyChanged -= mapa.ApontamentoAlarmeResumido_PropertyChanged;
                 }
             }
             if (newValue is ObservableCollection<ColecaoApontamentoAlarmeResumido>)
@@ -103,6 +104,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                 foreach (ColecaoApontamentoAlarmeResumido it in ((ObservableCollection<ColecaoApontamentoAlarmeResumido>)newValue))
                 {
                     ((INotifyCollectionChanged)it.Alarmes).CollectionChanged += mapa.ApontamentoAlarmeResumido_CollectionChanged;
+                    it.PropertyChanged += mapa.ApontamentoAlarmeResumido_PropertyChanged;
                 }
             }
             if (mapa.ColecaoDeColecaoApontamentoAlarmeResumido == null)
@@ -324,6 +326,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
             }
             else
             {
+                mapa.ClearAllVehicles();
+                mapa.SelectedVehicle = null;
                 foreach (DispositivoTrabalhando t in mapa.Veiculos)
                 {
                     mapa.AddVehicle(t);

@@ -150,6 +150,12 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                     MapaComponentMaquina.SetNewSensorIndexTelemetriaContinua(telemetriaContinua, telemetriaContinua.IdentidadeSensor);
                     break;
                 case nameof(telemetriaContinua.LegendaSecao):
+                    telemetriaContinua.Telemetrias.CollectionChanged -= TelemetriasContinuasSecao_CollectionChanged;
+                    telemetriaContinua.Telemetrias.CollectionChanged -= TelemetriasContinuas_CollectionChanged;
+                    if (telemetriaContinua.LegendaSecao)
+                        telemetriaContinua.Telemetrias.CollectionChanged += TelemetriasContinuasSecao_CollectionChanged;
+                    else
+                        telemetriaContinua.Telemetrias.CollectionChanged += TelemetriasContinuas_CollectionChanged;
                     CriarTelemetriaContinua(telemetriaContinua);
                     break;
                 default:
@@ -164,9 +170,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
             switch (e.PropertyName)
             {
                 case nameof(apontamentoAlarmeResumido.Visivel):
-                    if (MapaComponentMaquina.TelemetriaPontualResumidaLayerPontosArrayIndexDictionary.TryGetValue(apontamentoAlarmeResumido.Identidade, out int indexApontamentoAlarmeResumido))
+                    if (MapaComponentMaquina.TelemetriaPontualLayerPontosIndexDictionary.TryGetValue(apontamentoAlarmeResumido.Identidade, out int indexApontamentoAlarmeResumido))
                     {
-                        ShowHideSpecificLayerPontosArray(indexApontamentoAlarmeResumido, apontamentoAlarmeResumido.Visivel);
+                        ShowHideSpecificLayerPontos(indexApontamentoAlarmeResumido, apontamentoAlarmeResumido.Visivel);
                     }
                     break;
                 case nameof(apontamentoAlarmeResumido.Legenda):

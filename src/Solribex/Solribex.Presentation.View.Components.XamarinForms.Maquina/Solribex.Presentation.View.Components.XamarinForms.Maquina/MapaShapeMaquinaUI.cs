@@ -205,7 +205,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                     ClearSpecificLayerPontos(e.OldStartingIndex);
                     break;
                 case NotifyCollectionChangedAction.Reset:
-                    ClearSpecificLayerPolygon(e.NewStartingIndex);
+                    ClearPontosPrimitives(false);
                     break;
                 case NotifyCollectionChangedAction.Replace:
                     foreach (InformacaoShapePonto informacaoShapePonto in e.NewItems)
@@ -241,10 +241,10 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                     }
                     break;
                 case NotifyCollectionChangedAction.Remove:
-                    ClearSpecificLayerPolyline(e.NewStartingIndex);
+                    ClearSpecificLayerPolyline(e.OldStartingIndex);
                     break;
                 case NotifyCollectionChangedAction.Reset:
-                    ClearSpecificLayerPolyline(e.NewStartingIndex);
+                    ClearPolyLinePrimitives(false);
                     break;
                 case NotifyCollectionChangedAction.Replace:
                     foreach (InformacaoShapeLinha informacaoShapeLinha in e.NewItems)
@@ -281,10 +281,10 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                     }
                     break;
                 case NotifyCollectionChangedAction.Remove:
-                    ClearSpecificLayerPolygon(e.NewStartingIndex);
+                    ClearSpecificLayerPolygon(e.OldStartingIndex);
                     break;
                 case NotifyCollectionChangedAction.Reset:
-                    ClearSpecificLayerPolygon(e.NewStartingIndex);
+                    ClearPolygonoPrimitives(false);
                     break;
                 case NotifyCollectionChangedAction.Replace:
                     foreach (InformacaoShapePoligono informacaoShapePoligono in e.NewItems)
@@ -322,7 +322,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                     }
                     break;
                 case NotifyCollectionChangedAction.Remove:
-                    ClearSpecificLayerPontosMutable(e.NewStartingIndex);
+                    ClearSpecificLayerPontosMutable(e.OldStartingIndex);
                     break;
                 case NotifyCollectionChangedAction.Reset:
                     //remove all Informacao Shape Ponto Mutable shapes
@@ -375,7 +375,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                     }
                     break;
                 case NotifyCollectionChangedAction.Remove:
-                    ClearSpecificLayerPolylineMutable(e.NewStartingIndex);
+                    ClearSpecificLayerPolylineMutable(e.OldStartingIndex);
                     break;
                 case NotifyCollectionChangedAction.Reset:
                     //remove all InformacaoShapeLinhaMutable_ shapes
@@ -425,7 +425,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                     }
                     break;
                 case NotifyCollectionChangedAction.Remove:
-                    ClearSpecificLayerPolygonMutable(e.NewStartingIndex);
+                    ClearSpecificLayerPolygonMutable(e.OldStartingIndex);
                     break;
                 case NotifyCollectionChangedAction.Reset:
                     //remove all InformacaoShapePoligonoMutable_ shapes

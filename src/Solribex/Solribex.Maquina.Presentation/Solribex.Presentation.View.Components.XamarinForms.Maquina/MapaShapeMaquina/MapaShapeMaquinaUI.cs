@@ -656,13 +656,21 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
 
             if (oldValue is ObservableCollection<ColecaoApontamentoAlarmeResumido> oldObsColecaoApontAlarmeResumido)
                 foreach (var colecaoApontamentoAlarmeResumido in oldObsColecaoApontAlarmeResumido)
+                {
                     ((INotifyCollectionChanged)colecaoApontamentoAlarmeResumido.Alarmes).CollectionChanged -=
                         mapaMaquinaUi.ApontamentoAlarmeResumido_CollectionChanged;
+                    colecaoApontamentoAlarmeResumido.PropertyChanged -=
+                        mapaMaquinaUi.ApontamentoAlarmeResumido_PropertyChanged;
+                }
 
             if (newValue is ObservableCollection<ColecaoApontamentoAlarmeResumido> newObsColecaoApontAlarmeResumido)
                 foreach (var newColecaoApontamentoAlarmeResumido in newObsColecaoApontAlarmeResumido)
+                {
                     ((INotifyCollectionChanged)newColecaoApontamentoAlarmeResumido.Alarmes).CollectionChanged +=
                         mapaMaquinaUi.ApontamentoAlarmeResumido_CollectionChanged;
+                    newColecaoApontamentoAlarmeResumido.PropertyChanged +=
+                        mapaMaquinaUi.ApontamentoAlarmeResumido_PropertyChanged;
+                }
 
             if (mapaMaquinaUi.ColecaoDeColecaoApontamentoAlarmeResumido == null)
             {
@@ -991,6 +999,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
                 mapaMaquinaUi.SelectedVehicle = null;
                 return;
             }
+
+            mapaMaquinaUi.ClearAllVehicles();
+            mapaMaquinaUi.SelectedVehicle = null;
 
             foreach (var dispositivoTrabalhando in mapaMaquinaUi.Veiculos)
             {
@@ -2177,6 +2188,16 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
                     break;
 
                 case "LegendaSecao":
+                    ((INotifyCollectionChanged)telemetriaContinua.Telemetrias).CollectionChanged -=
+                        TelemetriasContinuasSecao_CollectionChanged;
+                    ((INotifyCollectionChanged)telemetriaContinua.Telemetrias).CollectionChanged -=
+                        TelemetriasContinuas_CollectionChanged;
+                    if (telemetriaContinua.LegendaSecao)
+                        ((INotifyCollectionChanged)telemetriaContinua.Telemetrias).CollectionChanged +=
+                            TelemetriasContinuasSecao_CollectionChanged;
+                    else
+                        ((INotifyCollectionChanged)telemetriaContinua.Telemetrias).CollectionChanged +=
+                            TelemetriasContinuas_CollectionChanged;
                     CriarTelemetriaContinua(telemetriaContinua);
                     break;
 
@@ -2192,8 +2213,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
             switch (e.PropertyName)
             {
                 case "Visivel":
-                    ShowHideSpecificLayerPontosArray(
-                        MapaComponentMaquina.TelemetriaPontualResumidaLayerPontosArrayIndexDictionary[
+                    ShowHideSpecificLayerPontos(
+                        MapaComponentMaquina.TelemetriaPontualLayerPontosIndexDictionary[
                             apontamentoAlarmeResumido.Identidade],
                         apontamentoAlarmeResumido.Visivel);
                     break;
