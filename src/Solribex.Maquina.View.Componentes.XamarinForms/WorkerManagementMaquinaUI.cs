@@ -288,7 +288,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
             item.PropertyChanged -= control.DispositivoTrabalhandoPorAplicacao_PropertyChanged;
           }
 
-          control.DeviceWorkings.Clear();
+          control.DispositivosTrabalhandoPorAplicacao_CollectionChanged(_oldValue, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, _oldValue.ToList()));
         }
 
         var _newValue = newValue as ObservableCollection<DispositivoTrabalhandoPorAplicacao>;
@@ -301,6 +301,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
           {
             item.PropertyChanged += control.DispositivoTrabalhandoPorAplicacao_PropertyChanged;
           }
+          control.DispositivosTrabalhandoPorAplicacao_CollectionChanged(_newValue, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, _newValue.ToList()));
         }
       }
     }
@@ -463,7 +464,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
       }
       else if (e.Action == NotifyCollectionChangedAction.Reset)
       {
-        foreach (DispositivoTrabalhandoPorAplicacao item in e.OldItems)
+        foreach (DispositivoTrabalhandoPorAplicacao item in e.OldItems ?? Array.Empty<DispositivoTrabalhandoPorAplicacao>())
         {
           // Cancela a inscrição em todas as mudancas de dispositivoTrabalhandoAplicacao
           item.ColecaoApontamentoAlarme.Alarmes.CollectionChanged -= Alarmes_CollectionChanged;
@@ -584,7 +585,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
                 var dispositivoFim = DeviceWorkings.FirstOrDefault(dw => dw.Id.Split(';')[0] == id.ToString());
                 var dispositivoControllers = WorkManagement.Worker.Controllers.FirstOrDefault(dw => dw.Id == id.ToString());
 
-                if (dta.ColecaoApontamentoAlarme.Visivel) {
+                if (dta.ColecaoApontamentoAlarmeResumido.Visivel) {
                     if (controlador.VisivelSecao) {
                         dispositivoControllers.AlarmsSummarized.AddGeometry(new GeometryTelemetryAlarm(item.Geometria.Value));
                         WorkManagement.ShowTelemetries(dispositivoControllers);
@@ -635,9 +636,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
             }
         }
         else if (e.Action == NotifyCollectionChangedAction.Reset) {
-            foreach (TelemetriaContinuaGeometria item in e.OldItems)
+            foreach (DispositivoTrabalhandoPorAplicacao item in DispositivosTrabalhandoPorAplicacao.Where(d => d.ColecaoTelemetriaContinua.Telemetrias == sender))
             {
-                var id = item.Identidade.IdentidadeDispositivoAplicando.IdentidadeDispositivo.Valor;
+                var id = item.Identidade.IdentidadeDispositivo.Valor;
                 var controlador = Controladores.FirstOrDefault(c => c.Identidade.IdentidadeDispositivo.Valor == id);
                 var dispositivoTrabalhando = DispositivosTrabalhando.FirstOrDefault(dt => dt.Identidade.Valor == id);
                 var dta = DispositivosTrabalhandoPorAplicacao.FirstOrDefault(d => d.Identidade.IdentidadeDispositivo.Valor == id);
@@ -677,9 +678,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
         }
         else if (e.Action == NotifyCollectionChangedAction.Reset)
         {
-            foreach (TelemetriaContinuaResumidaGeometria item in e.OldItems)
+            foreach (DispositivoTrabalhandoPorAplicacao item in DispositivosTrabalhandoPorAplicacao.Where(d => d.ColecaoTelemetriaContinuaResumida.Telemetrias == sender))
             {
-                var id = item.Identidade.IdentidadeDispositivoAplicando.IdentidadeDispositivo.Valor;
+                var id = item.Identidade.IdentidadeDispositivo.Valor;
                 var controlador = Controladores.FirstOrDefault(c => c.Identidade.IdentidadeDispositivo.Valor == id);
                 var dispositivoTrabalhando = DispositivosTrabalhando.FirstOrDefault(dt => dt.Identidade.Valor == id);
                 var dta = DispositivosTrabalhandoPorAplicacao.FirstOrDefault(d => d.Identidade.IdentidadeDispositivo.Valor == id);
@@ -720,9 +721,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
         }
         else if (e.Action == NotifyCollectionChangedAction.Reset)
         {
-            foreach (TelemetriaIntermitente item in e.OldItems)
+            foreach (DispositivoTrabalhandoPorAplicacao item in DispositivosTrabalhandoPorAplicacao.Where(d => d.ColecaoTelemetriaIntermitente.Telemetrias == sender))
             {
-                var id = item.Identidade.IdentidadeDispositivoAplicando.IdentidadeDispositivo.Valor;
+                var id = item.Identidade.IdentidadeDispositivo.Valor;
                 var controlador = Controladores.FirstOrDefault(c => c.Identidade.IdentidadeDispositivo.Valor == id);
                 var dispositivoTrabalhando = DispositivosTrabalhando.FirstOrDefault(dt => dt.Identidade.Valor == id);
                 var dta = DispositivosTrabalhandoPorAplicacao.FirstOrDefault(d => d.Identidade.IdentidadeDispositivo.Valor == id);
@@ -765,9 +766,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
         }
         else if (e.Action == NotifyCollectionChangedAction.Reset)
         {
-            foreach (TelemetriaIntermitenteResumida item in e.OldItems)
+            foreach (DispositivoTrabalhandoPorAplicacao item in DispositivosTrabalhandoPorAplicacao.Where(d => d.ColecaoTelemetriaIntermitenteResumida.Telemetrias == sender))
             {
-                var id = item.Identidade.IdentidadeDispositivoAplicando.IdentidadeDispositivo.Valor;
+                var id = item.Identidade.IdentidadeDispositivo.Valor;
                 var controlador = Controladores.FirstOrDefault(c => c.Identidade.IdentidadeDispositivo.Valor == id);
                 var dispositivoTrabalhando = DispositivosTrabalhando.FirstOrDefault(dt => dt.Identidade.Valor == id);
                 var dta = DispositivosTrabalhandoPorAplicacao.FirstOrDefault(d => d.Identidade.IdentidadeDispositivo.Valor == id);
@@ -802,8 +803,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
                 }
             }
         } else if (e.Action == NotifyCollectionChangedAction.Reset) {
-            foreach (TelemetriaPontual item in e.OldItems) {
-                var id = item.Identidade.IdentidadeDispositivoAplicando.IdentidadeDispositivo.Valor;
+            foreach (DispositivoTrabalhandoPorAplicacao item in DispositivosTrabalhandoPorAplicacao.Where(d => d.ColecaoTelemetriaPontual.Telemetrias == sender)) {
+                var id = item.Identidade.IdentidadeDispositivo.Valor;
                 var controlador = Controladores.FirstOrDefault(c => c.Identidade.IdentidadeDispositivo.Valor == id);
                 var dispositivoTrabalhando = DispositivosTrabalhando.FirstOrDefault(dt => dt.Identidade.Valor == id);
                 var dta = DispositivosTrabalhandoPorAplicacao.FirstOrDefault(d => d.Identidade.IdentidadeDispositivo.Valor == id);
@@ -841,8 +842,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
             }
         }
         else if (e.Action == NotifyCollectionChangedAction.Reset) {
-            foreach (TelemetriaPontualResumida item in e.OldItems) {
-                var id = item.Identidade.IdentidadeDispositivoAplicando.IdentidadeDispositivo.Valor;
+            foreach (DispositivoTrabalhandoPorAplicacao item in DispositivosTrabalhandoPorAplicacao.Where(d => d.ColecaoTelemetriaPontualResumida.Telemetrias == sender)) {
+                var id = item.Identidade.IdentidadeDispositivo.Valor;
                 var controlador = Controladores.FirstOrDefault(c => c.Identidade.IdentidadeDispositivo.Valor == id);
                 var dispositivoTrabalhando = DispositivosTrabalhando.FirstOrDefault(dt => dt.Identidade.Valor == id);
                 var dta = DispositivosTrabalhandoPorAplicacao.FirstOrDefault(d => d.Identidade.IdentidadeDispositivo.Valor == id);
