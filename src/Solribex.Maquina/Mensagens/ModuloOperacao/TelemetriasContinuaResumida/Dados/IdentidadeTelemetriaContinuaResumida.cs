@@ -4,7 +4,7 @@ using Solribex.Mathematics.Model.TimeDate;
 namespace Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasContinuaResumida.Dados
 {
     /// <summary>
-    /// Identidade de uma telemetriaContinuaResumidaGeometria: o dispositivo aplicando e a data.
+    /// Identidade de uma telemetria contínua resumida: o dispositivo aplicando e a data.
     /// </summary>
     public sealed record IdentidadeTelemetriaContinuaResumida
     {

@@ -4,7 +4,7 @@ using Solribex.Mathematics.Model.TimeDate;
 namespace Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasIntermitente.Dados
 {
     /// <summary>
-    /// Identidade de uma telemetriaIntermitente: o dispositivo aplicando e a data.
+    /// Identidade de uma telemetria intermitente: o dispositivo aplicando, o sequencial e a data.
     /// </summary>
     public sealed record IdentidadeTelemetriaIntermitente
     {

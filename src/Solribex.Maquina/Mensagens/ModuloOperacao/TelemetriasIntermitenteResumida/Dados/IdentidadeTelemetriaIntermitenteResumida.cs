@@ -4,7 +4,7 @@ using Solribex.Mathematics.Model.TimeDate;
 namespace Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasIntermitenteResumida.Dados
 {
     /// <summary>
-    /// Identidade de uma telemetriaIntermitenteResumida: o dispositivo aplicando e a data.
+    /// Identidade de uma telemetria intermitente resumida: o dispositivo aplicando e a data.
     /// </summary>
     public sealed record IdentidadeTelemetriaIntermitenteResumida
     {

@@ -4,7 +4,7 @@ using Solribex.Mathematics.Model.TimeDate;
 namespace Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasPontual.Dados
 {
     /// <summary>
-    /// Identidade de uma telemetriaPontual: o dispositivo aplicando e a data.
+    /// Identidade de uma telemetria pontual: o dispositivo aplicando, o sequencial e a data.
     /// </summary>
     public sealed record IdentidadeTelemetriaPontual
     {

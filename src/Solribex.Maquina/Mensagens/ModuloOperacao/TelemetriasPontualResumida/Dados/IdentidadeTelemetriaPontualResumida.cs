@@ -4,7 +4,7 @@ using Solribex.Mathematics.Model.TimeDate;
 namespace Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasPontualResumida.Dados
 {
     /// <summary>
-    /// Identidade de uma telemetriaPontualResumida: o dispositivo aplicando e a data.
+    /// Identidade de uma telemetria pontual resumida: o dispositivo aplicando e a data.
     /// </summary>
     public sealed record IdentidadeTelemetriaPontualResumida
     {
