@@ -29,7 +29,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
         static void PertoDe(Point2D expected, Point2D actual) =>
             Assert.True(expected.Distance(actual) < 1e-9, $"{actual} is not {expected}");
 
-        #region Helpers (issue 4)
+        #region MapaShapeExtensions and MathExtensions
         [Fact]
         public void Centroid2_da_o_meio_da_aresta()
         {
