@@ -30,7 +30,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
             public DialogoShape(string nome) => this.nome = nome;
 
             public override Task<(Stream, Stream)> OpenShapeFileAsync() =>
-                Task.FromResult(nome is null ? ((Stream)null, (Stream)null) : ((Stream)Abrir(nome + ".shp"), (Stream)Abrir(nome + ".dbf")));
+                Task.FromResult(nome is null ? ((Stream)null, (Stream)null) : (Abrir(nome + ".shp"), Abrir(nome + ".dbf")));
 
             static Stream Abrir(string arquivo)
             {
