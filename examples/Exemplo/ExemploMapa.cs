@@ -44,7 +44,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Exemplo
         static IdentidadeDispositivoAplicando Aplicando(int n) => new IdentidadeDispositivoAplicando(new IdentidadeDispositivo(new UInt24(n)), Tipo);
 
         static StatusDispositivoTrabalhando Status(Position2D posicao, double heading, double kmh) =>
-            new StatusDispositivoTrabalhando(new StatusSensorPosicao(CoarseSolribexEpochDateTime.Now, posicao, new ArcDegree(heading), new Metre(0),
+            new StatusDispositivoTrabalhando(new StatusSensorPosicao(CoarseSolribexEpochDateTime.Now, posicao, new ArcDegree(heading), Metre.Zero,
                 new KilometrePerHour(kmh), StatusSensorPosicao.QualidadeSensorPosicao.Posicao3D, ArcDegree.Zero, 9, 0));
 
         public static void Executar()

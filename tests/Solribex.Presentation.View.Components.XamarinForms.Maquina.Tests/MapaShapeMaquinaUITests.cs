@@ -64,7 +64,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
         static IdentidadeSessaoDeTrabalho Sessao(int n) => new IdentidadeSessaoDeTrabalho(Aplicando(n), CoarseSolribexEpochDateTime.Now);
 
         static StatusDispositivoTrabalhando Status(Position2D posicao, double heading, double kmh) =>
-            new StatusDispositivoTrabalhando(new StatusSensorPosicao(CoarseSolribexEpochDateTime.Now, posicao, new ArcDegree(heading), new Metre(0),
+            new StatusDispositivoTrabalhando(new StatusSensorPosicao(CoarseSolribexEpochDateTime.Now, posicao, new ArcDegree(heading), Metre.Zero,
                 new KilometrePerHour(kmh), StatusSensorPosicao.QualidadeSensorPosicao.Posicao3D, ArcDegree.Zero, 9, 0));
 
         static DispositivoTrabalhando Veiculo(int n, Position2D posicao) => new DispositivoTrabalhando(new IdentidadeDispositivo(new UInt24(n)), Status(posicao, 0, 0), null);
