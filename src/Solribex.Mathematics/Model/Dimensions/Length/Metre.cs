@@ -9,9 +9,9 @@ namespace Solribex.Mathematics.Model.Dimensions.Length
     {
         public static readonly Metre Zero = new Metre(0);
 
-        public Metre(double x)
+        public Metre(double value)
         {
-            Value = x;
+            Value = value;
         }
 
         public double Value { get; }
