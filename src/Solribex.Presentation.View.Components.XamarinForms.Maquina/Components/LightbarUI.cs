@@ -126,57 +126,57 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
 
         private static void PositionPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            if (!(bindable is LightbarUI c)) return;
-            if (c.LightbarComponent == null)
+            if (!(bindable is LightbarUI lightbar)) return;
+            if (lightbar.LightbarComponent == null)
             {
                 return;
             }
-            c.LightbarComponent.Position = System.Convert.ToInt32(newValue);
-            c.OnPropertyChanged(nameof(Position));
+            lightbar.LightbarComponent.Position = System.Convert.ToInt32(newValue);
+            lightbar.OnPropertyChanged(nameof(Position));
         }
 
         private static void DistancePropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            if (!(bindable is LightbarUI c)) return;
-            if (c.LightbarComponent == null)
+            if (!(bindable is LightbarUI lightbar)) return;
+            if (lightbar.LightbarComponent == null)
             {
                 return;
             }
-            c.LightbarComponent.Distance = (float)newValue;
-            c.OnPropertyChanged(nameof(Distance));
+            lightbar.LightbarComponent.Distance = (float)newValue;
+            lightbar.OnPropertyChanged(nameof(Distance));
         }
 
         private static void ArrowSpacingPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            if (!(bindable is LightbarUI c)) return;
-            if (c.LightbarComponent == null)
+            if (!(bindable is LightbarUI lightbar)) return;
+            if (lightbar.LightbarComponent == null)
             {
                 return;
             }
-            c.LightbarComponent.ArrowSpacing = System.Convert.ToInt32(newValue);
-            c.OnPropertyChanged(nameof(ArrowSpacing));
+            lightbar.LightbarComponent.ArrowSpacing = System.Convert.ToInt32(newValue);
+            lightbar.OnPropertyChanged(nameof(ArrowSpacing));
         }
 
         private static void LinePropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            if (!(bindable is LightbarUI c)) return;
-            if (c.LightbarComponent == null)
+            if (!(bindable is LightbarUI lightbar)) return;
+            if (lightbar.LightbarComponent == null)
             {
                 return;
             }
-            c.LightbarComponent.Line = System.Convert.ToInt32(newValue);
-            c.OnPropertyChanged(nameof(Line));
+            lightbar.LightbarComponent.Line = System.Convert.ToInt32(newValue);
+            lightbar.OnPropertyChanged(nameof(Line));
         }
 
         private static void UseMeterPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            if (!(bindable is LightbarUI c)) return;
-            if (c.LightbarComponent == null)
+            if (!(bindable is LightbarUI lightbar)) return;
+            if (lightbar.LightbarComponent == null)
             {
                 return;
             }
-            c.LightbarComponent.UseMeter = System.Convert.ToBoolean(newValue);
-            c.OnPropertyChanged(nameof(UseMeter));
+            lightbar.LightbarComponent.UseMeter = System.Convert.ToBoolean(newValue);
+            lightbar.OnPropertyChanged(nameof(UseMeter));
         }
     }
 }
