@@ -23,7 +23,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
 
         [SuppressMessage("Style", "IDE1006:Estilos de Nomenclatura", Justification = "<Pendente>")]
         public static readonly BindableProperty FontSizeProperty = BindableProperty.Create(
-            nameof(FontSize), typeof(float), typeof(PieChartUI), default(float) + 12f, BindingMode.TwoWay,
+            nameof(FontSize), typeof(float), typeof(PieChartUI), 12f, BindingMode.TwoWay,
             propertyChanged: FontSizePropertyChanged);
 
         private PieChartComponent pieChartComponent;
