@@ -479,8 +479,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
                 return;
             }
 
-            foreach (var colecaoDeColecaoApontamentoAlarme in mapaMaquinaUi.ColecaoDeColecaoApontamentoAlarme)
-                mapaMaquinaUi.CriarApontamentoAlarme(colecaoDeColecaoApontamentoAlarme, mapaMaquinaUi.pointRadius);
+            foreach (var colecaoApontamentoAlarme in mapaMaquinaUi.ColecaoDeColecaoApontamentoAlarme)
+                mapaMaquinaUi.CriarApontamentoAlarme(colecaoApontamentoAlarme, mapaMaquinaUi.pointRadius);
 
             mapaMaquinaUi.OnPropertyChanged(nameof(mapaMaquinaUi.ColecaoDeColecaoApontamentoAlarme));
         }
@@ -527,8 +527,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
                 return;
             }
 
-            foreach (var colecaoDeColecaoTelemetriaPontual in mapaMaquinaUi.ColecaoDeColecaoTelemetriaPontual)
-                mapaMaquinaUi.CriarTelemetriaPontoal(colecaoDeColecaoTelemetriaPontual, mapaMaquinaUi.pointRadius);
+            foreach (var colecaoTelemetriaPontual in mapaMaquinaUi.ColecaoDeColecaoTelemetriaPontual)
+                mapaMaquinaUi.CriarTelemetriaPontoal(colecaoTelemetriaPontual, mapaMaquinaUi.pointRadius);
 
             mapaMaquinaUi.OnPropertyChanged(nameof(mapaMaquinaUi.ColecaoDeColecaoTelemetriaPontual));
         }
@@ -575,8 +575,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
                 return;
             }
 
-            foreach (var colecaoDeColecaoTelemetriaIntermitente in mapaMaquinaUi.ColecaoDeColecaoTelemetriaIntermitente)
-                mapaMaquinaUi.CriarTelemetriaIntermitente(colecaoDeColecaoTelemetriaIntermitente);
+            foreach (var colecaoTelemetriaIntermitente in mapaMaquinaUi.ColecaoDeColecaoTelemetriaIntermitente)
+                mapaMaquinaUi.CriarTelemetriaIntermitente(colecaoTelemetriaIntermitente);
 
             mapaMaquinaUi.OnPropertyChanged(nameof(mapaMaquinaUi.ColecaoDeColecaoTelemetriaIntermitente));
         }
@@ -629,8 +629,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
                 return;
             }
 
-            foreach (var colecaoDeColecaoTelemetriaContinua in mapaMaquinaUi.ColecaoDeColecaoTelemetriaContinua)
-                mapaMaquinaUi.CriarTelemetriaContinua(colecaoDeColecaoTelemetriaContinua);
+            foreach (var colecaoTelemetriaContinua in mapaMaquinaUi.ColecaoDeColecaoTelemetriaContinua)
+                mapaMaquinaUi.CriarTelemetriaContinua(colecaoTelemetriaContinua);
 
             mapaMaquinaUi.OnPropertyChanged(nameof(mapaMaquinaUi.ColecaoDeColecaoTelemetriaContinua));
         }
@@ -678,9 +678,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
                 return;
             }
 
-            foreach (var colecaoDeColecaoApontamentoAlarmeResumido in mapaMaquinaUi
+            foreach (var colecaoApontamentoAlarmeResumido in mapaMaquinaUi
                          .ColecaoDeColecaoApontamentoAlarmeResumido)
-                mapaMaquinaUi.CriarApontamentoAlarmeResumido(colecaoDeColecaoApontamentoAlarmeResumido,
+                mapaMaquinaUi.CriarApontamentoAlarmeResumido(colecaoApontamentoAlarmeResumido,
                     mapaMaquinaUi.pointRadius);
 
             mapaMaquinaUi.OnPropertyChanged(nameof(mapaMaquinaUi.ColecaoDeColecaoApontamentoAlarmeResumido));
@@ -730,9 +730,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
                 return;
             }
 
-            foreach (var colecaoDeColecaoTelemetriaPontualResumida in mapaMaquinaUi
+            foreach (var colecaoTelemetriaPontualResumida in mapaMaquinaUi
                          .ColecaoDeColecaoTelemetriaPontualResumida)
-                mapaMaquinaUi.CriarTelemetriaPontualResumida(colecaoDeColecaoTelemetriaPontualResumida,
+                mapaMaquinaUi.CriarTelemetriaPontualResumida(colecaoTelemetriaPontualResumida,
                     mapaMaquinaUi.pointRadius);
 
             mapaMaquinaUi.OnPropertyChanged(nameof(mapaMaquinaUi.ColecaoDeColecaoTelemetriaPontualResumida));
@@ -782,9 +782,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
                 return;
             }
 
-            foreach (var colecaoDeColecaoTelemetriaIntermitenteResumida in mapaMaquinaUi
+            foreach (var colecaoTelemetriaIntermitenteResumida in mapaMaquinaUi
                          .ColecaoDeColecaoTelemetriaIntermitenteResumida)
-                mapaMaquinaUi.CriarTelemetriaIntermitenteResumida(colecaoDeColecaoTelemetriaIntermitenteResumida);
+                mapaMaquinaUi.CriarTelemetriaIntermitenteResumida(colecaoTelemetriaIntermitenteResumida);
 
             mapaMaquinaUi.OnPropertyChanged(nameof(mapaMaquinaUi.ColecaoDeColecaoTelemetriaIntermitenteResumida));
         }
@@ -833,9 +833,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
                 return;
             }
 
-            foreach (var colecaoDeColecaoTelemetriaContinuaResumida in mapaMaquinaUi
+            foreach (var colecaoTelemetriaContinuaResumida in mapaMaquinaUi
                          .ColecaoDeColecaoTelemetriaContinuaResumida)
-                mapaMaquinaUi.CriarTelemetriaContinuaResumida(colecaoDeColecaoTelemetriaContinuaResumida);
+                mapaMaquinaUi.CriarTelemetriaContinuaResumida(colecaoTelemetriaContinuaResumida);
 
             mapaMaquinaUi.OnPropertyChanged(nameof(mapaMaquinaUi.ColecaoDeColecaoTelemetriaContinuaResumida));
         }
@@ -2549,17 +2549,17 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
                 telemetriasIntermitenteResumida.Identidade, CurrentLayerPolylineArrayIndex);
         }
 
-        private void CriarTelemetriaContinuaResumida(ColecaoTelemetriaContinuaResumida telemetriasPotualResumida)
+        private void CriarTelemetriaContinuaResumida(ColecaoTelemetriaContinuaResumida telemetriasContinuaResumida)
         {
-            MapaComponentMaquina.CriarTelemetriaContinuaResumida(telemetriasPotualResumida);
+            MapaComponentMaquina.CriarTelemetriaContinuaResumida(telemetriasContinuaResumida);
 
             if (MapaComponentMaquina.TelemetriaContinuaResumidaLayerPolygonResumidoIndexDictionary.ContainsKey(
-                telemetriasPotualResumida.Identidade))
+                telemetriasContinuaResumida.Identidade))
                 return;
 
             CurrentLayerPolygonResumidoIndex++;
             MapaComponentMaquina.TelemetriaContinuaResumidaLayerPolygonResumidoIndexDictionary.Add(
-                telemetriasPotualResumida.Identidade, CurrentLayerPolygonResumidoIndex);
+                telemetriasContinuaResumida.Identidade, CurrentLayerPolygonResumidoIndex);
 
         }
 
