@@ -30,6 +30,9 @@ using Xamarin.Forms;
 
 namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
 {
+    /// <summary>
+    /// Modelo de Apresentacao Mapa Component Maquina
+    /// </summary>
     public partial class ModeloApresentacaoMapaComponentMaquina : PresentationModelBase<(SinglePrecisionScreenFactory, ImageFactory), Solribex.Void>
     {
 
