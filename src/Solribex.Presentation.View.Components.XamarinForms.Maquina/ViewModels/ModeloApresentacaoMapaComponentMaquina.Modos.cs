@@ -18,24 +18,23 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
 {
     public partial class ModeloApresentacaoMapaComponentMaquina : PresentationModelBase<(SinglePrecisionScreenFactory, ImageFactory), Solribex.Void>
     {
-        private bool fa, fb;
         public bool PerspectiveMode
         {
-            get => fa;
+            get => perspectiveMode;
             set
             {
-                if (fa == value) return;
-                fa = value;
+                if (perspectiveMode == value) return;
+                perspectiveMode = value;
                 OnPropertyChanged();
             }
         }
         public bool NavigationMode
         {
-            get => fb;
+            get => navigationMode;
             set
             {
-                if (fb == value) return;
-                fb = value;
+                if (navigationMode == value) return;
+                navigationMode = value;
                 OnPropertyChanged();
             }
         }

@@ -343,9 +343,9 @@ new ObservableCollection<InformacaoShapePonto>();
             }
         }
 
-        private bool visivel3d;
+        private bool perspectiveMode;
 
-        private bool visivel2d;
+        private bool navigationMode;
 
         #endregion
     }
