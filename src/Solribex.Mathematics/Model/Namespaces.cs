@@ -14,8 +14,3 @@ namespace Solribex.Mathematics.Model.GraphTheory
 {
     internal static class NamespaceMarker { }
 }
-
-namespace Solribex.Mathematics.Model.PlaneAngle
-{
-    internal static class NamespaceMarker { }
-}

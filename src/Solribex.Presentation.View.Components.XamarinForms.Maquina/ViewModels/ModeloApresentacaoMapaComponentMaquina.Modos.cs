@@ -6,7 +6,6 @@ using Solribex.Drawing.Application;
 using Solribex.Drawing.Application.Screens;
 using Solribex.Drawing.Application.Screens.SinglePrecision;
 using Solribex.Mathematics.Model.Geographic;
-using Solribex.Mathematics.Model.PlaneAngle;
 using Solribex.Mathematics.Model.Dimensions.Length;
 using Solribex.Mathematics.Model.Dimensions.PlaneAngle;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.Trabalhos.Dados;
