@@ -30,25 +30,24 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
     {
 		private Task AddRandomPositionContinua()
 		{
-			UtmZone gcs = UtmZone.FromPosition(in Position2D.Zero, false);
-			int num = rnd.Next(3, 10);
-			List<Position2D> list = new List<Position2D>();
-			for (int i = 0; i < num; i++)
+			UtmZone zone = UtmZone.FromPosition(Position2D.Zero, false);
+			int quantidade = rnd.Next(3, 10);
+			List<Position2D> posicoes = new List<Position2D>();
+			for (int i = 0; i < quantidade; i++)
 			{
-				list.Add(UtmConversions.ToGcs(new PositionUtm2D(new Metre(rnd.NextDouble() * 20.0 + 10.0), new Metre(rnd.NextDouble() * 20.0 + 10.0)), gcs));
+				posicoes.Add(UtmConversions.ToGcs(new PositionUtm2D(new Metre(rnd.NextDouble() * 20.0 + 10.0), new Metre(rnd.NextDouble() * 20.0 + 10.0)), zone));
 			}
 			if (ColecaoDeColecaoTelemetriaContinua != null && this.identidadeDispositivoAplicando != null)
 			{
 				IdentidadeDispositivoAplicando identidadeDispositivoAplicando = new IdentidadeDispositivoAplicando(identidadeDispositivo, new IdentidadeTipoAplicacao((byte)ColecaoDeColecaoTelemetriaContinua.Count));
 				identidadeSessao = new IdentidadeSessaoDeTrabalho(identidadeDispositivoAplicando, CoarseSolribexEpochDateTime.Now);
-				IEnumerable<TelemetriaContinuaGeometria> telemetriaContinuaGeometria = GetTelemetriaContinuaGeometria(list.ToArray(), sessaoDeTrabalhoSecaoArray, out LegendaExample legenda, out IdentidadeSensor identidadeSensor);
-				TelemetriaContinuaGeometria[] array = telemetriaContinuaGeometria as TelemetriaContinuaGeometria[] ?? telemetriaContinuaGeometria.ToArray();
-				if (!array.Any())
+				IEnumerable<TelemetriaContinuaGeometria> telemetriaContinuaGeometria = GetTelemetriaContinuaGeometria(posicoes.ToArray(), sessaoDeTrabalhoSecaoArray, out LegendaExample legenda, out IdentidadeSensor identidadeSensor);
+				TelemetriaContinuaGeometria[] telemetrias = telemetriaContinuaGeometria as TelemetriaContinuaGeometria[] ?? telemetriaContinuaGeometria.ToArray();
+				if (!telemetrias.Any())
 				{
 					return Task.CompletedTask;
 				}
-				IdentidadeDispositivoAplicando item = new IdentidadeDispositivoAplicando(identidadeDispositivo, new IdentidadeTipoAplicacao((byte)ColecaoDeColecaoTelemetriaContinua.Count));
-				ColecaoDeColecaoTelemetriaContinua.Add(new ColecaoTelemetriaContinua(item, legenda, identidadeSensor, array));
+				ColecaoDeColecaoTelemetriaContinua.Add(new ColecaoTelemetriaContinua(new IdentidadeDispositivoAplicando(identidadeDispositivo, new IdentidadeTipoAplicacao((byte)ColecaoDeColecaoTelemetriaContinua.Count)), legenda, identidadeSensor, telemetrias));
 			}
 			return Task.CompletedTask;
 		}
@@ -65,70 +64,69 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
 
 		private Task LoadTelemetriaPontualResumida()
 		{
-			UtmZone gcs = UtmZone.FromPosition(in Position2D.Zero, false);
+			UtmZone zone = UtmZone.FromPosition(Position2D.Zero, false);
 			secaoDeTrabalho[0] = new SessaoDeTrabalhoSecao(new PositionUtm2D(new Metre(-1.0), new Metre(0.0)), new Metre(2.0), alimentando: true);
 			secaoDeTrabalho[1] = new SessaoDeTrabalhoSecao(new PositionUtm2D(new Metre(1.0), new Metre(0.0)), new Metre(2.0), alimentando: true);
 			identidadeDispositivoAplicando = new IdentidadeDispositivoAplicando(identidadeDispositivo, identidadeTipoAplicacao);
 			identidadeSessao = new IdentidadeSessaoDeTrabalho(identidadeDispositivoAplicando, CoarseSolribexEpochDateTime.Now);
-			List<Position2D> list = new List<Position2D>
+			List<Position2D> inicios = new List<Position2D>
 			{
-				UtmConversions.ToGcs(new PositionUtm2D(new Metre(6.0), new Metre(2.0)), gcs),
-				UtmConversions.ToGcs(new PositionUtm2D(new Metre(1.0), new Metre(1.0)), gcs),
-				UtmConversions.ToGcs(new PositionUtm2D(new Metre(10.0), new Metre(7.0)), gcs)
+				UtmConversions.ToGcs(new PositionUtm2D(new Metre(6.0), new Metre(2.0)), zone),
+				UtmConversions.ToGcs(new PositionUtm2D(new Metre(1.0), new Metre(1.0)), zone),
+				UtmConversions.ToGcs(new PositionUtm2D(new Metre(10.0), new Metre(7.0)), zone)
 			};
-			Collection<Position2D[]> collection = new Collection<Position2D[]>();
-			foreach (Position2D item in list)
+			Collection<Position2D[]> grupos = new Collection<Position2D[]>();
+			foreach (Position2D inicio in inicios)
 			{
-				int num = rnd.Next(5, 15);
-				List<Position2D> list2 = new List<Position2D> { item };
-				Point2D point2D = item.ToUtm(gcs).ToMetrePoint();
-				for (int i = 0; i < num; i++)
+				int quantidade = rnd.Next(5, 15);
+				List<Position2D> grupo = new List<Position2D> { inicio };
+				Point2D inicioMetrico = inicio.ToUtm(zone).ToMetrePoint();
+				for (int i = 0; i < quantidade; i++)
 				{
-					list2.Add(new PositionUtm2D(new Metre(point2D.X) + new Metre(rnd.NextDouble() * 4.0 - 2.0), new Metre(point2D.Y) + new Metre(rnd.NextDouble() * 4.0 - 2.0)).ToGcs(gcs));
+					grupo.Add(new PositionUtm2D(new Metre(inicioMetrico.X) + new Metre(rnd.NextDouble() * 4.0 - 2.0), new Metre(inicioMetrico.Y) + new Metre(rnd.NextDouble() * 4.0 - 2.0)).ToGcs(zone));
 				}
-				collection.Add(list2.ToArray());
+				grupos.Add(grupo.ToArray());
 			}
-			List<TelemetriaPontualResumida> list3 = GetTelemetriasPontualResumida(collection, out LegendaExample legenda, out IdentidadeSensor identidadeSensor).ToList();
-			ColecaoTelemetriaPontualResumida[] value = new ColecaoTelemetriaPontualResumida[1]
+			List<TelemetriaPontualResumida> telemetrias = GetTelemetriasPontualResumida(grupos, out LegendaExample legenda, out IdentidadeSensor identidadeSensor).ToList();
+			ColecaoTelemetriaPontualResumida[] todasAsColecoes = new ColecaoTelemetriaPontualResumida[]
 			{
-				new ColecaoTelemetriaPontualResumida(identidadeDispositivoAplicando, legenda, identidadeSensor, list3)
+				new ColecaoTelemetriaPontualResumida(identidadeDispositivoAplicando, legenda, identidadeSensor, telemetrias)
 			};
-			ColecaoDeColecaoTelemetriaPontualResumida = new ObservableCollection<ColecaoTelemetriaPontualResumida>(value);
+			ColecaoDeColecaoTelemetriaPontualResumida = new ObservableCollection<ColecaoTelemetriaPontualResumida>(todasAsColecoes);
 			return Task.CompletedTask;
 		}
 
 		private Task AddRandomPositionPontualResumida()
 		{
-			UtmZone gcs = UtmZone.FromPosition(in Position2D.Zero, false);
-			List<Position2D> list = new List<Position2D>();
+			UtmZone zone = UtmZone.FromPosition(Position2D.Zero, false);
+			List<Position2D> inicios = new List<Position2D>();
 			PositionUtm2D positionUtm2D = new PositionUtm2D(new Metre(rnd.NextDouble() * 20.0 + 10.0), new Metre(rnd.NextDouble() * 20.0 + -30.0));
-			list.Add(positionUtm2D.ToGcs(gcs));
-			List<Position2D> list2 = list;
-			Collection<Position2D[]> collection = new Collection<Position2D[]>();
-			foreach (Position2D item in list2)
+			inicios.Add(positionUtm2D.ToGcs(zone));
+			Collection<Position2D[]> grupos = new Collection<Position2D[]>();
+			foreach (Position2D inicio in inicios)
 			{
-				int num = rnd.Next(10, 16);
-				List<Position2D> list3 = new List<Position2D> { item };
-				positionUtm2D = item.ToUtm(gcs);
-				Point2D point2D = positionUtm2D.ToMetrePoint();
-				for (int i = 0; i < num; i++)
+				int quantidade = rnd.Next(10, 16);
+				List<Position2D> grupo = new List<Position2D> { inicio };
+				positionUtm2D = inicio.ToUtm(zone);
+				Point2D inicioMetrico = positionUtm2D.ToMetrePoint();
+				for (int i = 0; i < quantidade; i++)
 				{
-					positionUtm2D = new PositionUtm2D(new Metre(point2D.X) + new Metre(rnd.NextDouble() * 5.0 - 2.0 + 2.0), new Metre(point2D.Y) + new Metre(rnd.NextDouble() * 5.0 - 2.0 + 2.0));
-					list3.Add(positionUtm2D.ToGcs(gcs));
+					positionUtm2D = new PositionUtm2D(new Metre(inicioMetrico.X) + new Metre(rnd.NextDouble() * 5.0 - 2.0 + 2.0), new Metre(inicioMetrico.Y) + new Metre(rnd.NextDouble() * 5.0 - 2.0 + 2.0));
+					grupo.Add(positionUtm2D.ToGcs(zone));
 				}
-				collection.Add(list3.ToArray());
+				grupos.Add(grupo.ToArray());
 			}
 			if (ColecaoDeColecaoTelemetriaPontualResumida != null && this.identidadeDispositivoAplicando != null)
 			{
 				IdentidadeDispositivoAplicando identidadeDispositivoAplicando = new IdentidadeDispositivoAplicando(identidadeDispositivo, new IdentidadeTipoAplicacao((byte)ColecaoDeColecaoTelemetriaPontualResumida.Count));
 				identidadeSessao = new IdentidadeSessaoDeTrabalho(identidadeDispositivoAplicando, CoarseSolribexEpochDateTime.Now);
-				IEnumerable<TelemetriaPontualResumida> telemetriasPontualResumida = GetTelemetriasPontualResumida(collection, out LegendaExample legenda, out IdentidadeSensor identidadeSensor);
-				TelemetriaPontualResumida[] array = telemetriasPontualResumida as TelemetriaPontualResumida[] ?? telemetriasPontualResumida.ToArray();
-				if (!array.Any())
+				IEnumerable<TelemetriaPontualResumida> telemetriasPontualResumida = GetTelemetriasPontualResumida(grupos, out LegendaExample legenda, out IdentidadeSensor identidadeSensor);
+				TelemetriaPontualResumida[] telemetrias = telemetriasPontualResumida as TelemetriaPontualResumida[] ?? telemetriasPontualResumida.ToArray();
+				if (!telemetrias.Any())
 				{
 					return Task.CompletedTask;
 				}
-				ColecaoDeColecaoTelemetriaPontualResumida.Add(new ColecaoTelemetriaPontualResumida(new IdentidadeDispositivoAplicando(identidadeDispositivo, new IdentidadeTipoAplicacao((byte)ColecaoDeColecaoTelemetriaPontualResumida.Count)), legenda, identidadeSensor, array));
+				ColecaoDeColecaoTelemetriaPontualResumida.Add(new ColecaoTelemetriaPontualResumida(new IdentidadeDispositivoAplicando(identidadeDispositivo, new IdentidadeTipoAplicacao((byte)ColecaoDeColecaoTelemetriaPontualResumida.Count)), legenda, identidadeSensor, telemetrias));
 			}
 			return Task.CompletedTask;
 		}
@@ -145,47 +143,47 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
 
 		private Task LoadTelemetriaIntermitenteResumida()
 		{
-			UtmZone gcs = UtmZone.FromPosition(in Position2D.Zero, false);
+			UtmZone zone = UtmZone.FromPosition(Position2D.Zero, false);
 			secaoDeTrabalho[0] = new SessaoDeTrabalhoSecao(new PositionUtm2D(new Metre(-1.0), new Metre(0.0)), new Metre(2.0), alimentando: true);
 			secaoDeTrabalho[1] = new SessaoDeTrabalhoSecao(new PositionUtm2D(new Metre(1.0), new Metre(0.0)), new Metre(2.0), alimentando: true);
 			identidadeDispositivoAplicando = new IdentidadeDispositivoAplicando(identidadeDispositivo, identidadeTipoAplicacao);
 			identidadeSessao = new IdentidadeSessaoDeTrabalho(identidadeDispositivoAplicando, CoarseSolribexEpochDateTime.Now);
-			List<Position2D> list = new List<Position2D>
+			List<Position2D> inicios = new List<Position2D>
 			{
-				UtmConversions.ToGcs(new PositionUtm2D(new Metre(6.0), new Metre(2.0)), gcs),
-				UtmConversions.ToGcs(new PositionUtm2D(new Metre(0.0), new Metre(0.5)), gcs),
-				UtmConversions.ToGcs(new PositionUtm2D(new Metre(-8.0), new Metre(2.0)), gcs),
-				UtmConversions.ToGcs(new PositionUtm2D(new Metre(8.5), new Metre(1.0)), gcs),
-				UtmConversions.ToGcs(new PositionUtm2D(new Metre(3.0), new Metre(2.5)), gcs)
+				UtmConversions.ToGcs(new PositionUtm2D(new Metre(6.0), new Metre(2.0)), zone),
+				UtmConversions.ToGcs(new PositionUtm2D(new Metre(0.0), new Metre(0.5)), zone),
+				UtmConversions.ToGcs(new PositionUtm2D(new Metre(-8.0), new Metre(2.0)), zone),
+				UtmConversions.ToGcs(new PositionUtm2D(new Metre(8.5), new Metre(1.0)), zone),
+				UtmConversions.ToGcs(new PositionUtm2D(new Metre(3.0), new Metre(2.5)), zone)
 			};
-			Collection<Position2D[]> collection = new Collection<Position2D[]>();
-			foreach (Position2D item in list)
+			Collection<Position2D[]> grupos = new Collection<Position2D[]>();
+			foreach (Position2D inicio in inicios)
 			{
-				int num = rnd.Next(5, 15);
-				List<Position2D> list2 = new List<Position2D> { item };
-				Point2D point2D = item.ToUtm(gcs).ToMetrePoint();
-				for (int i = 0; i < num; i++)
+				int quantidade = rnd.Next(5, 15);
+				List<Position2D> grupo = new List<Position2D> { inicio };
+				Point2D inicioMetrico = inicio.ToUtm(zone).ToMetrePoint();
+				for (int i = 0; i < quantidade; i++)
 				{
-					list2.Add(new PositionUtm2D(new Metre(point2D.X) + new Metre(rnd.NextDouble() * 4.0 - 2.0), new Metre(point2D.Y) + new Metre(rnd.NextDouble() * 4.0 - 2.0)).ToGcs(gcs));
+					grupo.Add(new PositionUtm2D(new Metre(inicioMetrico.X) + new Metre(rnd.NextDouble() * 4.0 - 2.0), new Metre(inicioMetrico.Y) + new Metre(rnd.NextDouble() * 4.0 - 2.0)).ToGcs(zone));
 				}
-				collection.Add(list2.ToArray());
+				grupos.Add(grupo.ToArray());
 			}
-			Collection<GeoEdge2D[]> collection2 = new Collection<GeoEdge2D[]>();
-			foreach (Position2D[] item2 in collection)
+			Collection<GeoEdge2D[]> linhas = new Collection<GeoEdge2D[]>();
+			foreach (Position2D[] grupo in grupos)
 			{
-				Collection<GeoEdge2D> collection3 = new Collection<GeoEdge2D>();
-				for (int j = 0; j < item2.Length - 1; j++)
+				Collection<GeoEdge2D> arestas = new Collection<GeoEdge2D>();
+				for (int j = 0; j < grupo.Length - 1; j++)
 				{
-					collection3.Add(new GeoEdge2D(item2[j], item2[j + 1]));
+					arestas.Add(new GeoEdge2D(grupo[j], grupo[j + 1]));
 				}
-				collection2.Add(collection3.ToArray());
+				linhas.Add(arestas.ToArray());
 			}
-			List<TelemetriaIntermitenteResumida> list3 = GetTelemetriasIntermitenteResumida(collection2, out LegendaExample legenda, out IdentidadeSensor identidadeSensor).ToList();
-			ColecaoTelemetriaIntermitenteResumida[] value = new ColecaoTelemetriaIntermitenteResumida[1]
+			List<TelemetriaIntermitenteResumida> telemetrias = GetTelemetriasIntermitenteResumida(linhas, out LegendaExample legenda, out IdentidadeSensor identidadeSensor).ToList();
+			ColecaoTelemetriaIntermitenteResumida[] todasAsColecoes = new ColecaoTelemetriaIntermitenteResumida[]
 			{
-				new ColecaoTelemetriaIntermitenteResumida(identidadeDispositivoAplicando, legenda, identidadeSensor, list3)
+				new ColecaoTelemetriaIntermitenteResumida(identidadeDispositivoAplicando, legenda, identidadeSensor, telemetrias)
 			};
-			ColecaoDeColecaoTelemetriaIntermitenteResumida = new ObservableCollection<ColecaoTelemetriaIntermitenteResumida>(value);
+			ColecaoDeColecaoTelemetriaIntermitenteResumida = new ObservableCollection<ColecaoTelemetriaIntermitenteResumida>(todasAsColecoes);
 			return Task.CompletedTask;
 		}
 	}
