@@ -82,10 +82,10 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
                     },"Original","",null,null,null,null,new LegendaFixa(Colors.Red),null)
             };
 
-            var mengistu = sujeira.SimplifySeba(new Metre(0.1), new ArcDegree(45));
+            var linhaSimplificada = sujeira.SimplifySeba(new Metre(0.1), new ArcDegree(45));
 
             ColecaoDeInformacaoShapeLinhaMutable.Add(new InformacaoShapeLinha(new List<ShapeLinha>(){
-                    new ShapeLinha(mengistu,0,0,0,0,0)
+                    new ShapeLinha(linhaSimplificada,0,0,0,0,0)
                 }, "Novo", "", null, null, null, null, new LegendaFixa(Colors.Blue), null));
 
             LegendWithPaint legenda = new LegendaFixa(new Color(80, 120, 151, 32), new Paint(0, new Color(80, 120, 151, 32), true));
@@ -93,7 +93,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
             ColecaoDeInformacaoShapePoligonoMutable = new ObservableCollection<InformacaoShapePoligono>()
             {
                 new InformacaoShapePoligono(new List<ShapePoligono>(){
-                    new ShapePoligono(GeoUtmConversion.Buffer(mengistu,new Metre(8)),0,0,0,0,0)
+                    new ShapePoligono(GeoUtmConversion.Buffer(linhaSimplificada,new Metre(8)),0,0,0,0,0)
                 },"P-06","M3ndPr",null,null,null,null,legenda,null)
             };
 
@@ -112,7 +112,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
             };
             var RetaPadrao = new GeoPolyLine2D(positionlist.ToArray());
 
-            var ReL = GeoUtmConversion.TranslateX(RetaPadrao, new Metre(15));
+            var retaDeslocada = GeoUtmConversion.TranslateX(RetaPadrao, new Metre(15));
         }
 
         /// <summary>
@@ -176,7 +176,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
                 identidadeSessao = new IdentidadeSessaoDeTrabalho(identidadeDispositivoAplicando, CoarseSolribexEpochDateTime.Now);
             }
 
-            var position3D = new Position2D[]
+            var posicoes = new Position2D[]
             {
                 UtmConversions.ToGcs(new PositionUtm2D(new Metre(6), new Metre(2)), zone),
                 UtmConversions.ToGcs(new PositionUtm2D(new Metre(-8), new Metre(5)), zone),
@@ -188,12 +188,12 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
                 UtmConversions.ToGcs(new PositionUtm2D(new Metre(11), new Metre(2.5)), zone),
             };
 
-            var query = GetApontamentoAlarme(position3D, out var legendaEx, out var valorSensorMedia);
+            var query = GetApontamentoAlarme(posicoes, out var legendaEx, out var identidadeSensor);
 
 
             var ColApontamentos = new ColecaoApontamentoAlarme[]
             {
-                new ColecaoApontamentoAlarme(identidadeDispositivoAplicando, legendaEx, valorSensorMedia, query)
+                new ColecaoApontamentoAlarme(identidadeDispositivoAplicando, legendaEx, identidadeSensor, query)
             };
 
             ColecaoDeColecaoApontamentoAlarme = new ObservableCollection<ColecaoApontamentoAlarme>(ColApontamentos);
