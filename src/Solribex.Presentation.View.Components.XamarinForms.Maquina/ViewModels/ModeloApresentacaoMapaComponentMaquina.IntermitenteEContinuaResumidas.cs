@@ -40,11 +40,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
 
             points.Add(pointUtm.ToGcs(zone));
 
-            IEnumerable<Position2D> pointsEnumerable = points;
-
             Collection<Position2D[]> gps = new Collection<Position2D[]>();
 
-            foreach (Position2D p in pointsEnumerable)
+            foreach (Position2D p in points)
             {
                 Position2D localStarting = p;
 
@@ -56,9 +54,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
 
                 for (int i = 0; i < piecess; i++)
                 {
-                    ICollection<Position2D> localPoints = elements;
                     pointUtm = new PositionUtm2D(new Length.Metre(localStartingMetric.X) + new Length.Metre(rnd.NextDouble() * 4f - 2f), new Length.Metre(localStartingMetric.Y) + new Length.Metre(rnd.NextDouble() * 4f - 2f));
-                    localPoints.Add(pointUtm.ToGcs(zone));
+                    elements.Add(pointUtm.ToGcs(zone));
                 }
                 gps.Add(elements.ToArray());
             }
@@ -67,12 +64,12 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
 
             foreach (Position2D[] p in gps)
             {
-                Collection<GeoEdge2D> positions = new Collection<GeoEdge2D>();
+                Collection<GeoEdge2D> edges = new Collection<GeoEdge2D>();
                 for (int i = 0; i < p.Length - 1; i++)
                 {
-                    positions.Add(new GeoEdge2D(p[i], p[i + 1]));
+                    edges.Add(new GeoEdge2D(p[i], p[i + 1]));
                 }
-                linesGps.Add(positions.ToArray());
+                linesGps.Add(edges.ToArray());
             }
 
             // criando nova telemetria
@@ -145,8 +142,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
             waterLineString[19] = new PositionUtm2D(new Length.Metre(3), new Length.Metre(2.5)).ToGcs(zone);
 
 
-            Position2D[] points = waterLineString;
-            IEnumerable<TelemetriaContinuaResumidaGeometria> telemetrias = GetTelemetriasContinuaResumida(points, out var legendas, out var identidadeSensor);
+            IEnumerable<TelemetriaContinuaResumidaGeometria> telemetrias = GetTelemetriasContinuaResumida(waterLineString, out var legendas, out var identidadeSensor);
             var LinhaAgua = new ColecaoTelemetriaContinuaResumida(identidadeDispositivoAplicando,
                 legendas,
                 identidadeSensor,
