@@ -19,22 +19,22 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
 
             identidadeSensor = new Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.IdentidadeSensor(identidadeTipoAplicacao, 1);
 
-            var enumerable = new List<Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasPontual.Dados.TelemetriaPontual>();
-            if (identidadeDispositivoAplicando == null || identidadeSessao == null) return enumerable;
+            var telemetrias = new List<Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasPontual.Dados.TelemetriaPontual>();
+            if (identidadeDispositivoAplicando == null || identidadeSessao == null) return telemetrias;
 
             var identidadeTelemetriaPontual = new Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasPontual.Dados.IdentidadeTelemetriaPontual
                 (identidadeDispositivoAplicando, 0, Solribex.Mathematics.Model.TimeDate.SolribexEpochDateTime.Now);
 
-            foreach (var pp in points)
+            foreach (var posicao in points)
             {
                 var valueSensor = rnd.Next(0, 11);
                 var telemetriaPontual = new Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasPontual.Dados.TelemetriaPontual
                     (identidadeTelemetriaPontual, identidadeSessao, 
-                    pp, new Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.ValorSensor(new Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.IdentidadeSensor(identidadeTipoAplicacao, (byte)valueSensor), valueSensor));
-                enumerable.Add(telemetriaPontual);
+                    posicao, new Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.ValorSensor(new Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.IdentidadeSensor(identidadeTipoAplicacao, (byte)valueSensor), valueSensor));
+                telemetrias.Add(telemetriaPontual);
             }
 
-            return enumerable;
+            return telemetrias;
         }
 
         private IEnumerable<Solribex.Maquina.Mensagens.ModuloOperacao.ApontamentosAlarme.Dados.ApontamentoAlarme> GetApontamentoAlarme(Solribex.Mathematics.Model.Geographic.Position2D[] points, out Solribex.Presentation.View.Components.Maquina.Legendas.LegendaExample legenda, out Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.IdentidadeSensor identidadeSensor)
@@ -43,8 +43,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
 
             identidadeSensor = new Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.IdentidadeSensor(identidadeTipoAplicacao, 1);
 
-            var enumerable = new List<Solribex.Maquina.Mensagens.ModuloOperacao.ApontamentosAlarme.Dados.ApontamentoAlarme>();
-            if (identidadeDispositivoAplicando == null || identidadeSessao == null) return enumerable;
+            var apontamentos = new List<Solribex.Maquina.Mensagens.ModuloOperacao.ApontamentosAlarme.Dados.ApontamentoAlarme>();
+            if (identidadeDispositivoAplicando == null || identidadeSessao == null) return apontamentos;
 
             var identidadeAlarme = new Solribex.Maquina.Mensagens.ModuloControlador.Alarmes.Dados.IdentidadeAlarme
                 (identidadeTipoAplicacao, 1);
@@ -52,16 +52,16 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
             var identidadeApontamentoAlarme = new Solribex.Maquina.Mensagens.ModuloOperacao.ApontamentosAlarme.Dados.IdentidadeApontamentoAlarme
                 (identidadeDispositivoAplicando, identidadeAlarme, Solribex.Mathematics.Model.TimeDate.CoarseSolribexEpochDateTime.Now);
 
-            foreach (var pp in points)
+            foreach (var posicao in points)
             {
                 var valueSensor = rnd.Next(0, 11);
                 var apontamentoAlarme = new Solribex.Maquina.Mensagens.ModuloOperacao.ApontamentosAlarme.Dados.ApontamentoAlarme
                     (identidadeApontamentoAlarme, identidadeSessao,
-                    pp, 0, 1, new Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.ValorSensor(new Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.IdentidadeSensor(identidadeTipoAplicacao, (byte)valueSensor), valueSensor));
-                enumerable.Add(apontamentoAlarme);
+                    posicao, 0, 1, new Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.ValorSensor(new Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.IdentidadeSensor(identidadeTipoAplicacao, (byte)valueSensor), valueSensor));
+                apontamentos.Add(apontamentoAlarme);
             }
 
-            return enumerable;
+            return apontamentos;
         }
 
         private IEnumerable<Solribex.Maquina.Mensagens.ModuloOperacao.ApontamentosAlarmeResumido.Dados.ApontamentoAlarmeResumido> GetApontamentoAlarmeResumido(Solribex.Mathematics.Model.Geographic.Position2D[] points, out Solribex.Presentation.View.Components.Maquina.Legendas.LegendaExample legenda, out Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.IdentidadeSensor identidadeSensor)
@@ -70,8 +70,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
 
             identidadeSensor = new Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.IdentidadeSensor(identidadeTipoAplicacao, 1);
 
-            var enumerable = new List<Solribex.Maquina.Mensagens.ModuloOperacao.ApontamentosAlarmeResumido.Dados.ApontamentoAlarmeResumido>();
-            if (identidadeDispositivoAplicando == null || identidadeSessao == null) return enumerable;
+            var apontamentos = new List<Solribex.Maquina.Mensagens.ModuloOperacao.ApontamentosAlarmeResumido.Dados.ApontamentoAlarmeResumido>();
+            if (identidadeDispositivoAplicando == null || identidadeSessao == null) return apontamentos;
 
             var identidadeAlarme = new Solribex.Maquina.Mensagens.ModuloControlador.Alarmes.Dados.IdentidadeAlarme
                 (identidadeTipoAplicacao, 1);
@@ -79,16 +79,16 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
             var identidadeApontamentoAlarmeResumido = new Solribex.Maquina.Mensagens.ModuloOperacao.ApontamentosAlarmeResumido.Dados.IdentidadeApontamentoAlarmeResumido
                 (identidadeDispositivoAplicando, identidadeAlarme, Solribex.Mathematics.Model.TimeDate.CoarseSolribexEpochDateTime.Now);
 
-            foreach (var pp in points)
+            foreach (var posicao in points)
             {
                 var valueSensor = rnd.Next(0, 11);
                 var apontamentoAlarmeResumido = new Solribex.Maquina.Mensagens.ModuloOperacao.ApontamentosAlarmeResumido.Dados.ApontamentoAlarmeResumido
                     (identidadeApontamentoAlarmeResumido, identidadeSessao,
-                    pp, 0);
-                enumerable.Add(apontamentoAlarmeResumido);
+                    posicao, 0);
+                apontamentos.Add(apontamentoAlarmeResumido);
             }
 
-            return enumerable;
+            return apontamentos;
         }
 
         private IEnumerable<Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasIntermitente.Dados.TelemetriaIntermitente> GetTelemetriasIntermientes(Solribex.Mathematics.Model.Geographic.Position2D[] points, out Solribex.Presentation.View.Components.Maquina.Legendas.LegendaExample legenda, out Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.IdentidadeSensor identidadeSensor)
@@ -97,8 +97,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
 
             identidadeSensor = new Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.IdentidadeSensor(identidadeTipoAplicacao, 1);
 
-            var enumerable = new List<Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasIntermitente.Dados.TelemetriaIntermitente>();
-            if (identidadeDispositivoAplicando == null || identidadeSessao == null) return enumerable;
+            var telemetrias = new List<Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasIntermitente.Dados.TelemetriaIntermitente>();
+            if (identidadeDispositivoAplicando == null || identidadeSessao == null) return telemetrias;
 
             var identidadeTelemetriaIntermitente = new Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasIntermitente.Dados.IdentidadeTelemetriaIntermitente
                 (identidadeDispositivoAplicando, 0, Solribex.Mathematics.Model.TimeDate.SolribexEpochDateTime.Now);
@@ -111,10 +111,10 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
                 var telemetriaIntermitente = new Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasIntermitente.Dados.TelemetriaIntermitente
                     (identidadeTelemetriaIntermitente, identidadeSessao,
                     edge, new Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.ValorSensor(new Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.IdentidadeSensor(identidadeTipoAplicacao, (byte)valueSensor), valueSensor));
-                enumerable.Add(telemetriaIntermitente);
+                telemetrias.Add(telemetriaIntermitente);
             }
 
-            return enumerable;
+            return telemetrias;
         }
 
         private Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasContinua.Dados.TelemetriaContinua GetTelemetriaContinua(GeoEdge2D geometria, Solribex.Maquina.Mensagens.ModuloControlador.TiposAplicacao.Dados.IdentidadeTipoAplicacao identidadeTipoAplicacao, Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDeTrabalho.Dados.IdentidadeSessaoDeTrabalho identidadeSessaoDeTrabalho, Solribex.Maquina.Mensagens.ModuloCapacidade.Dispositivos.Dados.IdentidadeDispositivo identidadeDispositivo, Solribex.Mathematics.Model.TimeDate.SolribexEpochDateTime date)
@@ -142,8 +142,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
 
             identidadeSensor = new Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.IdentidadeSensor(identidadeTipoAplicacao, 1);
 
-            var enumerable = new List<Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasPontualResumida.Dados.TelemetriaPontualResumida>();
-            if (this.identidadeDispositivoAplicando == null || this.identidadeSessao == null) return enumerable;
+            var telemetrias = new List<Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasPontualResumida.Dados.TelemetriaPontualResumida>();
+            if (this.identidadeDispositivoAplicando == null || this.identidadeSessao == null) return telemetrias;
 
             var identidade = new Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasPontualResumida.Dados.IdentidadeTelemetriaPontualResumida
                 (this.identidadeDispositivoAplicando, Solribex.Mathematics.Model.TimeDate.CoarseSolribexEpochDateTime.Now);
@@ -155,10 +155,10 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
                     (identidade, this.identidadeSessao, Solribex.Mathematics.Model.TimeDate.CoarseSolribexEpochDateTime.Now,
                     pointarrays, new Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.ValorSensor(new Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.IdentidadeSensor(identidadeTipoAplicacao, (byte)valueSensor), valueSensor));
 
-                enumerable.Add(telemetria);
+                telemetrias.Add(telemetria);
             }
 
-            return enumerable;
+            return telemetrias;
         }
 
         private IEnumerable<Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasIntermitenteResumida.Dados.TelemetriaIntermitenteResumida> GetTelemetriasIntermitenteResumida(IEnumerable<GeoEdge2D[]> polylineArrays, out Solribex.Presentation.View.Components.Maquina.Legendas.LegendaExample legenda, out Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.IdentidadeSensor identidadeSensor)
@@ -167,8 +167,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
 
             identidadeSensor = new Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.IdentidadeSensor(identidadeTipoAplicacao, 1);
 
-            var enumerable = new List<Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasIntermitenteResumida.Dados.TelemetriaIntermitenteResumida>();
-            if (this.identidadeDispositivoAplicando == null || this.identidadeSessao == null) return enumerable;
+            var telemetrias = new List<Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasIntermitenteResumida.Dados.TelemetriaIntermitenteResumida>();
+            if (this.identidadeDispositivoAplicando == null || this.identidadeSessao == null) return telemetrias;
 
             var identidade = new Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasIntermitenteResumida.Dados.IdentidadeTelemetriaIntermitenteResumida
                 (this.identidadeDispositivoAplicando, Solribex.Mathematics.Model.TimeDate.CoarseSolribexEpochDateTime.Now);
@@ -181,10 +181,10 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
                     arrayEdges, 
                     new Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.ValorSensor(new Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.IdentidadeSensor(identidadeTipoAplicacao, (byte)valueSensor), valueSensor));
 
-                enumerable.Add(telemetria);
+                telemetrias.Add(telemetria);
             }
 
-            return enumerable;
+            return telemetrias;
         }
 
         private IEnumerable<Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasContinuaResumida.Dados.TelemetriaContinuaResumidaGeometria> GetTelemetriasContinuaResumida(Solribex.Mathematics.Model.Geographic.Position2D[] points, out Solribex.Presentation.View.Components.Maquina.Legendas.LegendaExample legenda, out Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.IdentidadeSensor identidadeSensor)
@@ -192,8 +192,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
             legenda = new Solribex.Presentation.View.Components.Maquina.Legendas.LegendaExample(Solribex.Mathematics.Model.Drawing.Colors.Blue, Solribex.Mathematics.Model.Drawing.Colors.Green, 0, 10, 10, false);
 
             identidadeSensor = new Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.IdentidadeSensor(identidadeTipoAplicacao, 1);
-            var enumerable = new List<Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasContinuaResumida.Dados.TelemetriaContinuaResumidaGeometria>();
-            if (this.identidadeDispositivoAplicando == null || this.identidadeSessao == null) return enumerable;
+            var telemetrias = new List<Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasContinuaResumida.Dados.TelemetriaContinuaResumidaGeometria>();
+            if (this.identidadeDispositivoAplicando == null || this.identidadeSessao == null) return telemetrias;
 
             var id = new Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasContinuaResumida.Dados.IdentidadeTelemetriaContinuaResumida
                 (new Solribex.Maquina.Mensagens.ModuloControlador.DispositivosAplicando.Dados.IdentidadeDispositivoAplicando(identidadeDispositivo, identidadeTipoAplicacao), Solribex.Mathematics.Model.TimeDate.SolribexEpochDateTime.Now);
@@ -203,9 +203,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
 
             var telemetria = new Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasContinuaResumida.Dados.TelemetriaContinuaResumidaGeometria(id, this.identidadeSessao, Solribex.Mathematics.Model.TimeDate.SolribexEpochDateTime.Now, new GeoPolygon2D(points), new Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados.ValorSensor[] { valor }, new [] { true, true});
 
-            enumerable.Add(telemetria);
+            telemetrias.Add(telemetria);
 
-            return enumerable;
+            return telemetrias;
         }
 
 
