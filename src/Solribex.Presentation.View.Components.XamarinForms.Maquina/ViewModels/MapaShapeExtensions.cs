@@ -141,7 +141,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
                 polylinefiltred.Add(points[0]);
             }
 
-            return new GeoPolyLine2D(polylinefiltred.Select(x=>(Position2D)zone.ConvertUtmToGeo(new PositionUtm2D(new Length.Metre(x.X), new Length.Metre(x.Y)))).ToArray());
+            return new GeoPolyLine2D(polylinefiltred.Select(x=>zone.ConvertUtmToGeo(new PositionUtm2D(new Length.Metre(x.X), new Length.Metre(x.Y)))).ToArray());
 
 
         }

@@ -48,11 +48,11 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
 
                 //Calcula e compara se o angulo entre os segmentos
 
-                var vecA =(Vector2D) (points[i-2]-points[i-1]);
+                var vecA = points[i-2]-points[i-1];
                 
                 var AngA = (new ArcDegree(180/Math.PI*(1.5707963267948966*((1+Math.Sign(vecA.X))*(1-Math.Sign(Math.Pow(vecA.Y,2.0)))-2)+0.7853981633974483*((2+Math.Sign(vecA.X))*Math.Sign(vecA.Y))+Math.Sign(vecA.X*vecA.Y)*Math.Atan((Math.Abs(vecA.X)-Math.Abs(vecA.Y))/(Math.Abs(vecA.X)+Math.Abs(vecA.Y))))));
 
-                var vecB = (Vector2D)(points[i - 1] - points[i]);
+                var vecB = points[i - 1] - points[i];
 
                 var AngB = (new ArcDegree(180 / Math.PI * (1.5707963267948966 * ((1 + Math.Sign(vecB.X)) * (1 - Math.Sign(Math.Pow(vecB.Y, 2.0))) - 2) + 0.7853981633974483 * ((2 + Math.Sign(vecB.X)) * Math.Sign(vecB.Y)) + Math.Sign(vecB.X * vecB.Y) * Math.Atan((Math.Abs(vecB.X) - Math.Abs(vecB.Y)) / (Math.Abs(vecB.X) + Math.Abs(vecB.Y))))));
 
@@ -69,7 +69,6 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
             {
                 // Calcula a distancia entre a reta e o ponto
                 var line = new Line2D(points[start], points[start+1]);
-                var distance = line.DistanceFromPointNormal(points[i]);
                 if (Math.Abs(line.DistanceFromPointNormal(points[i])) >= distancia.Value)
                 {
 
@@ -87,7 +86,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
                 points.RemoveRange(start + 1, points.Count - start - 2);
             }
 
-            return new GeoPolyLine2D(points.Select(x => (Position2D)zone.ConvertUtmToGeo(new PositionUtm2D(new Length.Metre(x.X), new Length.Metre(x.Y)))).ToArray());
+            return new GeoPolyLine2D(points.Select(x => zone.ConvertUtmToGeo(new PositionUtm2D(new Length.Metre(x.X), new Length.Metre(x.Y)))).ToArray());
         }
 
         public static ArcDegree AbsAngle(this ArcDegree angle)
