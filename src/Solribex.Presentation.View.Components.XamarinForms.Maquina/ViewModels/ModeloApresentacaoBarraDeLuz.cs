@@ -8,7 +8,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
         private readonly Solribex.Presentation.View.SynchronizedCommand commandAssignLine;
         private readonly Solribex.Presentation.View.SynchronizedCommand commandMoveVehicleUp;
         private readonly Solribex.Presentation.View.SynchronizedCommand commandMoveVehicleDown;
-        private readonly Solribex.Presentation.View.SynchronizedCommand commandTurnVehicleVehicleLeft;
+        private readonly Solribex.Presentation.View.SynchronizedCommand commandTurnVehicleLeft;
         private readonly Solribex.Presentation.View.SynchronizedCommand commandTurnVehicleRight;
         private readonly Solribex.Presentation.View.SynchronizedCommand commandChangeDireccionLineToFollow;
         private Solribex.Mathematics.Model.Geographic.GeoEdge2D currentEdgeToFollow;
@@ -47,7 +47,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
                 , Solribex.Presentation.View.SynchronizationBehavior.WaitOtherOperation
                 , true);
 
-            this.commandTurnVehicleVehicleLeft = new(TurnVehicleLeft
+            this.commandTurnVehicleLeft = new(TurnVehicleLeft
                 , Solribex.Presentation.View.SynchronizationBehavior.WaitOtherOperation
                 , true);
 
@@ -227,7 +227,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
         public System.Windows.Input.ICommand BtnAssignLine => commandAssignLine;
         public System.Windows.Input.ICommand BtnMoveVehicleUp => commandMoveVehicleUp;
         public System.Windows.Input.ICommand BtnMoveVehicleDown => commandMoveVehicleDown;
-        public System.Windows.Input.ICommand BtnTurnVehicleLeft => commandTurnVehicleVehicleLeft;
+        public System.Windows.Input.ICommand BtnTurnVehicleLeft => commandTurnVehicleLeft;
         public System.Windows.Input.ICommand BtnTurnVehicleRight => commandTurnVehicleRight;
         public System.Windows.Input.ICommand BtnChangeDireccionLineToFollow => commandChangeDireccionLineToFollow;
 
