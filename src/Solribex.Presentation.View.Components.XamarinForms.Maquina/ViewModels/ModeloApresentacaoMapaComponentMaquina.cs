@@ -1,244 +1,352 @@
-using System.Collections.Generic;
+using System;
 using System.Collections.Immutable;
-using System.Linq;
-using System.Threading.Tasks;
+using System.Collections.ObjectModel;
+using System.Windows.Input;
 using Solribex.Drawing.Application;
 using Solribex.Drawing.Application.Screens.SinglePrecision;
+using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.DispositivosTrabalhando;
+using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloBase.Controladores;
+using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.ApontamentosAlarme;
 using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.ApontamentosAlarmeResumido;
+using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.TelemetriasIntermitente;
+using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.TelemetriasIntermitenteResumida;
+using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.TelemetriasContinua;
+using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.TelemetriasContinuaResumida;
 using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.TelemetriasPontual;
+using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.TelemetriasPontualResumida;
+using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.Trabalhos.Dados;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.Dispositivos.Dados;
 using Solribex.Maquina.Mensagens.ModuloControlador.DispositivosAplicando.Dados;
 using Solribex.Maquina.Mensagens.ModuloControlador.Sensores.Dados;
 using Solribex.Maquina.Mensagens.ModuloControlador.TiposAplicacao.Dados;
 using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDeTrabalho.Dados;
-using Solribex.Mathematics.Model.Angle;
 using Solribex.Mathematics.Model.Dimensions.Length;
-using Solribex.Mathematics.Model.Drawing;
 using Solribex.Mathematics.Model.Geographic;
-using Solribex.Mathematics.Model.Geometry.DoublePrecision;
-using Solribex.Mathematics.Model.TimeDate;
-using Solribex.Presentation.View.Components.Maquina.ViewComponents;
-using Solribex.Presentation.View.Components.Maquina.Legendas;
-using Solribex.Presentation.View.Components.Maquina.ViewModels;
+using Solribex.Mathematics.Model.GeoMapping;
+using Solribex.Numerics;
+using Solribex.Presentation.View;
 using Solribex.Presentation.View.UseCase;
+using Xamarin.Forms;
 
 namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
 {
-    public partial class ModeloApresentacaoMapaComponentMaquina: PresentationModelBase<(SinglePrecisionScreenFactory, ImageFactory), Void>
+    /// <summary>
+    /// Modelo de Apresentacao Mapa Component Maquina
+    /// </summary>
+    public partial class ModeloApresentacaoMapaComponentMaquina : PresentationModelBase<(SinglePrecisionScreenFactory, ImageFactory), Solribex.Void>
     {
-        Task LoadApontamentoAlarmeResumido()
+
+        #region
+        private SessaoDeTrabalhoSecao[] secaoDeTrabalho
+            = new SessaoDeTrabalhoSecao[2];
+
+        private readonly SynchronizedCommand commandLoadTelemetriaContinua;
+        private readonly SynchronizedCommand commandLoadTelemetriaIntermitente;
+        private readonly SynchronizedCommand commandLoadTelemetriaPontual;
+        private readonly SynchronizedCommand commandLoadApontamentoAlarme;
+        private readonly SynchronizedCommand commandLoadApontamentoAlarmeResumido;
+        private readonly SynchronizedCommand commandLoadTelemetriaPontualResumida;
+        private readonly SynchronizedCommand commandLoadTelemetriaIntermitenteResumida;
+        private readonly SynchronizedCommand commandLoadTelemetriaContinuaResumida;
+        private readonly SynchronizedCommand commandAddRndContinua;
+        private readonly SynchronizedCommand commandAddRndIntermitente;
+        private readonly SynchronizedCommand commandAddRndPontual;
+        private readonly SynchronizedCommand commandAddRndPontualResumida;
+        private readonly SynchronizedCommand commandAddRndIntermitenteResumida;
+        private readonly SynchronizedCommand commandAddRndContinuaResumida;
+        private readonly SynchronizedCommand commandAddVehicle1;
+        private readonly SynchronizedCommand commandAddVehicle2;
+        private readonly SynchronizedCommand commandOpenShape;
+        private readonly SynchronizedCommand commandTest;
+        private readonly SynchronizedCommand commandStatusSecao;
+        private readonly SynchronizedCommand commandChangeVisibilityPontual;
+        private readonly SynchronizedCommand commandChangeVisibilityIntermitente;
+        private readonly SynchronizedCommand commandChangeVisibilityContinua;
+        private readonly SynchronizedCommand commandChangeVisibilityPontualResumida;
+        private readonly SynchronizedCommand commandChangeVisibilityIntermitenteResumida;
+        private readonly SynchronizedCommand commandChangeVisibilityContinuaResumida;
+        private readonly OpenShapeFileDialog openShapeFileDialog;
+
+        private readonly MessageDialog messageDialog;
+
+
+        private Random rnd = new Random();
+        private IdentidadeDispositivoAplicando identidadeDispositivoAplicando;
+        private IdentidadeSessaoDeTrabalho identidadeSessao;
+        private SessaoDeTrabalhoSecao[] sessaoDeTrabalhoSecaoArray;
+
+        public ObservableCollection<DispositivoTrabalhando> Veiculos { get; } =
+            new ObservableCollection<DispositivoTrabalhando>();
+
+        public ObservableCollection<Controlador> Implements { get; } =
+    new ObservableCollection<Controlador>();
+
+        public ObservableCollection<InformacaoShapePoligono> ColecaoDeInformacaoShapePoligono { get; } =
+new ObservableCollection<InformacaoShapePoligono>();
+        public ObservableCollection<InformacaoShapeLinha> ColecaoDeInformacaoShapeLinha { get; } =
+new ObservableCollection<InformacaoShapeLinha>();
+        public ObservableCollection<InformacaoShapePonto> ColecaoDeInformacaoShapePonto { get; } =
+new ObservableCollection<InformacaoShapePonto>();
+
+
+        public ModeloApresentacaoMapaComponentMaquina(
+          OpenShapeFileDialog openShapeFileDialog,
+          MessageDialog messageDialog)
         {
-            var zero = UtmZone.FromPosition(Position2D.Zero);
-            secaoDeTrabalho[0] = new SessaoDeTrabalhoSecao
-            (
-                new PositionUtm2D(new Metre(-1), new Metre(0)),
-                new Metre(2),
-                alimentando: true
-            );
+            this.openShapeFileDialog = openShapeFileDialog;
+            this.messageDialog = messageDialog;
 
-            secaoDeTrabalho[1] = new SessaoDeTrabalhoSecao
-            (
-                new PositionUtm2D(new Metre(1), new Metre(0)),
-                new Metre(2),
-                alimentando: true
-            );
+            commandTest = new SynchronizedCommand(Test6, SynchronizationBehavior.Asynchronous);
+            commandStatusSecao = new SynchronizedCommand(StatusSecao, SynchronizationBehavior.Asynchronous);
 
-            if (identidadeDispositivoAplicando == null)
+
+            commandLoadTelemetriaContinua = new SynchronizedCommand(LoadTelemetriaContinua, SynchronizationBehavior.Asynchronous);
+            commandAddRndContinua = new SynchronizedCommand(AddRandomPositionContinua, SynchronizationBehavior.Asynchronous);
+            commandLoadTelemetriaIntermitente = new SynchronizedCommand(LoadTelemetriaIntermitente, SynchronizationBehavior.Asynchronous);
+            commandAddRndIntermitente = new SynchronizedCommand(AddRandomPositionIntermitente, SynchronizationBehavior.Asynchronous);
+            commandLoadTelemetriaPontual = new SynchronizedCommand(LoadTelemetriaPontual, SynchronizationBehavior.Asynchronous);
+            commandLoadApontamentoAlarme = new SynchronizedCommand(LoadApontamentoAlarme, SynchronizationBehavior.Asynchronous);
+            commandLoadApontamentoAlarmeResumido = new SynchronizedCommand(LoadApontamentoAlarmeResumido, SynchronizationBehavior.Asynchronous);
+            commandAddRndPontual = new SynchronizedCommand(AddRandomPositionPontual, SynchronizationBehavior.Asynchronous);
+            commandLoadTelemetriaPontualResumida = new SynchronizedCommand(LoadTelemetriaPontualResumida, SynchronizationBehavior.Asynchronous);
+            commandAddRndPontualResumida = new SynchronizedCommand(AddRandomPositionPontualResumida, SynchronizationBehavior.Asynchronous);
+            commandLoadTelemetriaIntermitenteResumida = new SynchronizedCommand(LoadTelemetriaIntermitenteResumida, SynchronizationBehavior.Asynchronous);
+            commandAddRndIntermitenteResumida = new SynchronizedCommand(AddRandomPositionIntermitenteResumida, SynchronizationBehavior.Asynchronous);
+            commandLoadTelemetriaContinuaResumida = new SynchronizedCommand(LoadTelemetriaContinuaResumida, SynchronizationBehavior.Asynchronous);
+            commandAddRndContinuaResumida = new SynchronizedCommand(AddRandomPositionContinuaResumida, SynchronizationBehavior.Asynchronous);
+
+            commandAddVehicle1 = new SynchronizedCommand(AddFirstVehicle, SynchronizationBehavior.Asynchronous);
+            commandAddVehicle2 = new SynchronizedCommand(AddSecondVehicle, SynchronizationBehavior.Asynchronous);
+            commandOpenShape = new SynchronizedCommand(LoadShapeKdTree, SynchronizationBehavior.Asynchronous);
+
+            commandChangeVisibilityPontual = new SynchronizedCommand(ChangeVisivilityPontual, SynchronizationBehavior.Asynchronous);
+            commandChangeVisibilityIntermitente = new SynchronizedCommand(ChangeVisivilityIntermitente, SynchronizationBehavior.Asynchronous);
+            commandChangeVisibilityContinua = new SynchronizedCommand(ChangeVisivilityContinua, SynchronizationBehavior.Asynchronous);
+            commandChangeVisibilityPontualResumida = new SynchronizedCommand(ChangeVisivilityPontualResumida, SynchronizationBehavior.Asynchronous);
+            commandChangeVisibilityIntermitenteResumida = new SynchronizedCommand(ChangeVisivilityIntermitenteResumida, SynchronizationBehavior.Asynchronous);
+            commandChangeVisibilityContinuaResumida = new SynchronizedCommand(ChangeVisivilityContinuaResumida, SynchronizationBehavior.Asynchronous);
+
+            sessaoDeTrabalhoSecaoArray = new SessaoDeTrabalhoSecao[]
             {
-                identidadeDispositivoAplicando =
-                    new IdentidadeDispositivoAplicando(identidadeDispositivo, identidadeTipoAplicacao);
-            }
-
-            if (identidadeSessao == null)
-            {
-                identidadeSessao =
-                    new IdentidadeSessaoDeTrabalho(identidadeDispositivoAplicando, CoarseSolribexEpochDateTime.Now);
-            }
-
-            Position2D[] positions = new Position2D[12];
-            positions[0] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(0), new Metre(2)), zero);
-            positions[1] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(5), new Metre(7)), zero);
-            positions[2] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(-18), new Metre(5)), zero);
-            positions[3] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(11), new Metre(2)), zero);
-            positions[4] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(13), new Metre(2.5)), zero);
-            positions[5] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(8), new Metre(-7)), zero);
-            positions[6] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(-14), new Metre(2)), zero);
-            positions[7] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(-11), new Metre(-2)), zero);
-            positions[8] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(1), new Metre(2.5)), zero);
-            positions[9] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(-15), new Metre(7)), zero);
-            positions[10] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(14), new Metre(-2)), zero);
-            positions[11] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(6), new Metre(-2.5)), zero);
-
-            var telemetrias = GetApontamentoAlarmeResumido(positions, out var legenda, out var identidadeSensor);
-
-            var todasAsColecoes = new ColecaoApontamentoAlarmeResumido[]
-            {
-                new ColecaoApontamentoAlarmeResumido
-                (
-                    identidadeSessao: identidadeDispositivoAplicando,
-                    legenda: legenda,
-                    identidadeDoSensor: identidadeSensor,
-                    telemetrias: telemetrias
-                )
+                new SessaoDeTrabalhoSecao(new PositionUtm2D(new Metre(-2), new Metre(0)), new Metre(1), true, null),
+                new SessaoDeTrabalhoSecao(new PositionUtm2D(new Metre(-1), new Metre(0)), new Metre(1), true, null),
+                new SessaoDeTrabalhoSecao(new PositionUtm2D(new Metre(0), new Metre(0)), new Metre(1), true, null),
+                new SessaoDeTrabalhoSecao(new PositionUtm2D(new Metre(1), new Metre(0)), new Metre(1), true, null),
+                new SessaoDeTrabalhoSecao(new PositionUtm2D(new Metre(2), new Metre(0)), new Metre(1), true, null),
             };
-
-            ColecaoDeColecaoApontamentoAlarmeResumido = 
-                    new System.Collections.ObjectModel.ObservableCollection<ColecaoApontamentoAlarmeResumido>(todasAsColecoes);
-
-            return Task.CompletedTask;
         }
 
+        private IdentidadeDispositivo identidadeDispositivo
+        = new IdentidadeDispositivo(new UInt24(0));
 
-        Point2D? GetLineIntersection(Point2D p0, Point2D p1, Point2D p2, Point2D p3)
+        private IdentidadeTipoAplicacao identidadeTipoAplicacao
+        = new IdentidadeTipoAplicacao(0);
+
+        #endregion
+
+        #region CommandInterfaces
+
+        public ICommand BtnLoadTelemetriaPontual => commandLoadTelemetriaPontual;
+        public ICommand BtnLoadApontamentoAlarme => commandLoadApontamentoAlarme;
+        public ICommand BtnLoadApontamentoAlarmeResumido => commandLoadApontamentoAlarmeResumido;
+        public ICommand BtnAddRndPontual => commandAddRndPontual;
+
+        public ICommand BtnLoadTelemetriaIntermitente => commandLoadTelemetriaIntermitente;
+        public ICommand BtnAddRndIntermitente => commandAddRndIntermitente;
+
+        public ICommand BtnLoadTelemetriaContinua => commandLoadTelemetriaContinua;
+        public ICommand BtnAddRndContinua => commandAddRndContinua;
+
+        public ICommand BtnLoadTelemetriaPontualResumida => commandLoadTelemetriaPontualResumida;
+        public ICommand BtnAddRndPontualResumida => commandAddRndPontualResumida;
+
+        public ICommand BtnLoadTelemetriaIntermitenteResumida => commandLoadTelemetriaIntermitenteResumida;
+        public ICommand BtnAddRndIntermitenteResumida => commandAddRndIntermitenteResumida;
+
+        public ICommand BtnLoadTelemetriaContinuaResumida => commandLoadTelemetriaContinuaResumida;
+        public ICommand BtnAddRndContinuaResumida => commandAddRndContinuaResumida;
+
+        public ICommand BtnAddVehicle1 => commandAddVehicle1;
+        public ICommand BtnAddVehicle2 => commandAddVehicle2;
+        public ICommand BtnOpenShape => commandOpenShape;
+        public ICommand BtnTeste => commandTest;
+        public ICommand BtnStatusSecao => commandStatusSecao;
+
+        public ICommand BtnChangeVisibilityPontual => commandChangeVisibilityPontual;
+        public ICommand BtnChangeVisibilityIntermitente => commandChangeVisibilityIntermitente;
+        public ICommand BtnChangeVisibilityContinua => commandChangeVisibilityContinua;
+        public ICommand BtnChangeVisibilityPontualResumida => commandChangeVisibilityPontualResumida;
+        public ICommand BtnChangeVisibilityIntermitenteResumida => commandChangeVisibilityIntermitenteResumida;
+        public ICommand BtnChangeVisibilityContinuaResumida => commandChangeVisibilityContinuaResumida;
+
+        #endregion
+
+        #region Properties
+
+        private DispositivoTrabalhando selectedVehicle;
+
+        public DispositivoTrabalhando SelectedVehicle
         {
-            double s1_x = p1.X - p0.X;
-            double s1_y = p1.Y - p0.Y;
-            double s2_x = p3.X - p2.X;
-            double s2_y = p3.Y - p2.Y;
-
-            double s = (-s1_y * (p0.X - p2.X) + s1_x * (p0.Y - p2.Y)) / (-s2_x * s1_y + s1_x * s2_y);
-            double t = (s2_x * (p0.Y - p2.Y) - s2_y * (p0.X - p2.X)) / (-s2_x * s1_y + s1_x * s2_y);
-
-            if (s >= 0 && s <= 1 && t >= 0 && t <= 1)
+            get => selectedVehicle;
+            set
             {
-                //impacto entre os dois segmentos
-                // Collision detected
-                double i_x = p0.X + (t * s1_x);
-                double i_y = p0.Y + (t * s1_y);
-                return new Point2D(i_x, i_y);
+                if (Equals(selectedVehicle, value)) return;
+                selectedVehicle = value;
+                OnPropertyChanged(nameof(SelectedVehicle));
             }
-
-            return null; // No collision
         }
 
-        ImmutableArray<Point2D> RemoveSelfInsersections(ImmutableArray<Point2D> points)
+        private ObservableCollection<ColecaoTelemetriaPontual> colecaoDeColecaoTelemetriaPontual;
+
+        public ObservableCollection<ColecaoTelemetriaPontual> ColecaoDeColecaoTelemetriaPontual
         {
-            //O array de points aqui eh um array fechado, ou seja, o primeiro ponto eh igual ao ultimo
-            //Isso significa que aqui so vale a pena testar de 3, pois eh onde eh possivel obter quatro conjuntos de linhas
-            //Se menos do que 3, retorna de cara.
-            if (points.Length < 3)
-                return points;
-
-            var result = new List<Point2D>();
-
-            bool beginArea = true;
-
-            for (int x = 0; x < points.Length - 1; x++)
+            get => colecaoDeColecaoTelemetriaPontual;
+            set
             {
-                var p0 = points[x];
-                var p1 = points[x + 1];
-
-                for(int y = 0; y < points.Length - 1; y++)
-                {
-                    //Não deve comparar os mesmos pontos anterior ou proximo (o primeiro e o ultimo segmento tambem sao vizinhos)
-                    if (x == y || x + 1 == y || x - 1 == y || (x == 0 && y == points.Length - 2) || (y == 0 && x == points.Length - 2))
-                        continue;
-
-                    var p2 = points[y];
-                    var p3 = points[y + 1];
-
-                    if(GetLineIntersection(p0, p1, p2, p3) != null)
-                    {
-                        beginArea = !beginArea;
-                        break;
-                    }
-                }
-
-                if(beginArea)
-                {
-                    result.Add(p0);
-                }
+                if (Equals(ColecaoDeColecaoTelemetriaPontual, value)) return;
+                colecaoDeColecaoTelemetriaPontual = value;
+                OnPropertyChanged(nameof(ColecaoDeColecaoTelemetriaPontual));
             }
-            //Adiciona o último ponto novamente para fechar o array.
-            result.Add(points.Last());
-            return result.ToImmutableArray();
         }
+        private ObservableCollection<ColecaoTelemetriaIntermitente> colecaoDeColecaoTelemetriaIntermitente;
 
-        ImmutableArray<Point2D> Position2DToPoint2D(ImmutableArray<Position2D> positions, UtmZoneRelative referencePoint) =>
-            positions.Select(x =>
-            {
-                var utm = UtmConversions.ToUtm(x, referencePoint.Zone);
-
-                var res = utm.WithOriginAt(referencePoint.Datum.ToPoint()).Yx;
-
-                return (Point2D)(-res.E < 0 ? -res.E * 20 : 0, res.N * 20);
-            }).ToImmutableArray();
-
-        ImmutableArray<Position2D> Point2DToPosition2D(ImmutableArray<Point2D> points, UtmZoneRelative referencePoint) =>
-            points.Select(x =>
-            {
-                var pUtm2D = new PositionUtm2D(new Metre(x.X), new Metre(x.Y));
-                var pUtmValue = pUtm2D.WithOriginAt(referencePoint.Datum.ToPoint()).Yx;
-
-                var utmEastNorth = new PositionUtm2D(new Metre(pUtmValue.E), new Metre(pUtmValue.N));
-                var gcs = utmEastNorth.ToGcs(referencePoint.Zone);
-
-                return gcs;
-            }).ToImmutableArray();
-
-
-        Task LoadTelemetriaPontual()
+        public ObservableCollection<ColecaoTelemetriaIntermitente> ColecaoDeColecaoTelemetriaIntermitente
         {
-            var zero = UtmZone.FromPosition(Position2D.Zero);//Aqui temos o ponto zero
-            secaoDeTrabalho[0] = new SessaoDeTrabalhoSecao
-            (
-                new PositionUtm2D(new Metre(-1), new Metre(0)),
-                new Metre(2),
-                alimentando: true
-            );
-
-            secaoDeTrabalho[1] = new SessaoDeTrabalhoSecao
-            (
-                new PositionUtm2D(new Metre(1), new Metre(0)),
-                new Metre(2),
-                alimentando: true
-            );
-
-            identidadeDispositivoAplicando =
-                new IdentidadeDispositivoAplicando(identidadeDispositivo, identidadeTipoAplicacao);
-
-            identidadeSessao =
-                new IdentidadeSessaoDeTrabalho(identidadeDispositivoAplicando, CoarseSolribexEpochDateTime.Now);
-
-            Position2D[] positions = new Position2D[20];
-            positions[0] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(6), new Metre(2)), zero);
-            positions[1] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(4), new Metre(2.5)), zero);
-            positions[2] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(3), new Metre(2.5)), zero);
-            positions[3] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(2), new Metre(2)), zero);
-            positions[4] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(1), new Metre(1)), zero);
-            positions[5] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(0), new Metre(0.5)), zero);
-            positions[6] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(-4), new Metre(0.5)), zero);
-            positions[7] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(-8), new Metre(2)), zero);
-            positions[8] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(-8), new Metre(5)), zero);
-            positions[9] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(-4), new Metre(8)), zero);
-            positions[10] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(3), new Metre(9)), zero);
-            positions[11] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(6), new Metre(9)), zero);
-            positions[12] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(10), new Metre(7)), zero);
-            positions[13] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(12), new Metre(5)), zero);
-            positions[14] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(12), new Metre(3)), zero);
-            positions[15] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(10), new Metre(1)), zero);
-            positions[16] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(8.5), new Metre(1)), zero);
-            positions[17] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(6), new Metre(2)), zero);
-            positions[18] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(4), new Metre(2.5)), zero);
-            positions[19] = UtmConversions.ToGcs(new PositionUtm2D(new Metre(3), new Metre(2.5)), zero);
-
-            var telemetrias = GetTelemetriasPontual(positions, out var legenda, out var identidadeSensor);
-
-            var todasAsColecoes = new ColecaoTelemetriaPontual[]
+            get => colecaoDeColecaoTelemetriaIntermitente;
+            set
             {
-                new ColecaoTelemetriaPontual
-                (
-                    identidadeSessao: identidadeDispositivoAplicando,
-                    legenda: legenda,
-                    identidadeDoSensor: identidadeSensor,
-                    telemetrias: telemetrias
-                )
-            };
-
-            ColecaoDeColecaoTelemetriaPontual = 
-                    new System.Collections.ObjectModel.ObservableCollection<ColecaoTelemetriaPontual>(todasAsColecoes);
-
-            return Task.CompletedTask;
+                if (Equals(ColecaoDeColecaoTelemetriaIntermitente, value)) return;
+                colecaoDeColecaoTelemetriaIntermitente = value;
+                OnPropertyChanged(nameof(ColecaoDeColecaoTelemetriaIntermitente));
+            }
         }
+        private ObservableCollection<ColecaoTelemetriaContinua> colecaoDeColecaoTelemetriaContinua;
+
+        public ObservableCollection<ColecaoTelemetriaContinua> ColecaoDeColecaoTelemetriaContinua
+        {
+            get => colecaoDeColecaoTelemetriaContinua;
+            set
+            {
+                if (Equals(ColecaoDeColecaoTelemetriaContinua, value)) return;
+                colecaoDeColecaoTelemetriaContinua = value;
+                OnPropertyChanged(nameof(ColecaoDeColecaoTelemetriaContinua));
+            }
+        }
+        private ObservableCollection<ColecaoTelemetriaPontualResumida> colecaoDeColecaoTelemetriaPontualResumida;
+
+        public ObservableCollection<ColecaoTelemetriaPontualResumida> ColecaoDeColecaoTelemetriaPontualResumida
+        {
+            get => colecaoDeColecaoTelemetriaPontualResumida;
+            set
+            {
+                if (Equals(ColecaoDeColecaoTelemetriaPontualResumida, value)) return;
+                colecaoDeColecaoTelemetriaPontualResumida = value;
+                OnPropertyChanged(nameof(ColecaoDeColecaoTelemetriaPontualResumida));
+            }
+        }
+        private ObservableCollection<ColecaoTelemetriaIntermitenteResumida> colecaoDeColecaoTelemetriaIntermitenteResumida;
+
+        public ObservableCollection<ColecaoTelemetriaIntermitenteResumida> ColecaoDeColecaoTelemetriaIntermitenteResumida
+        {
+            get => colecaoDeColecaoTelemetriaIntermitenteResumida;
+            set
+            {
+                if (Equals(ColecaoDeColecaoTelemetriaIntermitenteResumida, value)) return;
+                colecaoDeColecaoTelemetriaIntermitenteResumida = value;
+                OnPropertyChanged(nameof(ColecaoDeColecaoTelemetriaIntermitenteResumida));
+            }
+        }
+        private ObservableCollection<ColecaoTelemetriaContinuaResumida> colecaoDeColecaoTelemetriaContinuaResumida;
+
+        public ObservableCollection<ColecaoTelemetriaContinuaResumida> ColecaoDeColecaoTelemetriaContinuaResumida
+        {
+            get => colecaoDeColecaoTelemetriaContinuaResumida;
+            set
+            {
+                if (Equals(ColecaoDeColecaoTelemetriaContinuaResumida, value)) return;
+                colecaoDeColecaoTelemetriaContinuaResumida = value;
+                OnPropertyChanged(nameof(ColecaoDeColecaoTelemetriaContinuaResumida));
+            }
+        }
+        private ObservableCollection<ColecaoApontamentoAlarme> colecaoDeColecaoApontamentoAlarme;
+
+        public ObservableCollection<ColecaoApontamentoAlarme> ColecaoDeColecaoApontamentoAlarme
+        {
+            get => colecaoDeColecaoApontamentoAlarme;
+            set
+            {
+                if (Equals(ColecaoDeColecaoApontamentoAlarme, value)) return;
+                colecaoDeColecaoApontamentoAlarme = value;
+                OnPropertyChanged(nameof(ColecaoDeColecaoApontamentoAlarme));
+            }
+        }
+        private ObservableCollection<ColecaoApontamentoAlarmeResumido> colecaoDeColecaoApontamentoAlarmeResumido;
+
+        public ObservableCollection<ColecaoApontamentoAlarmeResumido> ColecaoDeColecaoApontamentoAlarmeResumido
+        {
+            get => colecaoDeColecaoApontamentoAlarmeResumido;
+            set
+            {
+                if (Equals(ColecaoDeColecaoApontamentoAlarmeResumido, value)) return;
+                colecaoDeColecaoApontamentoAlarmeResumido = value;
+                OnPropertyChanged(nameof(ColecaoDeColecaoApontamentoAlarmeResumido));
+            }
+        }
+
+        private ObservableCollection<InformacaoShapePonto> colecaoDeInformacaoShapePontoMutable;
+
+        public ObservableCollection<InformacaoShapePonto> ColecaoDeInformacaoShapePontoMutable
+        {
+            get => colecaoDeInformacaoShapePontoMutable;
+            set
+            {
+                if (Equals(ColecaoDeInformacaoShapePontoMutable, value)) return;
+                colecaoDeInformacaoShapePontoMutable = value;
+                OnPropertyChanged(nameof(ColecaoDeInformacaoShapePontoMutable));
+            }
+        }
+
+
+        private ObservableCollection<InformacaoShapeLinha> colecaoDeInformacaoShapeLinhaMutable;
+        public ObservableCollection<InformacaoShapeLinha> ColecaoDeInformacaoShapeLinhaMutable
+        {
+            get => colecaoDeInformacaoShapeLinhaMutable;
+            set
+            {
+                if (Equals(ColecaoDeInformacaoShapeLinhaMutable, value)) return;
+                colecaoDeInformacaoShapeLinhaMutable = value;
+                OnPropertyChanged(nameof(ColecaoDeInformacaoShapeLinhaMutable));
+            }
+        }
+
+        private ObservableCollection<InformacaoShapePoligono> colecaoDeInformacaoShapePoligonoMutable;
+
+        public ObservableCollection<InformacaoShapePoligono> ColecaoDeInformacaoShapePoligonoMutable
+        {
+            get => colecaoDeInformacaoShapePoligonoMutable;
+            set
+            {
+                if (Equals(ColecaoDeInformacaoShapePoligonoMutable, value)) return;
+                colecaoDeInformacaoShapePoligonoMutable = value;
+                OnPropertyChanged(nameof(ColecaoDeInformacaoShapePoligonoMutable));
+            }
+        }
+        private ShapeMap shapeMapKdTree;
+        public ShapeMap ShapeMapKdTree
+        {
+            get => shapeMapKdTree;
+            set
+            {
+                if (Equals(shapeMapKdTree, value)) return;
+                shapeMapKdTree = value;
+                OnPropertyChanged(nameof(ShapeMapKdTree));
+            }
+        }
+
+        private bool perspectiveMode;
+
+        private bool navigationMode;
+
+        #endregion
     }
 }

@@ -6,7 +6,6 @@ using Solribex.Drawing.Application;
 using Solribex.Drawing.Application.Screens;
 using Solribex.Drawing.Application.Screens.SinglePrecision;
 using Solribex.Mathematics.Model.Geographic;
-using Solribex.Mathematics.Model.PlaneAngle;
 using Solribex.Mathematics.Model.Dimensions.Length;
 using Solribex.Mathematics.Model.Dimensions.PlaneAngle;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.Trabalhos.Dados;
@@ -18,24 +17,23 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
 {
     public partial class ModeloApresentacaoMapaComponentMaquina : PresentationModelBase<(SinglePrecisionScreenFactory, ImageFactory), Solribex.Void>
     {
-        private bool fa, fb;
         public bool PerspectiveMode
         {
-            get => fa;
+            get => perspectiveMode;
             set
             {
-                if (fa == value) return;
-                fa = value;
+                if (perspectiveMode == value) return;
+                perspectiveMode = value;
                 OnPropertyChanged();
             }
         }
         public bool NavigationMode
         {
-            get => fb;
+            get => navigationMode;
             set
             {
-                if (fb == value) return;
-                fb = value;
+                if (navigationMode == value) return;
+                navigationMode = value;
                 OnPropertyChanged();
             }
         }
