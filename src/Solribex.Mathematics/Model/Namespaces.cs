@@ -1,4 +1,4 @@
-// Namespaces that callers name in using directives but whose types they do not use.
+// Namespaces that the library's using lines name and whose types it does not use.
 
 namespace Solribex.Mathematics.Model.Algebra.DoublePrecision
 {
