@@ -493,15 +493,15 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                     collectionSourceNew.CollectionChanged += viewInstance.ColecaoApontamentoAlarme_CollectionChanged;
                 }
 
-                if (oldValue is ObservableCollection<ColecaoApontamentoAlarme> obApntOld)
-                    foreach (var item in obApntOld)
+                if (oldValue is ObservableCollection<ColecaoApontamentoAlarme> colecaoOld)
+                    foreach (var item in colecaoOld)
                     {
                         ((INotifyCollectionChanged)item.Alarmes).CollectionChanged -= viewInstance.ApontamentoAlarme_CollectionChanged;
                         item.PropertyChanged -= viewInstance.ApontamentoAlarme_PropertyChanged;
                     }
 
-                if (newValue is ObservableCollection<ColecaoApontamentoAlarme> obApntNew)
-                    foreach (var item in obApntNew)
+                if (newValue is ObservableCollection<ColecaoApontamentoAlarme> colecaoNew)
+                    foreach (var item in colecaoNew)
                     {
                         ((INotifyCollectionChanged)item.Alarmes).CollectionChanged += viewInstance.ApontamentoAlarme_CollectionChanged;
                         item.PropertyChanged += viewInstance.ApontamentoAlarme_PropertyChanged;
@@ -541,15 +541,15 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                     collectionSourceNew.CollectionChanged += viewInstance.ColecaoTelemetriaPontual_CollectionChanged;
                 }
 
-                if (oldValue is ObservableCollection<ColecaoTelemetriaPontual> obApntOld)
-                    foreach (var item in obApntOld)
+                if (oldValue is ObservableCollection<ColecaoTelemetriaPontual> colecaoOld)
+                    foreach (var item in colecaoOld)
                     {
                         ((INotifyCollectionChanged)item.Telemetrias).CollectionChanged -= viewInstance.TelemetriasPontoal_CollectionChanged;
                         item.PropertyChanged -= viewInstance.ColecaoTelemetriaPontual_PropertyChanged;
                     }
 
-                if (newValue is ObservableCollection<ColecaoTelemetriaPontual> obApntNew)
-                    foreach (var item in obApntNew)
+                if (newValue is ObservableCollection<ColecaoTelemetriaPontual> colecaoNew)
+                    foreach (var item in colecaoNew)
                     {
                         ((INotifyCollectionChanged)item.Telemetrias).CollectionChanged += viewInstance.TelemetriasPontoal_CollectionChanged;
                         item.PropertyChanged += viewInstance.ColecaoTelemetriaPontual_PropertyChanged;
@@ -589,15 +589,15 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                     collectionSourceNew.CollectionChanged += viewInstance.ColecaoTelemetriaIntermitente_CollectionChanged;
                 }
 
-                if (oldValue is ObservableCollection<ColecaoTelemetriaIntermitente> obApntOld)
-                    foreach (var item in obApntOld)
+                if (oldValue is ObservableCollection<ColecaoTelemetriaIntermitente> colecaoOld)
+                    foreach (var item in colecaoOld)
                     {
                         ((INotifyCollectionChanged)item.Telemetrias).CollectionChanged -= viewInstance.TelemetriasIntermitente_CollectionChanged;
                         item.PropertyChanged -= viewInstance.TelemetriaIntermitente_PropertyChanged;
                     }
 
-                if (newValue is ObservableCollection<ColecaoTelemetriaIntermitente> obApntNew)
-                    foreach (var item in obApntNew)
+                if (newValue is ObservableCollection<ColecaoTelemetriaIntermitente> colecaoNew)
+                    foreach (var item in colecaoNew)
                     {
                         ((INotifyCollectionChanged)item.Telemetrias).CollectionChanged += viewInstance.TelemetriasIntermitente_CollectionChanged;
                         item.PropertyChanged += viewInstance.TelemetriaIntermitente_PropertyChanged;
