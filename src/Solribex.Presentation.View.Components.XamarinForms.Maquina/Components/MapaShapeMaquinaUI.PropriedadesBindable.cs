@@ -128,7 +128,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
 
         public static readonly BindableProperty EscalaVeiculosProperty =
             BindableProperty.Create(nameof(EscalaVeiculos), typeof(double), typeof(MapaShapeUI),
-                default(double) + 1, BindingMode.TwoWay, propertyChanged: EscalaVeiculosPropertyChanged);
+                1d, BindingMode.TwoWay, propertyChanged: EscalaVeiculosPropertyChanged);
 
         private void VeiculoSelecionadoPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
