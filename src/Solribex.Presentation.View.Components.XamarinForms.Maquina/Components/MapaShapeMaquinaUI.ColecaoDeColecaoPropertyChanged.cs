@@ -159,9 +159,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
             {
                 foreach (ColecaoApontamentoAlarmeResumido it in mapa.Bandeiras)
                 {
-                    foreach (Solribex.Maquina.Mensagens.ModuloOperacao.ApontamentosAlarmeResumido.Dados.ApontamentoAlarmeResumido t in it.Alarmes)
+                    foreach (Solribex.Maquina.Mensagens.ModuloOperacao.ApontamentosAlarmeResumido.Dados.ApontamentoAlarmeResumido alarme in it.Alarmes)
                     {
-                        mapa.AddBandeira(t);
+                        mapa.AddBandeira(alarme);
                     }
                 }
             }
@@ -328,12 +328,12 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
             {
                 mapa.ClearAllVehicles();
                 mapa.SelectedVehicle = null;
-                foreach (DispositivoTrabalhando t in mapa.Veiculos)
+                foreach (DispositivoTrabalhando veiculo in mapa.Veiculos)
                 {
-                    mapa.AddVehicle(t);
+                    mapa.AddVehicle(veiculo);
 
                     if (mapa.SelectedVehicle == null)
-                        mapa.SelectedVehicle = t;
+                        mapa.SelectedVehicle = veiculo;
                 }
             }
         }
@@ -354,11 +354,11 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
             if (mapa.Implements == null)
                 return;
 
-            foreach (Controlador t in mapa.Implements)
+            foreach (Controlador implement in mapa.Implements)
             {
-                mapa.AddImplement(t);
-                ((INotifyCollectionChanged)t.Secoes).CollectionChanged -= mapa.OnSecoesControlador_CollectionChanged(t.Identidade);
-                ((INotifyCollectionChanged)t.Secoes).CollectionChanged += mapa.OnSecoesControlador_CollectionChanged(t.Identidade);
+                mapa.AddImplement(implement);
+                ((INotifyCollectionChanged)implement.Secoes).CollectionChanged -= mapa.OnSecoesControlador_CollectionChanged(implement.Identidade);
+                ((INotifyCollectionChanged)implement.Secoes).CollectionChanged += mapa.OnSecoesControlador_CollectionChanged(implement.Identidade);
             }
         }
 
