@@ -38,8 +38,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Replace:
                     for (int i = 0; i < e.NewItems.Count; i++)
                     {
-                        ShapePoligono poligono_shape = (ShapePoligono)e.NewItems[i];
-                        this.MapaComponent.ReplaceToLayerPolygonMutable(index, e.NewStartingIndex + i, poligono_shape.Poligono);
+                        ShapePoligono shapePoligono = (ShapePoligono)e.NewItems[i];
+                        this.MapaComponent.ReplaceToLayerPolygonMutable(index, e.NewStartingIndex + i, shapePoligono.Poligono);
                     }
                     break;
             }
@@ -146,9 +146,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
         }
         private System.ComponentModel.PropertyChangedEventHandler InformacaoShapePoligonoMutable_PropertyChanged(int index)
         {
-            return ((sender, args) => this.InformacaoShapePoligonoMutable_PropertyChanged(sender, args, index));
+            return ((sender, args) => this.InformacaoShapePoligonoMutablePropertyChanged(sender, args, index));
         }
-        private void InformacaoShapePoligonoMutable_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e, int index)
+        private void InformacaoShapePoligonoMutablePropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e, int index)
         {
             var informacao = (InformacaoShapePoligono)sender;
             switch (e.PropertyName)
