@@ -23,7 +23,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                     {
                         //to prevent double subscribing
                         colecaoTelemetriaIntermitente.Telemetrias.CollectionChanged -= TelemetriasIntermitente_CollectionChanged;
-                        colecaoTelemetriaIntermitente.PropertyChanged -= TelemetriaIntermitente_PropertyChanged; ;
+                        colecaoTelemetriaIntermitente.PropertyChanged -= TelemetriaIntermitente_PropertyChanged;
                         //subscribe to events
                         colecaoTelemetriaIntermitente.Telemetrias.CollectionChanged += TelemetriasIntermitente_CollectionChanged;
                         colecaoTelemetriaIntermitente.PropertyChanged += TelemetriaIntermitente_PropertyChanged;
@@ -32,23 +32,23 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                     }
                     break;
                 case NotifyCollectionChangedAction.Remove:
-                    var colecaoTelemetriaIntermitenteOldCollection = new Collection<ColecaoTelemetriaIntermitente>();
+                    var colecaoTelemetriaIntermitenteNewCollection = new Collection<ColecaoTelemetriaIntermitente>();
                     if (e.NewItems != null)
                     {
                         foreach (var item in e.NewItems)
                         {
-                            colecaoTelemetriaIntermitenteOldCollection.Add((ColecaoTelemetriaIntermitente)item);
+                            colecaoTelemetriaIntermitenteNewCollection.Add((ColecaoTelemetriaIntermitente)item);
                         }
                     }
-                    var colecaoTelemetriaIntermitenteNewCollection = new Collection<ColecaoTelemetriaIntermitente>();
+                    var colecaoTelemetriaIntermitenteOldCollection = new Collection<ColecaoTelemetriaIntermitente>();
                     if (e.OldItems != null)
                     {
                         foreach (var item in e.OldItems)
                         {
-                            colecaoTelemetriaIntermitenteNewCollection.Add((ColecaoTelemetriaIntermitente)item);
+                            colecaoTelemetriaIntermitenteOldCollection.Add((ColecaoTelemetriaIntermitente)item);
                         }
                     }
-                    var colecaoTelemetriaIntermitenteItensRemovidos = colecaoTelemetriaIntermitenteNewCollection.Except(colecaoTelemetriaIntermitenteOldCollection);
+                    var colecaoTelemetriaIntermitenteItensRemovidos = colecaoTelemetriaIntermitenteOldCollection.Except(colecaoTelemetriaIntermitenteNewCollection);
                     foreach (var colecaoTelemetriaIntermitente in colecaoTelemetriaIntermitenteItensRemovidos)
                     {
                         ClearSpecificLayerPolyline(MapaComponentMaquina.TelemetriaIntermitenteLayerPolylineIndexDictionary[colecaoTelemetriaIntermitente.Identidade]);
@@ -86,24 +86,24 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                     }
                     break;
                 case NotifyCollectionChangedAction.Remove:
-                    var colecaoTelemetriaContinuasOldCollection = new Collection<ColecaoTelemetriaContinua>();
+                    var colecaoTelemetriaContinuasNewCollection = new Collection<ColecaoTelemetriaContinua>();
                     if (e.NewItems != null)
                     {
                         foreach (var item in e.NewItems)
                         {
-                            colecaoTelemetriaContinuasOldCollection.Add((ColecaoTelemetriaContinua) item);
+                            colecaoTelemetriaContinuasNewCollection.Add((ColecaoTelemetriaContinua) item);
                         }
                     }
-                    var colecaoTelemetriaContinuasNewCollection = new Collection<ColecaoTelemetriaContinua>();
+                    var colecaoTelemetriaContinuasOldCollection = new Collection<ColecaoTelemetriaContinua>();
                     if (e.OldItems != null)
                     {
                         foreach (var item in e.OldItems)
                         {
-                            colecaoTelemetriaContinuasNewCollection.Add((ColecaoTelemetriaContinua) item);
+                            colecaoTelemetriaContinuasOldCollection.Add((ColecaoTelemetriaContinua) item);
                         }
                     }
-                    var colecaoTelemetriaContinuasItensRemovidos = colecaoTelemetriaContinuasNewCollection.Except(
-                        colecaoTelemetriaContinuasOldCollection);
+                    var colecaoTelemetriaContinuasItensRemovidos = colecaoTelemetriaContinuasOldCollection.Except(
+                        colecaoTelemetriaContinuasNewCollection);
                     foreach (var colecaoTelemetriaContinua in colecaoTelemetriaContinuasItensRemovidos)
                     {
                         ClearSpecificLayerPolygon(
@@ -142,27 +142,27 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                     }
                     break;
                 case NotifyCollectionChangedAction.Remove:
-                    var colecaoApontamentoAlarmeResumidoOldCollection =
+                    var colecaoApontamentoAlarmeResumidoNewCollection =
                         new Collection<ColecaoApontamentoAlarmeResumido>();
                     if (e.NewItems != null)
                     {
                         foreach (var item in e.NewItems)
                         {
-                            colecaoApontamentoAlarmeResumidoOldCollection.Add((ColecaoApontamentoAlarmeResumido) item);
+                            colecaoApontamentoAlarmeResumidoNewCollection.Add((ColecaoApontamentoAlarmeResumido) item);
                         }
                     }
-                    var colecaoApontamentoAlarmeResumidoNewCollection =
+                    var colecaoApontamentoAlarmeResumidoOldCollection =
                         new Collection<ColecaoApontamentoAlarmeResumido>();
                     if (e.OldItems != null)
                     {
                         foreach (var item in e.OldItems)
                         {
-                            colecaoApontamentoAlarmeResumidoNewCollection.Add((ColecaoApontamentoAlarmeResumido) item);
+                            colecaoApontamentoAlarmeResumidoOldCollection.Add((ColecaoApontamentoAlarmeResumido) item);
                         }
                     }
                     var colecaoApontamentoAlarmeResumidoItensRemovidos =
-                        colecaoApontamentoAlarmeResumidoNewCollection.Except(
-                            colecaoApontamentoAlarmeResumidoOldCollection);
+                        colecaoApontamentoAlarmeResumidoOldCollection.Except(
+                            colecaoApontamentoAlarmeResumidoNewCollection);
                     foreach (var colecaoApontamentoAlarmeResumido in colecaoApontamentoAlarmeResumidoItensRemovidos)
                     {
                         ClearSpecificColecaoApontamentoAlarmeResumido(
@@ -521,8 +521,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                     case NotifyCollectionChangedAction.Add:
                         var polygonCollection = new Collection<GeoPolygon2D>();
 
-                        foreach (ShapePoligono item in e.NewItems)
-                            polygonCollection.Add(item.Poligono);
+                        foreach (ShapePoligono shapePoligono in e.NewItems)
+                            polygonCollection.Add(shapePoligono.Poligono);
 
                         MapaComponent.AddToLayerKdTreePolygonos(index, polygonCollection);
                         break;
@@ -591,12 +591,12 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                 switch (e.Action)
                 {
                     case NotifyCollectionChangedAction.Add:
-                        var position2DCollection = new Collection<GeoPolyLine2D>();
+                        var polylineCollection = new Collection<GeoPolyLine2D>();
 
                         foreach (ShapeLinha shapeLinha in e.NewItems)
-                            position2DCollection.Add(shapeLinha.Linha);
+                            polylineCollection.Add(shapeLinha.Linha);
 
-                        MapaComponent.AddToLayerPolylineMutable(index, position2DCollection);
+                        MapaComponent.AddToLayerPolylineMutable(index, polylineCollection);
 
                         break;
                     case NotifyCollectionChangedAction.Remove:
