@@ -49,7 +49,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                         {
                             if (e.NewItems[0].GetType() == typeof(TelemetriaContinuaResumidaGeometria))
                             {
-                                if (((MapaComponent)MapaComponentMaquina).LayerPrimitiveKdTree.LayerPolygonResumido.Count > 0)
+                                if (MapaComponentMaquina.LayerPrimitiveKdTree.LayerPolygonResumido.Count > 0)
                                 {
                                     MapaComponentMaquina.AddTelemetriaContinuaResumida(e.NewItems.Cast<TelemetriaContinuaResumidaGeometria>());
                                 }
@@ -223,9 +223,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
             switch (e.PropertyName)
             {
                 case nameof(telemetriaIntermitenteResumida.Visivel):
-                    if (MapaComponentMaquina.TelemetriaIntermitenteResumidaLayerPolylineArrayIndexDictionary.TryGetValue(telemetriaIntermitenteResumida.Identidade, out int indexTelemetriaIntermitente))
+                    if (MapaComponentMaquina.TelemetriaIntermitenteResumidaLayerPolylineArrayIndexDictionary.TryGetValue(telemetriaIntermitenteResumida.Identidade, out int indexTelemetriaIntermitenteResumida))
                     {
-                        ShowHideSpecificLayerPolylineArray(indexTelemetriaIntermitente, telemetriaIntermitenteResumida.Visivel);
+                        ShowHideSpecificLayerPolylineArray(indexTelemetriaIntermitenteResumida, telemetriaIntermitenteResumida.Visivel);
                     }
                     break;
                 case nameof(telemetriaIntermitenteResumida.Legenda):
@@ -277,26 +277,26 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                     break;
                 case NotifyCollectionChangedAction.Remove:
 
-                    Collection<DispositivoTrabalhando> dispositivosExcluidos = new Collection<DispositivoTrabalhando>();
+                    Collection<DispositivoTrabalhando> dispositivosNovos = new Collection<DispositivoTrabalhando>();
                     if (e.NewItems != null)
                     {
-                        foreach (DispositivoTrabalhando item in e.NewItems)
+                        foreach (DispositivoTrabalhando veiculo in e.NewItems)
                         {
-                            dispositivosExcluidos.Add(item);
+                            dispositivosNovos.Add(veiculo);
                         }
                     }
-                    Collection<DispositivoTrabalhando> dispositivosIntactos = new Collection<DispositivoTrabalhando>();
+                    Collection<DispositivoTrabalhando> dispositivosExcluidos = new Collection<DispositivoTrabalhando>();
                     if (e.OldItems != null)
                     {
                         foreach (DispositivoTrabalhando veiculo in e.OldItems)
                         {
-                            dispositivosIntactos.Add(veiculo);
+                            dispositivosExcluidos.Add(veiculo);
                         }
                     }
-                    foreach (DispositivoTrabalhando item in dispositivosIntactos.Except(dispositivosExcluidos))
+                    foreach (DispositivoTrabalhando veiculo in dispositivosExcluidos.Except(dispositivosNovos))
                     {
-                        RemoveSpecificVehicle(item.Identidade);
-                        if (SelectedVehicle != null && SelectedVehicle.Identidade == item.Identidade)
+                        RemoveSpecificVehicle(veiculo.Identidade);
+                        if (SelectedVehicle != null && SelectedVehicle.Identidade == veiculo.Identidade)
                         {
                             SelectedVehicle = null;
                         }
@@ -481,8 +481,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
             {
                 return;
             }
-            Position2D position = apontamentoAlarmeResumido.Geometria;
-            base.AddBandeira(position);
+            base.AddBandeira(apontamentoAlarmeResumido.Geometria);
         }
         private void CriarTelemetriaPontualResumida(ColecaoTelemetriaPontualResumida telemetriasPontualResumida)
         {
@@ -557,14 +556,14 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
         {
             if (SelectedVehicle == null)
             {
-                ((MapaComponent)MapaComponentMaquina).UnselectAllVehicles();
+                MapaComponentMaquina.UnselectAllVehicles();
                 return;
             }
             if (MapaComponentMaquina.VehiclesIndexDictionary.TryGetValue(SelectedVehicle.Identidade, out int indexSelectedVehicle))
             {
                 SelectedVehicle.PropertyChanged -= VeiculoSelecionadoPropertyChanged;
                 SelectedVehicle.PropertyChanged += VeiculoSelecionadoPropertyChanged;
-                ((MapaComponent)MapaComponentMaquina).SelectVehicle(indexSelectedVehicle, false);
+                MapaComponentMaquina.SelectVehicle(indexSelectedVehicle, false);
             }
             else
             {
