@@ -556,11 +556,11 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                         MapaComponent.AddToLayerPontosMutable(index, position2DCollection);
                         break;
                     case NotifyCollectionChangedAction.Remove:
-                        //remove the sections
+                        //remove the points
                         ClearSpecificLayerPontosMutablePontos(index);
                         break;
                     case NotifyCollectionChangedAction.Reset:
-                        //remove all sections
+                        //remove all points
                         ClearSpecificLayerPontosMutablePontos(index);
                         break;
                     case NotifyCollectionChangedAction.Replace:
@@ -600,11 +600,11 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
 
                         break;
                     case NotifyCollectionChangedAction.Remove:
-                        //remove the sections
+                        //remove the lines
                         ClearSpecificLayerPolylineMutablePolyline(index);
                         break;
                     case NotifyCollectionChangedAction.Reset:
-                        //remove all sections
+                        //remove all lines
                         ClearSpecificLayerPolylineMutablePolyline(index);
                         break;
                     case NotifyCollectionChangedAction.Replace:
