@@ -1,409 +1,623 @@
-using System.Collections.Specialized;
+using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Collections.Immutable;
-using Xamarin.Forms;
-using Solribex.Mathematics.Model;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using Solribex.Drawing.Application;
+using Solribex.Drawing.Application.Screens;
 using Solribex.Drawing.Presentation;
-using Solribex.Drawing.Engine;
-using Solribex.Drawing.Application.Maping;
-using Solribex.Presentation.View.Components.Maquina.MapaShape;
-using Solribex.Presentation.View.Components.Maquina;
-using Solribex.Presentation.View.Components.XamarinForms.View;
+using Solribex.Drawing.Presentation.Screens.XF;
+using Solribex.Drawing.Engine.SkiaSharp.Screens.SinglePrecision;
+using Solribex.Mathematics.Infraestrutura;
+using Solribex.Mathematics.Model;
+using Solribex.Mathematics.Model.Dimensions.PlaneAngle;
+using Solribex.Mathematics.Model.Dimensions.PlaneDistance;
+using Solribex.Mathematics.Model.Geographic;
+using Solribex.Mathematics.Model.GraphTheory;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.DispositivosTrabalhando;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.Trabalhos.Dados;
-using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.TelemetriasContinua;
-using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.TelemetriasPontualResumida;
-using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.TelemetriasIntermitenteResumida;
-using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.ApontamentosAlarmeResumido;
-using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.TelemetriasContinuaResumida;
+using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloVeiculo.Dados;
 using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloBase.Controladores;
-using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloBase.Controladores.Secoes;
-using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloBase.Controladores.Secoes.FlagColor;
+using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.ApontamentosAlarme;
+using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.ApontamentosAlarmeResumido;
+using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.TelemetriasContinua;
+using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.TelemetriasContinuaResumida;
+using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.TelemetriasIntermitente;
+using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.TelemetriasIntermitenteResumida;
+using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.TelemetriasPontual;
+using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.TelemetriasPontualResumida;
+using Solribex.Presentation.View.Components.Maquina.MapaShape;
+using Solribex.Presentation.View.Components.MapaShape;
+using Xamarin.Forms;
 
 namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
 {
     public partial class MapaShapeMaquinaUI : MapaShapeUI
     {
-        #region ColecaoDeColecaoTelemetriaContinua
+        #region Constructors
 
-        private static void ColecaoDeColecaoTelemetriaContinuaPropertyChanged(BindableObject bindable, object oldValue, object newValue)
+        public MapaShapeMaquinaUI()
+            : base(
+                new MapaComponentMaquina(
+                    screenFactory: new SkiaSinglePrecisionScreenFactory(),
+                    imageFactory: new Solribex.Drawing.Engine.SkiaSharp.SkiaImageFactory()),
+                 true)
         {
-            MapaShapeMaquinaUI mapa = bindable as MapaShapeMaquinaUI;
-            if (mapa == null) return;
-
-            if (oldValue is INotifyCollectionChanged)
-                ((INotifyCollectionChanged)oldValue).CollectionChanged -= mapa.ColecaoTelemetriaContinuas_CollectionChanged;
-            mapa.OnPropertyChanged("ColecaoDeColecaoTelemetriaContinua");
-
-            if (newValue is INotifyCollectionChanged)
-                ((INotifyCollectionChanged)newValue).CollectionChanged += mapa.ColecaoTelemetriaContinuas_CollectionChanged;
-
-            if (oldValue is ObservableCollection<ColecaoTelemetriaContinua>)
-            {
-                foreach (ColecaoTelemetriaContinua it in ((ObservableCollection<ColecaoTelemetriaContinua>)oldValue))
-                {
-                    if (it.LegendaSecao)
-                        ((INotifyCollectionChanged)it.Telemetrias).CollectionChanged -= mapa.TelemetriasContinuasSecao_CollectionChanged;
-                    else
-                        ((INotifyCollectionChanged)it.Telemetrias).CollectionChanged -= mapa.TelemetriasContinuas_CollectionChanged;
-                    it.PropertyChanged -= mapa.TelemetriaContinua_PropertyChanged;
-                }
-            }
-            if (newValue is ObservableCollection<ColecaoTelemetriaContinua>)
-            {
-                foreach (ColecaoTelemetriaContinua it in ((ObservableCollection<ColecaoTelemetriaContinua>)newValue))
-                {
-                    if (it.LegendaSecao)
-                        ((INotifyCollectionChanged)it.Telemetrias).CollectionChanged += mapa.TelemetriasContinuasSecao_CollectionChanged;
-                    else
-                        ((INotifyCollectionChanged)it.Telemetrias).CollectionChanged += mapa.TelemetriasContinuas_CollectionChanged;
-
-                    it.PropertyChanged += mapa.TelemetriaContinua_PropertyChanged;
-                }
-            }
-            if (mapa.ColecaoDeColecaoTelemetriaContinua == null)
-            {
-                mapa.MapaComponentMaquina.ClearPolygonoPrimitives(true);
-            }
-            else
-            {
-                foreach (ColecaoTelemetriaContinua it in mapa.ColecaoDeColecaoTelemetriaContinua)
-                {
-                    mapa.CriarTelemetriaContinua(it);
-                }
-            }
-
-            mapa.OnPropertyChanged("ColecaoDeColecaoTelemetriaContinua");
+            MapaComponentMaquina = (MapaComponentMaquina)MapaComponent;
         }
-        #endregion
 
-        #region ColecaoDeColecaoApontamentoAlarmeResumido
+        #endregion Constructors
 
-        private static void ColecaoDeColecaoApontamentoAlarmeResumidoPropertyChanged(BindableObject bindable, object oldValue, object newValue)
+        #region Propriedades Publicas
+
+        public MapaComponentMaquina MapaComponentMaquina { get; }
+
+        #endregion Propriedades Publicas
+
+        #region Propriedades Bindable e Privadas
+
+        private float velocidadeMinima = 1;
+
+        public DispositivoTrabalhando SelectedVehicle
         {
-            MapaShapeMaquinaUI mapa = bindable as MapaShapeMaquinaUI;
-            if (mapa == null) return;
-
-            if (oldValue is INotifyCollectionChanged)
-                ((INotifyCollectionChanged)oldValue).CollectionChanged -= mapa.ColecaoApontamentoAlarmeResumido_CollectionChanged;
-            mapa.OnPropertyChanged("ColecaoDeColecaoApontamentoAlarmeResumido");
-
-            if (newValue is INotifyCollectionChanged)
-                ((INotifyCollectionChanged)newValue).CollectionChanged += mapa.ColecaoApontamentoAlarmeResumido_CollectionChanged;
-
-            if (oldValue is ObservableCollection<ColecaoApontamentoAlarmeResumido>)
+            get => (DispositivoTrabalhando)GetValue(SelectedVehicleProperty);
+            set
             {
-                foreach (ColecaoApontamentoAlarmeResumido it in ((ObservableCollection<ColecaoApontamentoAlarmeResumido>)oldValue))
-                {
-                    ((INotifyCollectionChanged)it.Alarmes).CollectionChanged -= mapa.ApontamentoAlarmeResumido_CollectionChanged;
-                    it.PropertyChanged -= mapa.ApontamentoAlarmeResumido_PropertyChanged;
-                }
-            }
-            if (newValue is ObservableCollection<ColecaoApontamentoAlarmeResumido>)
-            {
-                foreach (ColecaoApontamentoAlarmeResumido it in ((ObservableCollection<ColecaoApontamentoAlarmeResumido>)newValue))
-                {
-                    ((INotifyCollectionChanged)it.Alarmes).CollectionChanged += mapa.ApontamentoAlarmeResumido_CollectionChanged;
-                    it.PropertyChanged += mapa.ApontamentoAlarmeResumido_PropertyChanged;
-                }
-            }
-            if (mapa.ColecaoDeColecaoApontamentoAlarmeResumido == null)
-            {
-                mapa.MapaComponentMaquina.ClearPontosPrimitives(true);
-            }
-            else
-            {
-                foreach (ColecaoApontamentoAlarmeResumido it in mapa.ColecaoDeColecaoApontamentoAlarmeResumido)
-                {
-                    mapa.CriarApontamentoAlarmeResumido(it);
-                }
-            }
+                if (Equals(SelectedVehicle, value))
+                    return;
 
-            mapa.OnPropertyChanged("ColecaoDeColecaoApontamentoAlarmeResumido");
+                SetValue(SelectedVehicleProperty, value);
+                OnPropertyChanged(nameof(SelectedVehicle));
+            }
         }
-        #endregion
 
-        #region Bandeiras
-
-        private static void BandeirasPropertyChanged(BindableObject bindable, object oldValue, object newValue)
+        public Position2D SelectedVehiclePosicaoGps
         {
-            MapaShapeMaquinaUI mapa = bindable as MapaShapeMaquinaUI;
-            if (mapa == null) return;
-
-            if (oldValue is INotifyCollectionChanged)
-                ((INotifyCollectionChanged)oldValue).CollectionChanged -= mapa.Bandeiras_CollectionChanged;
-            mapa.OnPropertyChanged("ColecaoDeColecaoApontamentoAlarmeResumido");
-
-            if (newValue is INotifyCollectionChanged)
-                ((INotifyCollectionChanged)newValue).CollectionChanged += mapa.Bandeiras_CollectionChanged;
-
-            if (oldValue is ObservableCollection<ColecaoApontamentoAlarmeResumido>)
+            get
             {
-                foreach (ColecaoApontamentoAlarmeResumido it in ((ObservableCollection<ColecaoApontamentoAlarmeResumido>)oldValue))
+                return (Position2D)GetValue(SelectedVehiclePosicaoGpsProperty);
+            }
+            set
+            {
+                if (EqualityComparer<Position2D>.Default.Equals(SelectedVehiclePosicaoGps, value))
+                    return;
+
+                SetValue(SelectedVehiclePosicaoGpsProperty, value);
+                OnPropertyChanged(nameof(SelectedVehiclePosicaoGps));
+            }
+        }
+
+        public ArcDegree SelectedVehicleGpsHeading
+        {
+            get
+            {
+                return (ArcDegree)GetValue(SelectedVehicleGpsHeadingProperty);
+            }
+            set
+            {
+                if (SelectedVehicleGpsHeading == value)
+                    return;
+
+                SetValue(SelectedVehicleGpsHeadingProperty, value);
+                OnPropertyChanged(nameof(SelectedVehicleGpsHeading));
+            }
+        }
+
+        public ObservableCollection<ColecaoApontamentoAlarme> ColecaoDeColecaoApontamentoAlarme
+        {
+            get
+            {
+                return (ObservableCollection<ColecaoApontamentoAlarme>)GetValue(ColecaoDeColecaoApontamentoAlarmeProperty);
+            }
+            set
+            {
+                if (Equals(ColecaoDeColecaoApontamentoAlarme, value))
+                    return;
+
+                SetValue(ColecaoDeColecaoApontamentoAlarmeProperty, value);
+                OnPropertyChanged(nameof(ColecaoDeColecaoApontamentoAlarme));
+            }
+        }
+
+        public ObservableCollection<ColecaoTelemetriaPontual> ColecaoDeColecaoTelemetriaPontual
+        {
+            get
+            {
+                return (ObservableCollection<ColecaoTelemetriaPontual>)GetValue(ColecaoDeColecaoTelemetriaPontualProperty);
+            }
+            set
+            {
+                if (Equals(ColecaoDeColecaoTelemetriaPontual, value))
+                    return;
+
+                SetValue(ColecaoDeColecaoTelemetriaPontualProperty, value);
+                OnPropertyChanged(nameof(ColecaoDeColecaoTelemetriaPontual));
+            }
+        }
+
+        public ObservableCollection<ColecaoTelemetriaIntermitente> ColecaoDeColecaoTelemetriaIntermitente
+        {
+            get
+            {
+                return (ObservableCollection<ColecaoTelemetriaIntermitente>)GetValue(ColecaoDeColecaoTelemetriaIntermitenteProperty);
+            }
+            set
+            {
+                if (Equals(ColecaoDeColecaoTelemetriaIntermitente, value))
+                    return;
+
+                SetValue(ColecaoDeColecaoTelemetriaIntermitenteProperty, value);
+                OnPropertyChanged(nameof(ColecaoDeColecaoTelemetriaIntermitente));
+            }
+        }
+
+        public ObservableCollection<ColecaoTelemetriaContinua> ColecaoDeColecaoTelemetriaContinua
+        {
+            get
+            {
+                return (ObservableCollection<ColecaoTelemetriaContinua>)GetValue(ColecaoDeColecaoTelemetriaContinuaProperty);
+            }
+            set
+            {
+                if (Equals(ColecaoDeColecaoTelemetriaContinua, value))
+                    return;
+
+                SetValue(ColecaoDeColecaoTelemetriaContinuaProperty, value);
+                OnPropertyChanged(nameof(ColecaoDeColecaoTelemetriaContinua));
+            }
+        }
+
+        public ObservableCollection<ColecaoApontamentoAlarmeResumido> ColecaoDeColecaoApontamentoAlarmeResumido
+        {
+            get
+            {
+                return (ObservableCollection<ColecaoApontamentoAlarmeResumido>)GetValue(ColecaoDeColecaoApontamentoAlarmeResumidoProperty);
+            }
+            set
+            {
+                if (Equals(ColecaoDeColecaoApontamentoAlarmeResumido, value))
+                    return;
+
+                SetValue(ColecaoDeColecaoApontamentoAlarmeResumidoProperty, value);
+                OnPropertyChanged(nameof(ColecaoDeColecaoApontamentoAlarmeResumido));
+            }
+        }
+
+        public ObservableCollection<ColecaoApontamentoAlarmeResumido> Bandeiras
+        {
+            get
+            {
+                return (ObservableCollection<ColecaoApontamentoAlarmeResumido>)GetValue(BandeirasProperty);
+            }
+            set
+            {
+                if (Equals(Bandeiras, value))
+                    return;
+
+                SetValue(BandeirasProperty, value);
+                OnPropertyChanged(nameof(Bandeiras));
+            }
+        }
+
+        public ObservableCollection<ColecaoTelemetriaPontualResumida> ColecaoDeColecaoTelemetriaPontualResumida
+        {
+            get
+            {
+                return (ObservableCollection<ColecaoTelemetriaPontualResumida>)GetValue(ColecaoDeColecaoTelemetriaPontualResumidaProperty);
+            }
+            set
+            {
+                if (Equals(ColecaoDeColecaoTelemetriaPontualResumida, value))
+                    return;
+
+                SetValue(ColecaoDeColecaoTelemetriaPontualResumidaProperty, value);
+                OnPropertyChanged(nameof(ColecaoDeColecaoTelemetriaPontualResumida));
+            }
+        }
+
+        public ObservableCollection<ColecaoTelemetriaIntermitenteResumida> ColecaoDeColecaoTelemetriaIntermitenteResumida
+        {
+            get
+            {
+                return (ObservableCollection<ColecaoTelemetriaIntermitenteResumida>)GetValue(ColecaoDeColecaoTelemetriaIntermitenteResumidaProperty);
+            }
+            set
+            {
+                if (Equals(ColecaoDeColecaoTelemetriaIntermitenteResumida, value))
+                    return;
+
+                SetValue(ColecaoDeColecaoTelemetriaIntermitenteResumidaProperty, value);
+                OnPropertyChanged(nameof(ColecaoDeColecaoTelemetriaIntermitenteResumida));
+            }
+        }
+
+        public ObservableCollection<ColecaoTelemetriaContinuaResumida> ColecaoDeColecaoTelemetriaContinuaResumida
+        {
+            get
+            {
+                return (ObservableCollection<ColecaoTelemetriaContinuaResumida>)GetValue(ColecaoDeColecaoTelemetriaContinuaResumidaProperty);
+            }
+            set
+            {
+                if (Equals(ColecaoDeColecaoTelemetriaContinuaResumida, value))
+                    return;
+
+                SetValue(ColecaoDeColecaoTelemetriaContinuaResumidaProperty, value);
+                OnPropertyChanged(nameof(ColecaoDeColecaoTelemetriaContinuaResumida));
+            }
+        }
+
+        public ObservableCollection<DispositivoTrabalhando> Veiculos
+        {
+            get
+            {
+                return (ObservableCollection<DispositivoTrabalhando>)GetValue(VeiculosProperty);
+            }
+            set
+            {
+                if (Equals(Veiculos, value))
+                    return;
+
+                SetValue(VeiculosProperty, value);
+                OnPropertyChanged(nameof(Veiculos));
+            }
+        }
+
+        public ObservableCollection<Controlador> Implements
+        {
+            get
+            {
+                return (ObservableCollection<Controlador>)GetValue(ImplementsProperty);
+            }
+            set
+            {
+                if (Equals(Implements, value))
+                    return;
+
+                SetValue(ImplementsProperty, value);
+                OnPropertyChanged(nameof(Implements));
+            }
+        }
+
+        public ObservableCollection<InformacaoShapePonto> ColecaoDeInformacaoShapePonto
+        {
+            get
+            {
+                return (ObservableCollection<InformacaoShapePonto>)GetValue(ColecaoDeInformacaoShapePontoProperty);
+            }
+            set
+            {
+                if (Equals(ColecaoDeInformacaoShapePonto, value))
+                    return;
+
+                SetValue(ColecaoDeInformacaoShapePontoProperty, value);
+                OnPropertyChanged(nameof(ColecaoDeInformacaoShapePonto));
+            }
+        }
+
+        public ObservableCollection<InformacaoShapeLinha> ColecaoDeInformacaoShapeLinha
+        {
+            get
+            {
+                return (ObservableCollection<InformacaoShapeLinha>)GetValue(ColecaoDeInformacaoShapeLinhaProperty);
+            }
+            set
+            {
+                if (Equals(ColecaoDeInformacaoShapeLinha, value))
+                    return;
+
+                SetValue(ColecaoDeInformacaoShapeLinhaProperty, value);
+                OnPropertyChanged(nameof(ColecaoDeInformacaoShapeLinha));
+            }
+        }
+
+        public ObservableCollection<InformacaoShapePoligono> ColecaoDeInformacaoShapePoligono
+        {
+            get
+            {
+                return (ObservableCollection<InformacaoShapePoligono>)GetValue(ColecaoDeInformacaoShapePoligonoProperty);
+            }
+            set
+            {
+                if (Equals(ColecaoDeInformacaoShapePoligono, value))
+                    return;
+
+                SetValue(ColecaoDeInformacaoShapePoligonoProperty, value);
+                OnPropertyChanged(nameof(ColecaoDeInformacaoShapePoligono));
+            }
+        }
+
+        public ObservableCollection<InformacaoShapePonto> ColecaoDeInformacaoShapePontoMutable
+        {
+            get
+            {
+                return (ObservableCollection<InformacaoShapePonto>)GetValue(ColecaoDeInformacaoShapePontoMutableProperty);
+            }
+            set
+            {
+                if (Equals(ColecaoDeInformacaoShapePontoMutable, value))
+                    return;
+
+                SetValue(ColecaoDeInformacaoShapePontoMutableProperty, value);
+                OnPropertyChanged(nameof(ColecaoDeInformacaoShapePontoMutable));
+            }
+        }
+
+        public ObservableCollection<InformacaoShapeLinha> ColecaoDeInformacaoShapeLinhaMutable
+        {
+            get
+            {
+                return (ObservableCollection<InformacaoShapeLinha>)GetValue(ColecaoDeInformacaoShapeLinhaMutableProperty);
+            }
+            set
+            {
+                if (Equals(ColecaoDeInformacaoShapeLinhaMutable, value))
+                    return;
+
+                SetValue(ColecaoDeInformacaoShapeLinhaMutableProperty, value);
+                OnPropertyChanged(nameof(ColecaoDeInformacaoShapeLinhaMutable));
+            }
+        }
+
+        public ObservableCollection<InformacaoShapePoligono> ColecaoDeInformacaoShapePoligonoMutable
+        {
+            get
+            {
+                return (ObservableCollection<InformacaoShapePoligono>)GetValue(ColecaoDeInformacaoShapePoligonoMutableProperty);
+            }
+            set
+            {
+                if (Equals(ColecaoDeInformacaoShapePoligonoMutable, value))
+                    return;
+
+                SetValue(ColecaoDeInformacaoShapePoligonoMutableProperty, value);
+                OnPropertyChanged(nameof(ColecaoDeInformacaoShapePoligonoMutable));
+            }
+        }
+
+        public double DistanciaMinimaKdTreeEnMetros
+        {
+            get
+            {
+                return (double)GetValue(DistanciaMinimaKdTreeEnMetrosProperty);
+            }
+            set
+            {
+                if (DistanciaMinimaKdTreeEnMetros == value)
+                    return;
+
+                SetValue(DistanciaMinimaKdTreeEnMetrosProperty, value);
+                OnPropertyChanged(nameof(DistanciaMinimaKdTreeEnMetros));
+            }
+        }
+
+        public ManobraInfo ManobraInfo
+        {
+            get
+            {
+                return (ManobraInfo)GetValue(ManobraInfoProperty);
+            }
+            set
+            {
+                if (Equals(ManobraInfo, value))
+                    return;
+                SetValue(ManobraInfoProperty, value);
+                OnPropertyChanged(nameof(ManobraInfo));
+            }
+        }
+
+        public double EscalaVeiculos
+        {
+            get
+            {
+                return (double)GetValue(EscalaVeiculosProperty);
+            }
+            set
+            {
+                if (EscalaVeiculos == value)
+                    return;
+
+                SetValue(EscalaVeiculosProperty, value);
+                OnPropertyChanged(nameof(EscalaVeiculos));
+            }
+        }
+        #endregion Propriedades Bindable e Privadas
+
+        #region Metodos Publicos
+
+        public void HideShowAllImages(bool show)
+        {
+            MapaComponentMaquina.HideShowAllImages(show);
+        }
+        public void HideShowBandera(bool show)
+        {
+            if (MapaComponentMaquina.ImageIndexDictionary.TryGetValue("Bandeira", out var index))
+            {
+                MapaComponentMaquina.HideShowSpecificImage(show, index);
+            }
+        }
+        protected override void ClearAllVehicles()
+        {
+            MapaComponentMaquina.ClearAllVehicles();
+            MapaComponentMaquina.VehiclesIndexDictionary.Clear();
+            CurrentVehiclesIndex = -1;
+        }
+
+        #endregion Metodos Publicos
+
+        #region Metodos Privados
+
+        private static void SelectedVehiclePropertyChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            if (bindable is MapaShapeMaquinaUI viewInstance)
+            {
+                if (oldValue == newValue)
+                    return;
+
+                viewInstance.SetSelectedVehicle();
+            }
+        }
+
+        private static void SelectedVehicleGpsHeadingPropertyChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            if (bindable is MapaShapeMaquinaUI viewInstance)
+            {
+                if (oldValue == newValue)
+                    return;
+
+                if (viewInstance.MapaComponent.NavigationMode)
+                    viewInstance.RotateVehicleNavigationModeAbsoluteAngle((ArcDegree)newValue);
+                else
+                    viewInstance.RotateVehicleCompasAbsoluteAngle((ArcDegree)newValue, -1);
+
+                viewInstance.OnPropertyChanged(nameof(SelectedVehicleGpsHeading));
+            }
+        }
+
+        private static void ColecaoDeColecaoApontamentoAlarmePropertyChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            if (bindable is MapaShapeMaquinaUI viewInstance)
+            {
+                var collectionSourceOld = oldValue as INotifyCollectionChanged;
+
+                if ((collectionSourceOld != null))
                 {
-                    ((INotifyCollectionChanged)it.Alarmes).CollectionChanged -= mapa.BandeirasAlarmes_CollectionChanged;
+                    collectionSourceOld.CollectionChanged -= viewInstance.ColecaoApontamentoAlarme_CollectionChanged;
                 }
-            }
-            if (newValue is ObservableCollection<ColecaoApontamentoAlarmeResumido>)
-            {
-                foreach (ColecaoApontamentoAlarmeResumido it in ((ObservableCollection<ColecaoApontamentoAlarmeResumido>)newValue))
+                viewInstance.OnPropertyChanged(nameof(ColecaoDeColecaoApontamentoAlarme));
+
+                var collectionSourceNew = newValue as INotifyCollectionChanged;
+
+                if ((collectionSourceNew != null))
                 {
-                    ((INotifyCollectionChanged)it.Alarmes).CollectionChanged += mapa.BandeirasAlarmes_CollectionChanged;
+                    collectionSourceNew.CollectionChanged += viewInstance.ColecaoApontamentoAlarme_CollectionChanged;
                 }
-            }
-            if (mapa.Bandeiras == null)
-            {
-                mapa.ClearAllImages();
-            }
-            else
-            {
-                foreach (ColecaoApontamentoAlarmeResumido it in mapa.Bandeiras)
-                {
-                    foreach (Solribex.Maquina.Mensagens.ModuloOperacao.ApontamentosAlarmeResumido.Dados.ApontamentoAlarmeResumido t in it.Alarmes)
+
+                if (oldValue is ObservableCollection<ColecaoApontamentoAlarme> colecaoOld)
+                    foreach (var item in colecaoOld)
                     {
-                        mapa.AddBandeira(t);
+                        ((INotifyCollectionChanged)item.Alarmes).CollectionChanged -= viewInstance.ApontamentoAlarme_CollectionChanged;
+                        item.PropertyChanged -= viewInstance.ApontamentoAlarme_PropertyChanged;
+                    }
+
+                if (newValue is ObservableCollection<ColecaoApontamentoAlarme> colecaoNew)
+                    foreach (var item in colecaoNew)
+                    {
+                        ((INotifyCollectionChanged)item.Alarmes).CollectionChanged += viewInstance.ApontamentoAlarme_CollectionChanged;
+                        item.PropertyChanged += viewInstance.ApontamentoAlarme_PropertyChanged;
+                    }
+
+                if (viewInstance.ColecaoDeColecaoApontamentoAlarme == null)
+                {
+                    viewInstance.MapaComponentMaquina.ClearPontosPrimitives(onlyMarked: true);
+                }
+                else
+                {
+                    foreach (var item in viewInstance.ColecaoDeColecaoApontamentoAlarme)
+                    {
+                        viewInstance.CriarApontamentoAlarme(item);
                     }
                 }
+                viewInstance.OnPropertyChanged(nameof(ColecaoDeColecaoApontamentoAlarme));
             }
-
-            mapa.OnPropertyChanged("ColecaoDeColecaoApontamentoAlarmeResumido");
         }
-        #endregion
 
-        #region ColecaoDeColecaoTelemetriaPontualResumida
-
-        private static void ColecaoDeColecaoTelemetriaPontualResumidaPropertyChanged(BindableObject bindable, object oldValue, object newValue)
+        private static void ColecaoDeColecaoTelemetriaPontualPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            MapaShapeMaquinaUI mapa = bindable as MapaShapeMaquinaUI;
-            if (mapa == null) return;
-
-            if (oldValue is INotifyCollectionChanged)
-                ((INotifyCollectionChanged)oldValue).CollectionChanged -= mapa.ColecaoTelemetriaPontualResumida_CollectionChanged;
-            mapa.OnPropertyChanged("ColecaoDeColecaoTelemetriaPontualResumida");
-
-            if (newValue is INotifyCollectionChanged)
-                ((INotifyCollectionChanged)newValue).CollectionChanged += mapa.ColecaoTelemetriaPontualResumida_CollectionChanged;
-
-            if (oldValue is ObservableCollection<ColecaoTelemetriaPontualResumida>)
+            if (bindable is MapaShapeMaquinaUI viewInstance)
             {
-                foreach (ColecaoTelemetriaPontualResumida it in ((ObservableCollection<ColecaoTelemetriaPontualResumida>)oldValue))
+                var collectionSourceOld = oldValue as INotifyCollectionChanged;
+
+                if ((collectionSourceOld != null))
                 {
-                    ((INotifyCollectionChanged)it.Telemetrias).CollectionChanged -= mapa.TelemetriaPontualResumida_CollectionChanged;
-                    it.PropertyChanged -= mapa.TelemetriaPontualResumida_PropertyChanged;
+                    collectionSourceOld.CollectionChanged -= viewInstance.ColecaoTelemetriaPontual_CollectionChanged;
                 }
-            }
-            if (newValue is ObservableCollection<ColecaoTelemetriaPontualResumida>)
-            {
-                foreach (ColecaoTelemetriaPontualResumida it in ((ObservableCollection<ColecaoTelemetriaPontualResumida>)newValue))
-                {
-                    ((INotifyCollectionChanged)it.Telemetrias).CollectionChanged += mapa.TelemetriaPontualResumida_CollectionChanged;
-                    it.PropertyChanged += mapa.TelemetriaPontualResumida_PropertyChanged;
-                }
-            }
-            if (mapa.ColecaoDeColecaoTelemetriaPontualResumida == null)
-            {
-                mapa.MapaComponentMaquina.ClearPontosArrayPrimitives(true);
-            }
-            else
-            {
-                foreach (ColecaoTelemetriaPontualResumida it in mapa.ColecaoDeColecaoTelemetriaPontualResumida)
-                {
-                    mapa.CriarTelemetriaPontualResumida(it);
-                }
-            }
+                viewInstance.OnPropertyChanged(nameof(ColecaoDeColecaoTelemetriaPontual));
 
-            mapa.OnPropertyChanged("ColecaoDeColecaoTelemetriaPontualResumida");
+                var collectionSourceNew = newValue as INotifyCollectionChanged;
+
+                if ((collectionSourceNew != null))
+                {
+                    collectionSourceNew.CollectionChanged += viewInstance.ColecaoTelemetriaPontual_CollectionChanged;
+                }
+
+                if (oldValue is ObservableCollection<ColecaoTelemetriaPontual> colecaoOld)
+                    foreach (var item in colecaoOld)
+                    {
+                        ((INotifyCollectionChanged)item.Telemetrias).CollectionChanged -= viewInstance.TelemetriasPontoal_CollectionChanged;
+                        item.PropertyChanged -= viewInstance.ColecaoTelemetriaPontual_PropertyChanged;
+                    }
+
+                if (newValue is ObservableCollection<ColecaoTelemetriaPontual> colecaoNew)
+                    foreach (var item in colecaoNew)
+                    {
+                        ((INotifyCollectionChanged)item.Telemetrias).CollectionChanged += viewInstance.TelemetriasPontoal_CollectionChanged;
+                        item.PropertyChanged += viewInstance.ColecaoTelemetriaPontual_PropertyChanged;
+                    }
+
+                if (viewInstance.ColecaoDeColecaoTelemetriaPontual == null)
+                {
+                    viewInstance.MapaComponentMaquina.ClearPontosPrimitives(onlyMarked: true);
+                }
+                else
+                {
+                    foreach (var item in viewInstance.ColecaoDeColecaoTelemetriaPontual)
+                    {
+                        viewInstance.CriarTelemetriaPontoal(item);
+                    }
+                }
+                viewInstance.OnPropertyChanged(nameof(ColecaoDeColecaoTelemetriaPontual));
+            }
         }
-        #endregion
 
-        #region ColecaoDeColecaoTelemetriaIntermitenteResumida
-
-        private static void ColecaoDeColecaoTelemetriaIntermitenteResumidaPropertyChanged(BindableObject bindable, object oldValue, object newValue)
+        private static void ColecaoDeColecaoTelemetriaIntermitentePropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            MapaShapeMaquinaUI mapa = bindable as MapaShapeMaquinaUI;
-            if (mapa == null) return;
-
-            if (oldValue is INotifyCollectionChanged)
-                ((INotifyCollectionChanged)oldValue).CollectionChanged -= mapa.ColecaoTelemetriaIntermitenteResumida_CollectionChanged;
-            mapa.OnPropertyChanged("ColecaoDeColecaoTelemetriaIntermitenteResumida");
-
-            if (newValue is INotifyCollectionChanged)
-                ((INotifyCollectionChanged)newValue).CollectionChanged += mapa.ColecaoTelemetriaIntermitenteResumida_CollectionChanged;
-
-            if (oldValue is ObservableCollection<ColecaoTelemetriaIntermitenteResumida>)
+            if (bindable is MapaShapeMaquinaUI viewInstance)
             {
-                foreach (ColecaoTelemetriaIntermitenteResumida it in ((ObservableCollection<ColecaoTelemetriaIntermitenteResumida>)oldValue))
+                var collectionSourceOld = oldValue as INotifyCollectionChanged;
+
+                if ((collectionSourceOld != null))
                 {
-                    ((INotifyCollectionChanged)it.Telemetrias).CollectionChanged -= mapa.TelemetriaIntermitenteResumida_CollectionChanged;
-                    it.PropertyChanged -= mapa.TelemetriaIntermitenteResumida_PropertyChanged;
+                    collectionSourceOld.CollectionChanged -= viewInstance.ColecaoTelemetriaIntermitente_CollectionChanged;
                 }
-            }
-            if (newValue is ObservableCollection<ColecaoTelemetriaIntermitenteResumida>)
-            {
-                foreach (ColecaoTelemetriaIntermitenteResumida it in ((ObservableCollection<ColecaoTelemetriaIntermitenteResumida>)newValue))
+                viewInstance.OnPropertyChanged(nameof(ColecaoDeColecaoTelemetriaIntermitente));
+
+                var collectionSourceNew = newValue as INotifyCollectionChanged;
+
+                if ((collectionSourceNew != null))
                 {
-                    ((INotifyCollectionChanged)it.Telemetrias).CollectionChanged += mapa.TelemetriaIntermitenteResumida_CollectionChanged;
-                    it.PropertyChanged += mapa.TelemetriaIntermitenteResumida_PropertyChanged;
+                    collectionSourceNew.CollectionChanged += viewInstance.ColecaoTelemetriaIntermitente_CollectionChanged;
                 }
-            }
-            if (mapa.ColecaoDeColecaoTelemetriaIntermitenteResumida == null)
-            {
-                mapa.MapaComponentMaquina.ClearPolylinesArrayPrimitives(true);
-            }
-            else
-            {
-                foreach (ColecaoTelemetriaIntermitenteResumida it in mapa.ColecaoDeColecaoTelemetriaIntermitenteResumida)
+
+                if (oldValue is ObservableCollection<ColecaoTelemetriaIntermitente> colecaoOld)
+                    foreach (var item in colecaoOld)
+                    {
+                        ((INotifyCollectionChanged)item.Telemetrias).CollectionChanged -= viewInstance.TelemetriasIntermitente_CollectionChanged;
+                        item.PropertyChanged -= viewInstance.TelemetriaIntermitente_PropertyChanged;
+                    }
+
+                if (newValue is ObservableCollection<ColecaoTelemetriaIntermitente> colecaoNew)
+                    foreach (var item in colecaoNew)
+                    {
+                        ((INotifyCollectionChanged)item.Telemetrias).CollectionChanged += viewInstance.TelemetriasIntermitente_CollectionChanged;
+                        item.PropertyChanged += viewInstance.TelemetriaIntermitente_PropertyChanged;
+                    }
+
+                if (viewInstance.ColecaoDeColecaoTelemetriaIntermitente == null)
                 {
-                    mapa.CriarTelemetriaIntermitenteResumida(it);
+                    viewInstance.MapaComponentMaquina.ClearPolyLinePrimitives(onlyMarked: true);
                 }
-            }
-
-            mapa.OnPropertyChanged("ColecaoDeColecaoTelemetriaIntermitenteResumida");
-        }
-        #endregion
-
-        #region ColecaoDeColecaoTelemetriaContinuaResumida
-
-        private static void ColecaoDeColecaoTelemetriaContinuaResumidaPropertyChanged(BindableObject bindable, object oldValue, object newValue)
-        {
-            MapaShapeMaquinaUI mapa = bindable as MapaShapeMaquinaUI;
-            if (mapa == null) return;
-
-            if (oldValue is INotifyCollectionChanged)
-                ((INotifyCollectionChanged)oldValue).CollectionChanged -= mapa.ColecaoTelemetriaContinuaResumida_CollectionChanged;
-            mapa.OnPropertyChanged("ColecaoDeColecaoTelemetriaContinuaResumida");
-
-            if (newValue is INotifyCollectionChanged)
-                ((INotifyCollectionChanged)newValue).CollectionChanged += mapa.ColecaoTelemetriaContinuaResumida_CollectionChanged;
-
-            if (oldValue is ObservableCollection<ColecaoTelemetriaContinuaResumida>)
-            {
-                foreach (ColecaoTelemetriaContinuaResumida it in ((ObservableCollection<ColecaoTelemetriaContinuaResumida>)oldValue))
+                else
                 {
-                    ((INotifyCollectionChanged)it.Telemetrias).CollectionChanged -= mapa.TelemetriaContinuaResumida_CollectionChanged;
-                    it.PropertyChanged -= mapa.TelemetriaContinuaResumida_PropertyChanged;
+                    foreach (var item in viewInstance.ColecaoDeColecaoTelemetriaIntermitente)
+                    {
+                        viewInstance.CriarTelemetriaIntermitente(item);
+                    }
                 }
-            }
-            if (newValue is ObservableCollection<ColecaoTelemetriaContinuaResumida>)
-            {
-                foreach (ColecaoTelemetriaContinuaResumida it in ((ObservableCollection<ColecaoTelemetriaContinuaResumida>)newValue))
-                {
-                    ((INotifyCollectionChanged)it.Telemetrias).CollectionChanged += mapa.TelemetriaContinuaResumida_CollectionChanged;
-                    it.PropertyChanged += mapa.TelemetriaContinuaResumida_PropertyChanged;
-                }
-            }
-            if (mapa.ColecaoDeColecaoTelemetriaContinuaResumida == null)
-            {
-                mapa.MapaComponentMaquina.ClearPolygonArrayPrimitives(true);
-            }
-            else
-            {
-                foreach (ColecaoTelemetriaContinuaResumida it in mapa.ColecaoDeColecaoTelemetriaContinuaResumida)
-                {
-                    mapa.CriarTelemetriaContinuaResumida(it);
-                }
-            }
-            mapa.OnPropertyChanged("ColecaoDeColecaoTelemetriaContinuaResumida");
-        }
-        #endregion
-
-        private static void VeiculosPropertyChanged(BindableObject bindable, object oldValue, object newValue)
-        {
-            MapaShapeMaquinaUI mapa = bindable as MapaShapeMaquinaUI;
-            if (mapa == null || oldValue == newValue) return;
-
-            if (oldValue is INotifyCollectionChanged oldCollection)
-                oldCollection.CollectionChanged -= mapa.Veiculos_CollectionChanged;
-            mapa.OnPropertyChanged("Veiculos");
-
-            if (newValue is INotifyCollectionChanged newCollection)
-                newCollection.CollectionChanged += mapa.Veiculos_CollectionChanged;
-
-            if (mapa.Veiculos == null)
-            {
-                mapa.ClearAllVehicles();
-                mapa.SelectedVehicle = null;
-            }
-            else
-            {
-                mapa.ClearAllVehicles();
-                mapa.SelectedVehicle = null;
-                foreach (DispositivoTrabalhando t in mapa.Veiculos)
-                {
-                    mapa.AddVehicle(t);
-
-                    if (mapa.SelectedVehicle == null)
-                        mapa.SelectedVehicle = t;
-                }
+                viewInstance.OnPropertyChanged(nameof(ColecaoDeColecaoTelemetriaIntermitente));
             }
         }
-
-        private static void ImplementsPropertyChanged(BindableObject bindable, object oldValue, object newValue)
-        {
-            MapaShapeMaquinaUI mapa = bindable as MapaShapeMaquinaUI;
-            if (mapa == null || oldValue == newValue) return;
-
-            if (oldValue is INotifyCollectionChanged oldCollection)
-                oldCollection.CollectionChanged -= mapa.Implements_CollectionChanged;
-            mapa.OnPropertyChanged("Implements");
-
-            if (newValue is INotifyCollectionChanged newCollection)
-                newCollection.CollectionChanged += mapa.Implements_CollectionChanged;
-
-            mapa.ClearAllImplements();
-            if (mapa.Implements == null)
-                return;
-
-            foreach (Controlador t in mapa.Implements)
-            {
-                mapa.AddImplement(t);
-                ((INotifyCollectionChanged)t.Secoes).CollectionChanged -= mapa.OnSecoesControlador_CollectionChanged(t.Identidade);
-                ((INotifyCollectionChanged)t.Secoes).CollectionChanged += mapa.OnSecoesControlador_CollectionChanged(t.Identidade);
-            }
-        }
-
-        private static void ColecaoDeInformacaoShapePontoPropertyChanged(BindableObject bindable, object oldValue, object newValue)
-        {
-            MapaShapeMaquinaUI mapa = bindable as MapaShapeMaquinaUI;
-            if (mapa == null || oldValue == newValue) return;
-
-            if (oldValue is ObservableCollection<InformacaoShapePonto> oldCollection)
-                oldCollection.CollectionChanged -= mapa.ColecaoInformacaoShapePonto_CollectionChanged;
-            mapa.OnPropertyChanged("ColecaoDeInformacaoShapePonto");
-
-            if (newValue is ObservableCollection<InformacaoShapePonto> newCollection)
-                newCollection.CollectionChanged += mapa.ColecaoInformacaoShapePonto_CollectionChanged;
-
-            if (oldValue is ObservableCollection<InformacaoShapePonto> oldV)
-            {
-                for (int i = 0; i < oldV.Count; i++)
-                {
-                    InformacaoShapePonto it = oldV[i];
-                    ((INotifyCollectionChanged)it.Pontos).CollectionChanged -= mapa.InformacaoShapePonto_CollectionChanged(i);
-                    it.PropertyChanged -= mapa.InformacaoShapePonto_PropertyChanged(i);
-                }
-            }
-            if (newValue is ObservableCollection<InformacaoShapePonto> newV)
-            {
-                for (int i = 0; i < newV.Count; i++)
-                {
-                    InformacaoShapePonto it = newV[i];
-                    ((INotifyCollectionChanged)it.Pontos).CollectionChanged += mapa.InformacaoShapePonto_CollectionChanged(i);
-                    it.PropertyChanged += mapa.InformacaoShapePonto_PropertyChanged(i);
-                }
-            }
-            if (mapa.ColecaoDeInformacaoShapePonto == null)
-            {
-                mapa.MapaComponentMaquina.ClearPontosPrimitives(false);
-            }
-            else
-            {
-                foreach (InformacaoShapePonto it in mapa.ColecaoDeInformacaoShapePonto)
-                {
-                    mapa.CriarInformacaoShapePonto(it, -1);
-                }
-            }
-        }
+        #endregion Metodos Privados
 
     }
 }
