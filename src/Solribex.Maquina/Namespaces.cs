@@ -25,11 +25,6 @@ namespace Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ItensBase.Apont
     internal static class NamespaceMarker { }
 }
 
-namespace Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloBase.Controladores.Secoes
-{
-    internal static class NamespaceMarker { }
-}
-
 namespace Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloBase.Controladores.Secoes.FlagColor
 {
     internal static class NamespaceMarker { }

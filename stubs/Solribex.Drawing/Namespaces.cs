@@ -1,16 +1,6 @@
 // Stand-in for the maker's renderer (Solribex.Drawing): namespaces that the library's using lines name and
 // whose types it does not use. A namespace exists only with a type in it.
-namespace Solribex.Drawing.Application.Screens
-{
-    internal static class NamespaceMarker { }
-}
-
 namespace Solribex.Drawing.Application.Maping
-{
-    internal static class NamespaceMarker { }
-}
-
-namespace Solribex.Drawing.Engine
 {
     internal static class NamespaceMarker { }
 }
