@@ -50,6 +50,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
             Assert.Equal(0, chart.BarChartComponent.IndexOf(Trigo));
             Assert.Equal(1, chart.BarChartComponent.IndexOf(Soja));
             Assert.Equal(-1, chart.BarChartComponent.IndexOf(Milho));
+            elements.Insert(0, Milho);
+            Assert.Equal(new[] { Milho, Trigo, Soja }, chart.BarChartComponent.Elements);
 
             elements.Remove(Soja);
             Assert.Equal(-1, chart.BarChartComponent.IndexOf(Soja));
@@ -78,6 +80,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
 
             elements.Remove(Milho);
             Assert.Equal(0, chart.PieChartComponent.IndexOf(Trigo));
+            elements.Insert(0, Soja);
+            Assert.Equal(new[] { Soja, Trigo }, chart.PieChartComponent.Elements);
             elements.Clear();
             Assert.Empty(chart.PieChartComponent.Elements);
             Assert.Equal(8f, chart.PieChartComponent.FontSize);

@@ -88,6 +88,10 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
             Assert.Equal(2, reta.Length);
             PertoDe(0, 0, reta[0]);
             PertoDe(40, 0, reta[1]);
+
+            // The last point stays even when it lies closer than 1 m to the point kept before it.
+            var curta = new GeoPolyLine2D(new[] { Em(0, 0), Em(10, 0), Em(20, 0), Em(20.5, 0) }).SimplifySeba(new Metre(1), new ArcDegree(45));
+            PertoDe(20.5, 0, curta[curta.Length - 1]);
         }
 
         [Fact]

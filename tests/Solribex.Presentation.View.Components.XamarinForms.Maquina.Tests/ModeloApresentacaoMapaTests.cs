@@ -260,6 +260,11 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
             Assert.Equal(depois, pagina.Mapa.MapaComponentMaquina.Implementos[1].Secoes);
             Assert.Equal(antes, pagina.Modelo.Implements[0].Secoes.Select(s => s.Status));
 
+            // With only the vehicle's own controller there is no implement to switch.
+            pagina.Modelo.Implements.RemoveAt(1);
+            await pagina.Botao("BtnStatusSecao");
+            Assert.Equal(antes, pagina.Modelo.Implements[0].Secoes.Select(s => s.Status));
+
             await pagina.Botao("BtnTeste");
         }
 

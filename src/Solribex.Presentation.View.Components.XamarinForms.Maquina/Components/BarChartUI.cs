@@ -159,9 +159,10 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
+                    var index = e.NewStartingIndex;
                     foreach (Tuple<string, float, Color> currentEntry in e.NewItems)
                     {
-                        CreateElement(currentEntry);
+                        BarChartComponent.Insert(index++, currentEntry);
                     }
                     break;
                 case NotifyCollectionChangedAction.Remove:

@@ -143,9 +143,10 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
+                    var index = e.NewStartingIndex;
                     foreach (Tuple<string, float, Color> element in e.NewItems)
                     {
-                        CreateElement(element);
+                        this.PieChartComponent.Insert(index++, element);
                     }
 
                     break;

@@ -40,7 +40,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
             }
             if(start < points.Count - 1)
             {
-                points.RemoveRange(start + 1, points.Count - start - 1);
+                points.RemoveRange(start + 1, points.Count - start - 2);
             }
 
             for (int i = 2; i < points.Count; i++)

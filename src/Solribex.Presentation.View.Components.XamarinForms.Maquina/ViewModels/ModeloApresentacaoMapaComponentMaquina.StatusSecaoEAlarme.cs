@@ -120,8 +120,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
         /// </summary>
         double GetRandomNumber(double minimum, double maximum)
         {
-            Random random = new Random();
-            return random.NextDouble() * (maximum - minimum) + minimum;
+            return rnd.NextDouble() * (maximum - minimum) + minimum;
         }
 
 
@@ -130,7 +129,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.ViewModels
         /// </summary>
         private void StatusSecao()
         {
-            if (Implements is null || !Implements.Any() || !Implements[0].ConfiguracaoControlador.SessaoDeTrabalho.Secoes.Any()) return;
+            if (Implements is null || Implements.Count < 2 || !Implements[1].ConfiguracaoControlador.SessaoDeTrabalho.Secoes.Any()) return;
 
             var secoes = Implements[1].Secoes.ToArray();
 

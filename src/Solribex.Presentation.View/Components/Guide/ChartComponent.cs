@@ -35,6 +35,12 @@ namespace Solribex.Presentation.View.Components.Guide
             OnPropertyChanged(nameof(Elements));
         }
 
+        public void Insert(int index, Tuple<string, float, Color> element)
+        {
+            elements.Insert(index, element);
+            OnPropertyChanged(nameof(Elements));
+        }
+
         public void Remove(Tuple<string, float, Color> element)
         {
             if (elements.Remove(element))
