@@ -1063,7 +1063,11 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
                                 oldItems.Add(oldItem);
 
                         foreach (var colecaoApontamentoAlarme in oldItems.Except(newItems))
+                        {
+                            ((INotifyCollectionChanged)colecaoApontamentoAlarme.Alarmes).CollectionChanged -= ApontamentoAlarme_CollectionChanged;
+                            colecaoApontamentoAlarme.PropertyChanged -= ApontamentoAlarme_PropertyChanged;
                             ClearSpecificColecaoApontamentoAlarme(MapaComponentMaquina.TelemetriaPontualLayerPontosIndexDictionary[colecaoApontamentoAlarme.Identidade]);
+                        }
                     }
                     break;
 
@@ -1102,7 +1106,11 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
                                 oldItems.Add(oldItem);
 
                         foreach (var colecaoTelemetriaPontual in oldItems.Except(newItems))
+                        {
+                            ((INotifyCollectionChanged)colecaoTelemetriaPontual.Telemetrias).CollectionChanged -= TelemetriasPontoal_CollectionChanged;
+                            colecaoTelemetriaPontual.PropertyChanged -= TelemetriaPontual_PropertyChanged;
                             ClearSpecificLayerPontos(MapaComponentMaquina.TelemetriaPontualLayerPontosIndexDictionary[colecaoTelemetriaPontual.Identidade]);
+                        }
                     }
                     break;
 
@@ -1142,7 +1150,12 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
                                 oldItems.Add(oldItem);
 
                         foreach (var colecaoTelemetriaIntermitente in oldItems.Except(newItems))
+                        {
+                            ((INotifyCollectionChanged)colecaoTelemetriaIntermitente.Telemetrias).CollectionChanged -=
+                                TelemetriasIntermitente_CollectionChanged;
+                            colecaoTelemetriaIntermitente.PropertyChanged -= TelemetriaIntermitente_PropertyChanged;
                             ClearSpecificLayerPolyline(MapaComponentMaquina.TelemetriaIntermitenteLayerPolylineIndexDictionary[colecaoTelemetriaIntermitente.Identidade]);
+                        }
                     }
                     break;
 
@@ -1192,7 +1205,14 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
                                 oldItems.Add(oldItem);
 
                         foreach (var colecaoTelemetriaContinua in oldItems.Except(newItems))
+                        {
+                            ((INotifyCollectionChanged)colecaoTelemetriaContinua.Telemetrias).CollectionChanged -=
+                                TelemetriasContinuasSecao_CollectionChanged;
+                            ((INotifyCollectionChanged)colecaoTelemetriaContinua.Telemetrias).CollectionChanged -=
+                                TelemetriasContinuas_CollectionChanged;
+                            colecaoTelemetriaContinua.PropertyChanged -= TelemetriaContinua_PropertyChanged;
                             ClearSpecificLayerPolygon(MapaComponentMaquina.TelemetriaContinuaLayerPolygonIndexDictionary[colecaoTelemetriaContinua.Identidade]);
+                        }
 
                     }
                     break;
@@ -1236,7 +1256,13 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
                                 oldItems.Add(oldItem);
 
                         foreach (var colecaoApontamentoAlarmeResumido in oldItems.Except(newItems))
+                        {
+                            ((INotifyCollectionChanged)colecaoApontamentoAlarmeResumido.Alarmes).CollectionChanged -=
+                                ApontamentoAlarmeResumido_CollectionChanged;
+                            colecaoApontamentoAlarmeResumido.PropertyChanged -=
+                                ApontamentoAlarmeResumido_PropertyChanged;
                             ClearSpecificColecaoApontamentoAlarmeResumido(MapaComponentMaquina.TelemetriaPontualLayerPontosIndexDictionary[colecaoApontamentoAlarmeResumido.Identidade]);
+                        }
                     }
 
                     break;
@@ -1285,7 +1311,13 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
                                 oldItems.Add(oldItem);
 
                         foreach (var colecaoTelemetriaPontualResumida in oldItems.Except(newItems))
+                        {
+                            ((INotifyCollectionChanged)colecaoTelemetriaPontualResumida.Telemetrias).CollectionChanged -=
+                                TelemetriaPontualResumida_CollectionChanged;
+                            colecaoTelemetriaPontualResumida.PropertyChanged -=
+                                TelemetriaPontualResumida_PropertyChanged;
                             ClearSpecificLayerPontosArray(MapaComponentMaquina.TelemetriaPontualResumidaLayerPontosArrayIndexDictionary[colecaoTelemetriaPontualResumida.Identidade]);
+                        }
                     }
 
                     break;
@@ -1328,7 +1360,13 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
                                 oldItems.Add(oldItem);
 
                         foreach (var colecaoTelemetriaIntermitenteResumida in oldItems.Except(newItems))
+                        {
+                            ((INotifyCollectionChanged)colecaoTelemetriaIntermitenteResumida.Telemetrias).CollectionChanged -=
+                                TelemetriaIntermitenteResumida_CollectionChanged;
+                            colecaoTelemetriaIntermitenteResumida.PropertyChanged -=
+                                TelemetriaIntermitenteResumida_PropertyChanged;
                             ClearSpecificLayerPolylineArray(MapaComponentMaquina.TelemetriaIntermitenteResumidaLayerPolylineArrayIndexDictionary[colecaoTelemetriaIntermitenteResumida.Identidade]);
+                        }
                     }
                     break;
 
@@ -1371,7 +1409,13 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
                                 oldItems.Add(oldItem);
 
                         foreach (var colecaoTelemetriaContinuaResumida in oldItems.Except(newItems))
+                        {
+                            ((INotifyCollectionChanged)colecaoTelemetriaContinuaResumida.Telemetrias).CollectionChanged -=
+                                TelemetriaContinuaResumida_CollectionChanged;
+                            colecaoTelemetriaContinuaResumida.PropertyChanged -=
+                                TelemetriaContinuaResumida_PropertyChanged;
                             ClearSpecificLayerPolygonResumido(MapaComponentMaquina.TelemetriaContinuaResumidaLayerPolygonResumidoIndexDictionary[colecaoTelemetriaContinuaResumida.Identidade]);
+                        }
                     }
                     break;
 

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.Linq;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.DispositivosTrabalhando;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.Trabalhos.Dados;
@@ -79,6 +81,18 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
             new ApontamentoAlarmeResumido(new IdentidadeApontamentoAlarmeResumido(Aplicando(n), alarme, CoarseSolribexEpochDateTime.Now), Sessao(n), p, quantidade);
 
         static Color[] Cores(LayerKdTreeShapes layer) => layer.Cores.ToArray();
+
+        /// <summary>A collection that hands several items to its listeners in one change.</summary>
+        sealed class ColecaoEmLote<T> : ObservableCollection<T>
+        {
+            public void Adicionar(params T[] itens)
+            {
+                int inicio = Count;
+                foreach (var item in itens)
+                    Items.Add(item);
+                OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, itens, inicio));
+            }
+        }
 
         [Fact]
         public void Veiculos_e_implementos_chegam_ao_mapa_e_o_selecionado_segue_o_status()
@@ -233,11 +247,73 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
         }
 
         [Fact]
+        public void Cada_shape_segue_na_sua_layer_chegando_junto_ou_reposto()
+        {
+            var primeiro = new InformacaoShapePonto(new[] { new ShapePonto(P(1, 1)) }, legenda: Legenda);
+            var segundo = new InformacaoShapePonto(new[] { new ShapePonto(P(2, 2)) }, legenda: Legenda);
+            var lote = new ColecaoEmLote<InformacaoShapePonto>();
+            mapa.ColecaoDeInformacaoShapePonto = lote;
+            lote.Adicionar(primeiro, segundo);
+            segundo.Pontos.Add(new ShapePonto(P(3, 3)));
+            Assert.Equal(new object[] { P(1, 1) }, Layers.LayerPontos[0].Geometrias);
+            Assert.Equal(new object[] { P(2, 2), P(3, 3) }, Layers.LayerPontos[1].Geometrias);
+
+            // Put back in its place twice, a mutable shape still takes each new point once.
+            var mutaveis = new ObservableCollection<InformacaoShapePonto> { primeiro };
+            mapa.ColecaoDeInformacaoShapePontoMutable = mutaveis;
+            mutaveis[0] = primeiro;
+            mutaveis[0] = primeiro;
+            primeiro.Pontos.Add(new ShapePonto(P(4, 4)));
+            Assert.Equal(new object[] { P(1, 1), P(4, 4) }, Layers.LayerPontosMutable[0].Geometrias);
+        }
+
+        [Fact]
+        public void Colecao_retirada_nao_mexe_mais_no_mapa()
+        {
+            // Each kind of collection is bound in a list and taken out of it: hiding it afterwards leaves its emptied layer as it is.
+            void Retirar<T>(Action<ObservableCollection<T>> ligar, T colecao, Func<LayerKdTreeShapes> layer)
+            {
+                var colecoes = new ObservableCollection<T> { colecao };
+                ligar(colecoes);
+                colecoes.Remove(colecao);
+                ((dynamic)colecao).Visivel = false;
+                Assert.True(layer().Visivel, typeof(T).Name);
+            }
+
+            Retirar(c => mapa.ColecaoDeColecaoTelemetriaPontual = c, new ColecaoTelemetriaPontual(Aplicando(1), Legenda, Dose, new[] { Pontual(1, P(1, 1), 2) }), () => Layers.LayerPontos[0]);
+            Retirar(c => mapa.ColecaoDeColecaoApontamentoAlarme = c, new ColecaoApontamentoAlarme(Aplicando(2), Legenda, Dose, new[] {
+                new ApontamentoAlarme(new IdentidadeApontamentoAlarme(Aplicando(2), new IdentidadeAlarme(Tipo, 5), CoarseSolribexEpochDateTime.Now), Sessao(2), P(2, 2), 0, 0, new ValorSensor(Dose, 9)) }), () => Layers.LayerPontos[1]);
+            Retirar(c => mapa.ColecaoDeColecaoApontamentoAlarmeResumido = c, new ColecaoApontamentoAlarmeResumido(Aplicando(3), Legenda, Dose, new[] { Resumido(3, new IdentidadeAlarme(Tipo, 5), P(3, 3), 1) }), () => Layers.LayerPontos[2]);
+            Retirar(c => mapa.ColecaoDeColecaoTelemetriaIntermitente = c, new ColecaoTelemetriaIntermitente(Aplicando(1), Legenda, Dose, new[] {
+                new TelemetriaIntermitente(new IdentidadeTelemetriaIntermitente(Aplicando(1), 0, SolribexEpochDateTime.Now), Sessao(1), new GeoEdge2D(P(0, 0), P(0, 1)), new ValorSensor(Dose, 6)) }), () => Layers.LayerPolyLine[0]);
+            Retirar(c => mapa.ColecaoDeColecaoTelemetriaContinua = c, new ColecaoTelemetriaContinua(Aplicando(1), Legenda, Dose, new[] {
+                new TelemetriaContinuaGeometria(new IdentidadeTelemetriaContinua(Aplicando(1), SolribexEpochDateTime.Now), Sessao(1), Quadrado(0), new TelemetriaContinuaGeometriaSecao[0]) }), () => Layers.LayerPolygono[0]);
+            Retirar(c => mapa.ColecaoDeColecaoTelemetriaPontualResumida = c, new ColecaoTelemetriaPontualResumida(Aplicando(1), Legenda, Dose, new[] {
+                new TelemetriaPontualResumida(new IdentidadeTelemetriaPontualResumida(Aplicando(1), CoarseSolribexEpochDateTime.Now), Sessao(1), CoarseSolribexEpochDateTime.Now, new[] { P(4, 4) }, new ValorSensor(Dose, 3)) }), () => Layers.LayerPontosArray[0]);
+            Retirar(c => mapa.ColecaoDeColecaoTelemetriaIntermitenteResumida = c, new ColecaoTelemetriaIntermitenteResumida(Aplicando(1), Legenda, Dose, new[] {
+                new TelemetriaIntermitenteResumida(new IdentidadeTelemetriaIntermitenteResumida(Aplicando(1), CoarseSolribexEpochDateTime.Now), Sessao(1), CoarseSolribexEpochDateTime.Now, new[] { new GeoEdge2D(P(5, 5), P(5, 6)) }, new ValorSensor(Dose, 5)) }), () => Layers.LayerPolylineArray[0]);
+            Retirar(c => mapa.ColecaoDeColecaoTelemetriaContinuaResumida = c, new ColecaoTelemetriaContinuaResumida(Aplicando(1), Legenda, Dose, new[] {
+                new TelemetriaContinuaResumidaGeometria(new IdentidadeTelemetriaContinuaResumida(Aplicando(1), SolribexEpochDateTime.Now), Sessao(1), SolribexEpochDateTime.Now, Quadrado(6), new[] { new ValorSensor(Dose, 4) }, new[] { true }) }), () => Layers.LayerPolygonResumido[0]);
+
+            // A group of flags taken out of the flags brings no new flag.
+            var grupo = new ColecaoApontamentoAlarmeResumido(Aplicando(4), Legenda, Dose, new[] { Resumido(4, FabricaIdentidadeAlarmeVeiculo.Bandeira, P(1, 1), 1) });
+            var bandeiras = new ObservableCollection<ColecaoApontamentoAlarmeResumido>();
+            mapa.Bandeiras = bandeiras;
+            bandeiras.Add(grupo);
+            bandeiras.Remove(grupo);
+            grupo.Alarmes.Add(Resumido(4, FabricaIdentidadeAlarmeVeiculo.Bandeira, P(3, 3), 1));
+            Assert.Equal(new[] { P(1, 1) }, Componente.Imagens[Componente.ImageIndexDictionary["Bandeira"]].Posicoes);
+        }
+
+        [Fact]
         public void Bandeiras_e_ajustes_chegam_ao_componente()
         {
             var alarmes = new ColecaoApontamentoAlarmeResumido(Aplicando(1), Legenda, Dose, new[] {
                 Resumido(1, FabricaIdentidadeAlarmeVeiculo.Bandeira, P(1, 1), 1), Resumido(1, new IdentidadeAlarme(Tipo, 9), P(2, 2), 1) });
+            var avisos = new List<string>();
+            mapa.PropertyChanged += (_, e) => avisos.Add(e.PropertyName);
             mapa.Bandeiras = new ObservableCollection<ColecaoApontamentoAlarmeResumido> { alarmes };
+            Assert.DoesNotContain(nameof(mapa.ColecaoDeColecaoApontamentoAlarmeResumido), avisos);
             alarmes.Alarmes.Add(Resumido(1, FabricaIdentidadeAlarmeVeiculo.Bandeira, P(3, 3), 1));
             var bandeira = Componente.Imagens[Componente.ImageIndexDictionary["Bandeira"]];
             Assert.Equal(new[] { P(1, 1), P(3, 3) }, bandeira.Posicoes);
@@ -309,6 +385,10 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Tests
             implementos.Remove(a);
             Assert.Same(b, Componente.Implementos.Single().Controlador);
             Assert.Equal(0, Componente.ImplementIndexDictionary[b.Identidade]);
+            var avisos = 0;
+            Componente.PropertyChanged += (_, e) => avisos += e.PropertyName == nameof(Componente.Implementos) ? 1 : 0;
+            b.SubstituirSecoes(new[] { Secao(true) }, false);
+            Assert.Equal(1, avisos);
 
             // Clearing the telemetry empties its layers and leaves the shape layers.
             mapa.ColecaoDeInformacaoShapePonto = new ObservableCollection<InformacaoShapePonto> { new InformacaoShapePonto(new[] { new ShapePonto(P(5, 5)) }, legenda: Legenda) };

@@ -132,7 +132,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
 
             if (oldValue is INotifyCollectionChanged)
                 ((INotifyCollectionChanged)oldValue).CollectionChanged -= mapa.Bandeiras_CollectionChanged;
-            mapa.OnPropertyChanged("ColecaoDeColecaoApontamentoAlarmeResumido");
+            mapa.OnPropertyChanged("Bandeiras");
 
             if (newValue is INotifyCollectionChanged)
                 ((INotifyCollectionChanged)newValue).CollectionChanged += mapa.Bandeiras_CollectionChanged;
@@ -166,7 +166,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                 }
             }
 
-            mapa.OnPropertyChanged("ColecaoDeColecaoApontamentoAlarmeResumido");
+            mapa.OnPropertyChanged("Bandeiras");
         }
         #endregion
 

@@ -318,6 +318,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
 
                     foreach (var item in oldCollection.Except(currentCollection))
                     {
+                        item.Alarmes.CollectionChanged -= ApontamentoAlarme_CollectionChanged;
+                        item.PropertyChanged -= ApontamentoAlarme_PropertyChanged;
                         ClearSpecificColecaoApontamentoAlarme(MapaComponentMaquina.TelemetriaPontualLayerPontosIndexDictionary[item.Identidade]);
                     }
                     break;
@@ -360,6 +362,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
 
                     foreach (var item in oldCollection.Except(currentCollection))
                     {
+                        item.Telemetrias.CollectionChanged -= TelemetriasPontoal_CollectionChanged;
+                        item.PropertyChanged -= ColecaoTelemetriaPontual_PropertyChanged;
                         ClearSpecificLayerPontos(MapaComponentMaquina.TelemetriaPontualLayerPontosIndexDictionary[item.Identidade]);
                     }
                     break;

@@ -10,7 +10,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
     {
         private System.Collections.Specialized.NotifyCollectionChangedEventHandler InformacaoShapePoligonoMutable_CollectionChanged(int index)
         {
-            return ((sender, args) => this.InformacaoShapePoligonoMutableCollectionChanged(sender, args, index));
+            return HandlerPorChave<System.Collections.Specialized.NotifyCollectionChangedEventHandler>(nameof(InformacaoShapePoligonoMutable_CollectionChanged), index, () => (sender, args) => this.InformacaoShapePoligonoMutableCollectionChanged(sender, args, index));
         }
         private void InformacaoShapePoligonoMutableCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e, int index)
         {
@@ -46,7 +46,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
         }
         private System.ComponentModel.PropertyChangedEventHandler InformacaoShapePonto_PropertyChanged(int index)
         {
-            return ((sender, args) => this.InformacaoShapePontoPropertyChanged(sender, args, index));
+            return HandlerPorChave<System.ComponentModel.PropertyChangedEventHandler>(nameof(InformacaoShapePonto_PropertyChanged), index, () => (sender, args) => this.InformacaoShapePontoPropertyChanged(sender, args, index));
         }
         private void InformacaoShapePontoPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e, int index)
         {
@@ -66,7 +66,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
         }
         private System.ComponentModel.PropertyChangedEventHandler InformacaoShapeLinha_PropertyChanged(int index)
         {
-            return ((sender, args) => this.InformacaoShapeLinhaPropertyChanged(sender, args, index));
+            return HandlerPorChave<System.ComponentModel.PropertyChangedEventHandler>(nameof(InformacaoShapeLinha_PropertyChanged), index, () => (sender, args) => this.InformacaoShapeLinhaPropertyChanged(sender, args, index));
         }
         private void InformacaoShapeLinhaPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e, int index)
         {
@@ -86,7 +86,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
         }
         private System.ComponentModel.PropertyChangedEventHandler InformacaoShapePoligono_PropertyChanged(int index)
         {
-            return ((sender, args) => this.InformacaoShapePoligonoPropertyChanged(sender, args, index));
+            return HandlerPorChave<System.ComponentModel.PropertyChangedEventHandler>(nameof(InformacaoShapePoligono_PropertyChanged), index, () => (sender, args) => this.InformacaoShapePoligonoPropertyChanged(sender, args, index));
         }
         private void InformacaoShapePoligonoPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e, int index)
         {
@@ -106,7 +106,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
         }
         private System.ComponentModel.PropertyChangedEventHandler InformacaoShapePontoMutable_PropertyChanged(int index)
         {
-            return ((sender, args) => this.InformacaoShapePontoMutablePropertyChanged(sender, args, index));
+            return HandlerPorChave<System.ComponentModel.PropertyChangedEventHandler>(nameof(InformacaoShapePontoMutable_PropertyChanged), index, () => (sender, args) => this.InformacaoShapePontoMutablePropertyChanged(sender, args, index));
         }
         private void InformacaoShapePontoMutablePropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e, int index)
         {
@@ -126,7 +126,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
         }
         private System.ComponentModel.PropertyChangedEventHandler InformacaoShapeLinhaMutable_PropertyChanged(int index)
         {
-            return ((sender, args) => this.InformacaoShapeLinhaMutablePropertyChanged(sender, args, index));
+            return HandlerPorChave<System.ComponentModel.PropertyChangedEventHandler>(nameof(InformacaoShapeLinhaMutable_PropertyChanged), index, () => (sender, args) => this.InformacaoShapeLinhaMutablePropertyChanged(sender, args, index));
         }
         private void InformacaoShapeLinhaMutablePropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e, int index)
         {
@@ -146,7 +146,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
         }
         private System.ComponentModel.PropertyChangedEventHandler InformacaoShapePoligonoMutable_PropertyChanged(int index)
         {
-            return ((sender, args) => this.InformacaoShapePoligonoMutablePropertyChanged(sender, args, index));
+            return HandlerPorChave<System.ComponentModel.PropertyChangedEventHandler>(nameof(InformacaoShapePoligonoMutable_PropertyChanged), index, () => (sender, args) => this.InformacaoShapePoligonoMutablePropertyChanged(sender, args, index));
         }
         private void InformacaoShapePoligonoMutablePropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e, int index)
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
@@ -51,6 +52,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                     var colecaoTelemetriaIntermitenteItensRemovidos = colecaoTelemetriaIntermitenteOldCollection.Except(colecaoTelemetriaIntermitenteNewCollection);
                     foreach (var colecaoTelemetriaIntermitente in colecaoTelemetriaIntermitenteItensRemovidos)
                     {
+                        colecaoTelemetriaIntermitente.Telemetrias.CollectionChanged -= TelemetriasIntermitente_CollectionChanged;
+                        colecaoTelemetriaIntermitente.PropertyChanged -= TelemetriaIntermitente_PropertyChanged;
                         ClearSpecificLayerPolyline(MapaComponentMaquina.TelemetriaIntermitenteLayerPolylineIndexDictionary[colecaoTelemetriaIntermitente.Identidade]);
                     }
                     break;
@@ -106,6 +109,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                         colecaoTelemetriaContinuasNewCollection);
                     foreach (var colecaoTelemetriaContinua in colecaoTelemetriaContinuasItensRemovidos)
                     {
+                        colecaoTelemetriaContinua.PropertyChanged -= TelemetriaContinua_PropertyChanged;
+                        colecaoTelemetriaContinua.Telemetrias.CollectionChanged -= TelemetriasContinuasSecao_CollectionChanged;
+                        colecaoTelemetriaContinua.Telemetrias.CollectionChanged -= TelemetriasContinuas_CollectionChanged;
                         ClearSpecificLayerPolygon(
                             MapaComponentMaquina.TelemetriaContinuaLayerPolygonIndexDictionary[colecaoTelemetriaContinua.Identidade]);
                     }
@@ -165,6 +171,10 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                             colecaoApontamentoAlarmeResumidoNewCollection);
                     foreach (var colecaoApontamentoAlarmeResumido in colecaoApontamentoAlarmeResumidoItensRemovidos)
                     {
+                        colecaoApontamentoAlarmeResumido.Alarmes.CollectionChanged -=
+                            ApontamentoAlarmeResumido_CollectionChanged;
+                        colecaoApontamentoAlarmeResumido.PropertyChanged -=
+                            ApontamentoAlarmeResumido_PropertyChanged;
                         ClearSpecificColecaoApontamentoAlarmeResumido(
                             MapaComponentMaquina.TelemetriaPontualLayerPontosIndexDictionary[
                                 colecaoApontamentoAlarmeResumido.Identidade]);
@@ -184,21 +194,23 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
             {
                 case NotifyCollectionChangedAction.Add:
                     //to prevent double subscribing
+                    var index = e.NewStartingIndex;
                     foreach (InformacaoShapePonto informacaoShapePonto in e.NewItems)
                     {
                         MapaComponent.CurrentLayerPontosIndex++;
                         informacaoShapePonto.Pontos.CollectionChanged -=
-                            InformacaoShapePonto_CollectionChanged(e.NewStartingIndex);
+                            InformacaoShapePonto_CollectionChanged(index);
                         informacaoShapePonto.PropertyChanged -=
-                            InformacaoShapePonto_PropertyChanged(e.NewStartingIndex);
+                            InformacaoShapePonto_PropertyChanged(index);
 
                         //subscribe to events
                         informacaoShapePonto.Pontos.CollectionChanged +=
-                            InformacaoShapePonto_CollectionChanged(e.NewStartingIndex);
-                        informacaoShapePonto.PropertyChanged += InformacaoShapePonto_PropertyChanged(e.NewStartingIndex);
+                            InformacaoShapePonto_CollectionChanged(index);
+                        informacaoShapePonto.PropertyChanged += InformacaoShapePonto_PropertyChanged(index);
 
                         //add the Layer thing
                         CriarInformacaoShapePonto(informacaoShapePonto);
+                        index++;
                     }
                     break;
                 case NotifyCollectionChangedAction.Remove:
@@ -225,19 +237,21 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
             {
                 case NotifyCollectionChangedAction.Add:
                     //to prevent double subscribing
+                    var index = e.NewStartingIndex;
                     foreach (InformacaoShapeLinha informacaoShapeLinha in e.NewItems)
                     {
                         informacaoShapeLinha.Linhas.CollectionChanged -=
-                            InformacaoShapeLinha_CollectionChanged(e.NewStartingIndex);
+                            InformacaoShapeLinha_CollectionChanged(index);
                         informacaoShapeLinha.PropertyChanged -=
-                            InformacaoShapeLinha_PropertyChanged(e.NewStartingIndex);
+                            InformacaoShapeLinha_PropertyChanged(index);
 
                         //subscribe to events
                         informacaoShapeLinha.Linhas.CollectionChanged +=
-                            InformacaoShapeLinha_CollectionChanged(e.NewStartingIndex);
-                        informacaoShapeLinha.PropertyChanged += InformacaoShapeLinha_PropertyChanged(e.NewStartingIndex);
+                            InformacaoShapeLinha_CollectionChanged(index);
+                        informacaoShapeLinha.PropertyChanged += InformacaoShapeLinha_PropertyChanged(index);
                         //add the Layer thing
                         CriarInformacaoShapeLinha(informacaoShapeLinha);
+                        index++;
                     }
                     break;
                 case NotifyCollectionChangedAction.Remove:
@@ -263,21 +277,23 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
             {
                 case NotifyCollectionChangedAction.Add:
                     //to prevent double subscribing
+                    var index = e.NewStartingIndex;
                     foreach (InformacaoShapePoligono informacaoShapePoligono in e.NewItems)
                     {
                         informacaoShapePoligono.Poligonos.CollectionChanged -=
-                            InformacaoShapePoligono_CollectionChanged(e.NewStartingIndex);
+                            InformacaoShapePoligono_CollectionChanged(index);
                         informacaoShapePoligono.PropertyChanged -=
-                            InformacaoShapePoligono_PropertyChanged(e.NewStartingIndex);
+                            InformacaoShapePoligono_PropertyChanged(index);
 
                         //subscribe to events
                         informacaoShapePoligono.Poligonos.CollectionChanged +=
-                            InformacaoShapePoligono_CollectionChanged(e.NewStartingIndex);
+                            InformacaoShapePoligono_CollectionChanged(index);
                         informacaoShapePoligono.PropertyChanged +=
-                            InformacaoShapePoligono_PropertyChanged(e.NewStartingIndex);
+                            InformacaoShapePoligono_PropertyChanged(index);
 
                         //add the Layer thing
                         CriarInformacaoShapePoligono(informacaoShapePoligono);
+                        index++;
                     }
                     break;
                 case NotifyCollectionChangedAction.Remove:
@@ -304,21 +320,23 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
             {
                 case NotifyCollectionChangedAction.Add:
                     //to prevent double subscribing
+                    var index = e.NewStartingIndex;
                     foreach (InformacaoShapePonto informacaoShapePonto in e.NewItems)
                     {
                         informacaoShapePonto.Pontos.CollectionChanged -=
-                            InformacaoShapePontoMutable_CollectionChanged(e.NewStartingIndex);
+                            InformacaoShapePontoMutable_CollectionChanged(index);
                         informacaoShapePonto.PropertyChanged -=
-                            InformacaoShapePontoMutable_PropertyChanged(e.NewStartingIndex);
+                            InformacaoShapePontoMutable_PropertyChanged(index);
 
                         //subscribe to events
                         informacaoShapePonto.Pontos.CollectionChanged +=
-                            InformacaoShapePontoMutable_CollectionChanged(e.NewStartingIndex);
+                            InformacaoShapePontoMutable_CollectionChanged(index);
                         informacaoShapePonto.PropertyChanged +=
-                            InformacaoShapePontoMutable_PropertyChanged(e.NewStartingIndex);
+                            InformacaoShapePontoMutable_PropertyChanged(index);
 
                         //add the Layer thing
                         CriarInformacaoPontoMutable(informacaoShapePonto);
+                        index++;
                     }
                     break;
                 case NotifyCollectionChangedAction.Remove:
@@ -357,21 +375,23 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
             {
                 case NotifyCollectionChangedAction.Add:
                     //to prevent double subscribing
+                    var index = e.NewStartingIndex;
                     foreach (InformacaoShapeLinha informacaoShapeLinha in e.NewItems)
                     {
                         informacaoShapeLinha.Linhas.CollectionChanged -=
-                            InformacaoShapeLinhaMutable_CollectionChanged(e.NewStartingIndex);
+                            InformacaoShapeLinhaMutable_CollectionChanged(index);
                         informacaoShapeLinha.PropertyChanged -=
-                            InformacaoShapeLinhaMutable_PropertyChanged(e.NewStartingIndex);
+                            InformacaoShapeLinhaMutable_PropertyChanged(index);
 
                         //subscribe to events
                         informacaoShapeLinha.Linhas.CollectionChanged +=
-                            InformacaoShapeLinhaMutable_CollectionChanged(e.NewStartingIndex);
+                            InformacaoShapeLinhaMutable_CollectionChanged(index);
                         informacaoShapeLinha.PropertyChanged +=
-                            InformacaoShapeLinhaMutable_PropertyChanged(e.NewStartingIndex);
+                            InformacaoShapeLinhaMutable_PropertyChanged(index);
 
                         //add the Layer thing
                         CriarInformacaoLinhaMutable(informacaoShapeLinha);
+                        index++;
                     }
                     break;
                 case NotifyCollectionChangedAction.Remove:
@@ -411,17 +431,19 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
             {
                 case NotifyCollectionChangedAction.Add:
                     //to prevent double subscribing
+                    var index = e.NewStartingIndex;
                     foreach (InformacaoShapePoligono informacaoShapePoligono in e.NewItems)
                     {
-                        informacaoShapePoligono.Poligonos.CollectionChanged -= InformacaoShapePoligonoMutable_CollectionChanged(e.NewStartingIndex);
-                        informacaoShapePoligono.PropertyChanged -= InformacaoShapePoligonoMutable_PropertyChanged(e.NewStartingIndex);
+                        informacaoShapePoligono.Poligonos.CollectionChanged -= InformacaoShapePoligonoMutable_CollectionChanged(index);
+                        informacaoShapePoligono.PropertyChanged -= InformacaoShapePoligonoMutable_PropertyChanged(index);
 
                         //subscribe to events
                         informacaoShapePoligono.Poligonos.CollectionChanged +=
-                            InformacaoShapePoligonoMutable_CollectionChanged(e.NewStartingIndex);
-                        informacaoShapePoligono.PropertyChanged += InformacaoShapePoligonoMutable_PropertyChanged(e.NewStartingIndex);
+                            InformacaoShapePoligonoMutable_CollectionChanged(index);
+                        informacaoShapePoligono.PropertyChanged += InformacaoShapePoligonoMutable_PropertyChanged(index);
                         //add the Layer thing
                         CriarInformacaoPoligonoMutable(informacaoShapePoligono);
+                        index++;
                     }
                     break;
                 case NotifyCollectionChangedAction.Remove:
@@ -455,9 +477,21 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
         #endregion
 
         #region Stuff with indexes
+        readonly Dictionary<(string, object), Delegate> handlersPorChave = new Dictionary<(string, object), Delegate>();
+
+        /// <summary>
+        /// The handler <paramref name="nome"/> of <paramref name="chave"/>, made only once, so that -= takes off the handler that += put on.
+        /// </summary>
+        private T HandlerPorChave<T>(string nome, object chave, Func<T> criar) where T : Delegate
+        {
+            if (!handlersPorChave.TryGetValue((nome, chave), out var handler))
+                handlersPorChave[(nome, chave)] = handler = criar();
+            return (T)handler;
+        }
+
         private NotifyCollectionChangedEventHandler InformacaoShapePonto_CollectionChanged(int index)
         {
-            return (sender, args) => InformacaoShapePontoCollectionChanged(sender, args, index);
+            return HandlerPorChave<NotifyCollectionChangedEventHandler>(nameof(InformacaoShapePonto_CollectionChanged), index, () => (sender, args) => InformacaoShapePontoCollectionChanged(sender, args, index));
         }
 
         private void InformacaoShapePontoCollectionChanged(object sender, NotifyCollectionChangedEventArgs e, int index)
@@ -481,7 +515,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
         }
         private NotifyCollectionChangedEventHandler InformacaoShapeLinha_CollectionChanged(int index)
         {
-            return (sender, args) => InformacaoShapeLinhaCollectionChanged(sender, args, index);
+            return HandlerPorChave<NotifyCollectionChangedEventHandler>(nameof(InformacaoShapeLinha_CollectionChanged), index, () => (sender, args) => InformacaoShapeLinhaCollectionChanged(sender, args, index));
         }
 
         private void InformacaoShapeLinhaCollectionChanged(object sender, NotifyCollectionChangedEventArgs e, int index)
@@ -507,7 +541,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
 
         private NotifyCollectionChangedEventHandler InformacaoShapePoligono_CollectionChanged(int index)
         {
-            return (sender, args) => InformacaoShapePoligonoCollectionChanged(sender, args, index);
+            return HandlerPorChave<NotifyCollectionChangedEventHandler>(nameof(InformacaoShapePoligono_CollectionChanged), index, () => (sender, args) => InformacaoShapePoligonoCollectionChanged(sender, args, index));
         }
 
         private void InformacaoShapePoligonoCollectionChanged(object sender, NotifyCollectionChangedEventArgs e, int index)
@@ -534,7 +568,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
         #region InformacaoShapePontoMutable_
         private NotifyCollectionChangedEventHandler InformacaoShapePontoMutable_CollectionChanged(int index)
         {
-            return (sender, args) => InformacaoShapePontoMutableCollectionChanged(sender, args, index);
+            return HandlerPorChave<NotifyCollectionChangedEventHandler>(nameof(InformacaoShapePontoMutable_CollectionChanged), index, () => (sender, args) => InformacaoShapePontoMutableCollectionChanged(sender, args, index));
         }
 
         private void InformacaoShapePontoMutableCollectionChanged(object sender, NotifyCollectionChangedEventArgs e,
@@ -579,7 +613,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
         #region InformacaoShapeLinhaMutable_
         private NotifyCollectionChangedEventHandler InformacaoShapeLinhaMutable_CollectionChanged(int index)
         {
-            return (sender, args) => InformacaoShapeLinhaMutableCollectionChanged(sender, args, index);
+            return HandlerPorChave<NotifyCollectionChangedEventHandler>(nameof(InformacaoShapeLinhaMutable_CollectionChanged), index, () => (sender, args) => InformacaoShapeLinhaMutableCollectionChanged(sender, args, index));
         }
 
         private void InformacaoShapeLinhaMutableCollectionChanged(object sender, NotifyCollectionChangedEventArgs e, int index)

@@ -97,6 +97,11 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
 
                     break;
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Remove:
+                    foreach (ColecaoApontamentoAlarmeResumido item in e.OldItems)
+                    {
+                        item.Alarmes.CollectionChanged -= BandeirasAlarmes_CollectionChanged;
+                        item.PropertyChanged -= Bandeiras_PropertyChanged;
+                    }
                     break;
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Reset:
                     ClearAllImages();
@@ -141,8 +146,12 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                     var diff = removeOldItems.Except(removeNewItems);
 
                     foreach (var item in diff)
+                    {
+                        item.Telemetrias.CollectionChanged -= TelemetriaPontualResumida_CollectionChanged;
+                        item.PropertyChanged -= TelemetriaPontualResumida_PropertyChanged;
                         ClearSpecificLayerPontosArray(
                             MapaComponentMaquina.TelemetriaPontualResumidaLayerPontosArrayIndexDictionary[item.Identidade]);
+                    }
 
                     break;
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Reset:
@@ -189,8 +198,12 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                     var diff = removeOldItems.Except(removeNewItems);
 
                     foreach (var item in diff)
+                    {
+                        item.Telemetrias.CollectionChanged -= TelemetriaIntermitenteResumida_CollectionChanged;
+                        item.PropertyChanged -= TelemetriaIntermitenteResumida_PropertyChanged;
                         ClearSpecificLayerPolylineArray(
                             MapaComponentMaquina.TelemetriaIntermitenteResumidaLayerPolylineArrayIndexDictionary[item.Identidade]);
+                    }
 
                     break;
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Reset:
@@ -236,8 +249,12 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                     var diff = removeOldItems.Except(removeNewItems);
 
                     foreach (var item in diff)
+                    {
+                        item.Telemetrias.CollectionChanged -= TelemetriaContinuaResumida_CollectionChanged;
+                        item.PropertyChanged -= TelemetriaContinuaResumida_PropertyChanged;
                         ClearSpecificLayerPolygonResumido(
                             MapaComponentMaquina.TelemetriaContinuaResumidaLayerPolygonResumidoIndexDictionary[item.Identidade]);
+                    }
 
                     break;
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Reset:

@@ -323,6 +323,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
                     }
                     break;
                 case NotifyCollectionChangedAction.Remove:
+                    foreach (Controlador implement in e.OldItems)
+                        ((INotifyCollectionChanged)implement.Secoes).CollectionChanged -= OnSecoesControlador_CollectionChanged(implement.Identidade);
                     ClearAllImplements();
                     if (Implements == null)
                     {
@@ -343,7 +345,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina.Components
 
         private NotifyCollectionChangedEventHandler OnSecoesControlador_CollectionChanged(IdentidadeDispositivoControlando identidadeControlador)
         {
-            return (sender, args) => OnSecoesControladorCollectionChanged(sender, args, identidadeControlador);
+            return HandlerPorChave<NotifyCollectionChangedEventHandler>(nameof(OnSecoesControlador_CollectionChanged), identidadeControlador, () => (sender, args) => OnSecoesControladorCollectionChanged(sender, args, identidadeControlador));
         }
         private void OnSecoesControladorCollectionChanged(object sender, NotifyCollectionChangedEventArgs e, IdentidadeDispositivoControlando identidadeControlador)
         {
