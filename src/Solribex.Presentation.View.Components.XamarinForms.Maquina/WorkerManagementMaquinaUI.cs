@@ -167,8 +167,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
     private static void ControladoresPropertyChanged(BindableObject bindable, object oldValue, object newValue)
     {
       var control = bindable as WorkerManagementMaquinaUI;
-      if (control != null && oldValue != newValue &&
-          (newValue as ObservableCollection<Controlador>) != null)
+      if (control != null && oldValue != newValue)
       {
         var _oldValue = oldValue as ObservableCollection<Controlador>;
         if (_oldValue != null && control != null && control.WorkManagement != null)
@@ -178,7 +177,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
           // Remove the event from each
           foreach (Controlador item in _oldValue)
           {
-            item.PropertyChanged -= control.Controladores_PropertyChanged;
+            item.PropertyChanged -= control.Controlador_PropertyChanged;
           }
 
           control.Controllers.Clear();
@@ -192,7 +191,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
           // Subscribe to the event for each new value
           foreach (Controlador item in _newValue)
           {
-            item.PropertyChanged += control.Controladores_PropertyChanged;
+            control.CreateController(item);
+            item.PropertyChanged += control.Controlador_PropertyChanged;
           }
         }
       }
@@ -208,8 +208,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
     private static void DispositivosTrabalhandoPropertyChanged(BindableObject bindable, object oldValue, object newValue)
     {
       var control = bindable as WorkerManagementMaquinaUI;
-      if (control != null && oldValue != newValue &&
-          (newValue as ObservableCollection<DispositivoTrabalhando>) != null)
+      if (control != null && oldValue != newValue)
       {
         var _oldValue = oldValue as ObservableCollection<DispositivoTrabalhando>;
         if (_oldValue != null && control != null && control.WorkManagement != null)
@@ -274,8 +273,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.Maquina
     private static void DispositivosTrabalhandoPorAplicacaoPropertyChanged(BindableObject bindable, object oldValue, object newValue)
     {
       var control = bindable as WorkerManagementMaquinaUI;
-      if (control != null && oldValue != newValue &&
-          (newValue as ObservableCollection<DispositivoTrabalhandoPorAplicacao>) != null)
+      if (control != null && oldValue != newValue)
       {
         var _oldValue = oldValue as ObservableCollection<DispositivoTrabalhandoPorAplicacao>;
         if (_oldValue != null && control != null && control.WorkManagement != null)
